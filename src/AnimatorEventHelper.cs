@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AnimatorEventHelper : MonoBehaviour
+{
+
+	public void Hide()
+	{
+		gameObject.SetActive(false);
+	}
+
+}

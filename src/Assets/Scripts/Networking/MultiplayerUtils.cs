@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityExtension;
+ 
+ namespace Assets.Scripts.Networking
+ {
+	public static class MultiplayerUtils
+	{
+		public static bool IsMultiplayer()
+		{
+			return Velnotia.LoadingSceneController.IsMultiplayerScene;
+		}
+		
+		public static bool IsMultiplayerMaster()
+		{
+			return Velnotia.LoadingSceneController.IsMultiplayerScene && PhotonNetwork.isMasterClient;
+		}
+	}
+}

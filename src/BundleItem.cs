@@ -1,0 +1,30 @@
+using System;
+
+[Serializable]
+public class BundleItem
+{
+    public string name;
+    public string descName;
+    public int price;
+
+    #region Constructors
+
+    public BundleItem()
+    {
+
+    }
+
+    public BundleItem(string bundleName, string description, int p)
+    {
+        name = bundleName;
+        descName = description;
+        price = p;
+    }
+
+    #endregion
+
+    public override string ToString()
+    {
+        return "Name: [" + name + "], desc [" + descName + "], price: ["+ price + "]";
+    }
+}

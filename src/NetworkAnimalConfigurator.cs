@@ -1,0 +1,33 @@
+using MalbersAnimations;
+using UnityEngine;
+using UnityExtension;
+
+public class NetworkAnimalConfigurator : MonoBehaviour
+{
+	private void Start()
+	{
+		if (!Velnotia.LoadingSceneController.IsMultiplayerScene)
+		{
+            DestroyComponent<PhotonAnimatorView>();
+			DestroyComponent<PhotonTransformView>();
+			DestroyComponent<PhotonView>();
+			DestroyComponent<StatUpdater>();
+			DestroyComponent<QuestChanger>();			
+		}
+		
+		Destroy(this);
+	}
+
+	private void DestroyComponent<T>() where T : Component
+	{
+        var view = GetComponent<T>();
+		if (view != null)
+		{
+			Destroy(view);
+		}
+		else
+		{
+			UnityLogger.Log.ErrF("Component not found: {0}", typeof(T));
+		}
+	}
+}

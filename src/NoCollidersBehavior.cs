@@ -1,0 +1,52 @@
+using Velnotia;
+using UnityEngine;
+using UnityLogger;
+
+public class NoCollidersBehavior : StateMachineBehaviour
+{
+    private static ILog Log = LogManager.GetLogger(nameof(NoCollidersBehavior));
+
+    private PhotonView _playerController;
+    private bool _inited;
+    private CapsuleCollider[] cap;
+
+    private void Init(Animator anim)
+    {
+        if (!_inited && _playerController == null)
+        {
+            _inited = true;
+
+            _playerController = anim.gameObject.GetComponent<PhotonView>();
+            if (_playerController == null)
+            {
+                Log.Err("Player controller not found");
+            }
+        }
+    }
+
+    private bool ShouldSkip()
+    {
+        return LoadingSceneController.IsMultiplayerScene && !_playerController.photonView.isMine;
+    }
+
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        // The set is kept so that exit turns back on exactly the capsules found here, including
+        // those on children.
+        cap = animator.GetComponentsInChildren<CapsuleCollider>();
+        foreach (var c in cap)
+        {
+            c.enabled = false;
+        }
+    }
+
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        // Every capsule found at entry is enabled, even one that was already disabled before the
+        // state began.
+        foreach (var c in cap)
+        {
+            c.enabled = true;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+public class ObjectId : MonoBehaviour
+{
+	public string Id = Guid.NewGuid().ToString();
+}

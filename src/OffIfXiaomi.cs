@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class OffIfXiaomi : MonoBehaviour
+{
+	void Start()
+	{
+		gameObject.SetActive(false);
+	}
+
+}

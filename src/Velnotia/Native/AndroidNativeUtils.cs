@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityLogger;
+
+namespace Velnotia.Native
+{
+    public static class AndroidNativeUtils
+    {
+        private static ILog _log;
+        
+        static AndroidNativeUtils()
+        {
+            _log = LogManager.GetLogger("AndroidNativeUtils");
+        }
+
+        /// <summary>
+        /// Android only; true when the package manager returns a launch intent, so packages without
+        /// a launcher activity count as not installed.
+        /// </summary>
+        public static bool IsPackageInstalled(string packageName)
+        {
+            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+
+            AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+
+            AndroidJavaObject launchIntent = null;
+            
+            try
+            {
+                launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName);
+            }
+            catch (UnityException e)
+            {
+                Debug.Log("exception" + e.Message);
+            }
+
+            if (launchIntent == null) return false;
+
+            return true;
+        }
+    }
+}

@@ -3,7 +3,6 @@ using Photon;
 using UnityLogger;
 using UnityEngine.UI;
 using Assets.Scripts;
-using Assets.Scripts.UI;
 
 public class AutoConnectDebug : Photon.PunBehaviour {
 

@@ -1,13 +1,12 @@
 using Velnotia;
 using Velnotia.Config;
-using Velnotia.Content;
+using Velnotia.SimEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Velnotia.CrossPromo;
 
 public class BundleListViewController : MonoBehaviour
 {

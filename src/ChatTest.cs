@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameVanilla.Game.PopUps;
 
 public class ChatTest : MonoBehaviour
 {

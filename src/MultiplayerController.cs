@@ -1,6 +1,5 @@
 using Assets.Scripts.Networking;
 using UnityEngine;
-using UnityExtension;
 
 public class MultiplayerController : Photon.PunBehaviour
 {

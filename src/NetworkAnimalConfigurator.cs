@@ -1,6 +1,5 @@
 using MalbersAnimations;
 using UnityEngine;
-using UnityExtension;
 
 public class NetworkAnimalConfigurator : MonoBehaviour
 {

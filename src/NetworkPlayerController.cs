@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Velnotia;
 using UnityEngine.Assertions;
-using UnityExtension;
 
 public class NetworkPlayerController : Photon.PunBehaviour
 {

@@ -1,4 +1,3 @@
-using Velnotia.PersonalInformation;
 using UnityEngine;
 
 /// <summary>

@@ -59,7 +59,7 @@ public class QuestUIItem
 }
 
 [System.Serializable]
-public class Quest 
+public partial class Quest 
 {
     /// <summary>
     /// Part of the PlayerPrefs keys, so changing it drops saved state and counts.

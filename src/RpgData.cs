@@ -7,6 +7,9 @@ using UnityEngine.UI;
 /// </summary>
 public class RpgData
 {
+    public const string ModelId = "player";
+    public const int BundlesVersion = 1;
+
     public static bool PurchasedSeasonPass 
     {
         // Always false here.

@@ -1,7 +1,6 @@
 using MalbersAnimations;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityExtension;
 using System.Linq;
 
 public static class SceneObjectLoader

@@ -5,7 +5,6 @@ using Velnotia;
 using Velnotia.Config;
 using Velnotia.Config.IAP;
 using Velnotia.Notifications;
-using Badminton;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Purchasing;

@@ -1,5 +1,6 @@
 using System.Collections;
 using Velnotia;
+using SimEngine = Velnotia.SimEngine;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Velnotia.PersonalInformation;
 using Velnotia.SimEngine;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TerrainTools;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityExtension;
  
  namespace Assets.Scripts.Networking
  {

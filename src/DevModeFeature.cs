@@ -1,0 +1,6 @@
+/// <summary>
+/// Developer features that DevModeSettings can switch on.
+/// </summary>
+public enum DevModeFeature
+{
+}

@@ -1,0 +1,9 @@
+// Game's own canvas behaviour for the tutorial island.
+using UnityEngine;
+
+public class TutorialCanvasController : GameCanvasController
+{
+    public TutorialCanvasController(UILinkSaver links, RectTransform canvas) : base(links, canvas)
+    {
+    }
+}

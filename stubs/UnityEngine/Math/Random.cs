@@ -1,0 +1,15 @@
+// Stands in for UnityEngine.Random (Unity engine random numbers).
+namespace UnityEngine
+{
+    public static class Random
+    {
+        private static System.Random rng = new System.Random();
+
+        // Seeds the generator, as the host or a test does for repeatable runs.
+        public static void InitState(int seed) { rng = new System.Random(seed); }
+
+        public static float value { get { return (float)rng.NextDouble(); } }
+        public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+        public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+    }
+}

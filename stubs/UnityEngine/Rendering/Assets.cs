@@ -1,0 +1,125 @@
+// Stands in for the Unity engine's asset classes (Texture, Texture2D, RenderTexture, Sprite, Material): they hold what is set.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        private Color[] pixels;
+
+        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+
+        public Texture2D() : this(2, 2) { }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            this.width = width;
+            this.height = height;
+            format = textureFormat;
+            pixels = new Color[width * height];
+        }
+
+        public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
+
+        // Copies the active render texture's pixels into this texture (black: nothing is drawn).
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++)
+                    SetPixel(destX + x, destY + y, Color.black);
+        }
+
+        public void Apply() { }
+
+        public bool Resize(int w, int h)
+        {
+            width = w;
+            height = h;
+            pixels = new Color[w * h];
+            return true;
+        }
+
+        public byte[] EncodeToPNG()
+        {
+            var px = new Color32[pixels.Length];
+            for (int i = 0; i < px.Length; i++) px[i] = pixels[i];
+            return PngCodec.Encode(px, width, height);
+        }
+
+        // Decodes a PNG into this texture, resizing it to the image, as Unity's LoadImage.
+        public bool LoadImage(byte[] data)
+        {
+            int w, h;
+            Color32[] px;
+            try { px = PngCodec.Decode(data, out w, out h); } catch (System.Exception) { return false; }
+            if (px == null) return false;
+            Resize(w, h);
+            for (int i = 0; i < px.Length; i++) pixels[i] = px[i];
+            return true;
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active { get; set; }
+
+        public int depth { get; set; }
+
+        public RenderTexture() : this(256, 256, 24) { }
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+            this.depth = depth;
+        }
+
+        public bool Create() { return true; }
+        public void Release() { }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; } = 100f;
+
+        public Sprite() { }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "Sprite" };
+        }
+    }
+
+    public class Material : Object
+    {
+        private readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+
+        public Material() { }
+        public Material(Material source)
+        {
+            foreach (var p in source.properties) properties[p.Key] = p.Value;
+            name = source.name;
+        }
+
+        public void SetColor(string name, Color value) { properties[name] = value; }
+        public Color GetColor(string name) { object v; return properties.TryGetValue(name, out v) ? (Color)v : Color.white; }
+        public void SetFloat(string name, float value) { properties[name] = value; }
+        public float GetFloat(string name) { object v; return properties.TryGetValue(name, out v) ? (float)v : 0f; }
+    }
+}

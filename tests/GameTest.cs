@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Velnotia.Tests
+{
+    /// <summary>
+    /// Each test starts the game anew: a reset engine, an empty PlayerPrefs folder and the game's
+    /// static state as a new process has it.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "velnotia-tests", Guid.NewGuid().ToString("N"));
+
+        protected GameTest()
+        {
+            Restart();
+        }
+
+        /// <summary>
+        /// A restart of the game on the same PlayerPrefs folder: the engine anew, and what a new
+        /// process would not have: the behaviours' static state, static event subscribers and
+        /// RpgData's caches.
+        /// </summary>
+        protected void Restart()
+        {
+            EngineLoop.Reset(DataPath);
+            foreach (var type in typeof(RpgData).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+            {
+                bool behaviour = typeof(UnityEngine.Object).IsAssignableFrom(type);
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsLiteral || f.IsInitOnly || f.FieldType == typeof(UnityLogger.ILog)) continue;
+                    if (type == typeof(RpgData) && f.Name.EndsWith("Cache"))
+                    {
+                        f.SetValue(null, f.FieldType.IsValueType ? Convert.ChangeType(-1, f.FieldType) : null);
+                    }
+                    else if (behaviour || typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    {
+                        f.SetValue(null, null);
+                    }
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+        }
+    }
+}

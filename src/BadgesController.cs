@@ -53,14 +53,16 @@ public class BadgesController : MonoBehaviour
     {
         // Exact equality makes each kill badge fire only on the kill that reaches the count, and
         // never again on later kills.
-        if (RpgData.TotalKilled == 1)
+        // Mended: RpgData raises this once per kill mission with the same total, so without the
+        // type check each kill badge paid and showed twice.
+        if (missionType == MissionType.KILLED_FIRST && RpgData.TotalKilled == 1)
         {
             var data = GetBadgetData(MissionType.KILLED_FIRST);
             RewardForCompletion(data);
             Velnotia.BadgeUIController.Instance.ShowBadgeNotification(data);
         }
 
-        if (RpgData.TotalKilled == 20)
+        if (missionType == MissionType.KILLED_20 && RpgData.TotalKilled == 20)
         {
             var data = GetBadgetData(MissionType.KILLED_20);
             RewardForCompletion(data);
@@ -117,7 +119,8 @@ public class BadgesController : MonoBehaviour
             case MissionType.OPEN_LAGUNA:
                 return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_DECOR_LAGUNA);
             case MissionType.SECOND_FLOOR:
-                return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_DECOR_SKELETON);
+                // Mended: tested the skeleton, while building the bridge raises SECOND_FLOOR.
+                return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_BRIDGE_SECOND_FLOOR);
             case MissionType.OPEN_SKELETON:
                 return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_DECOR_SKELETON);
             case MissionType.TUTORIAL:

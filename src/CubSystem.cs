@@ -4,7 +4,8 @@ using Velnotia;
 
 /// <summary>
 /// Rules of the family's cubs over CubDatabase: a stat bar is the time left on its timer (hunger
-/// 24 h, joy 12 h, health 24 h past the later of both); feeding and play refill them, and care
+/// 24 h, joy 12 h, health 12 h past the first of both to run out, so every timer fits the 24 h that
+/// UITimer shows); feeding and play refill them, and care
 /// given while the cub needs it (hunger bar not full, joy bar under half) grows the cub until its
 /// progress reaches 1.
 /// </summary>
@@ -14,8 +15,8 @@ public static class CubSystem
     private const long Hour = 60L * 60 * 1000;
     private const long HungerPeriod = 24 * Hour;
     private const long JoyPeriod = 12 * Hour;
-    private const long HealthGrace = 24 * Hour;
-    private const long HealthPeriod = HungerPeriod + HealthGrace;
+    private const long HealthGrace = 12 * Hour;
+    private const long HealthPeriod = JoyPeriod + HealthGrace;
     private const float FeedProgress = 0.025f;
     private const float PlayProgress = 0.05f;
 
@@ -140,7 +141,7 @@ public static class CubSystem
 
     private static void UpdateHealTime(CubData data)
     {
-        data.healTime = Math.Max(data.hungerTime, data.joyTime) + HealthGrace;
+        data.healTime = Math.Min(data.hungerTime, data.joyTime) + HealthGrace;
     }
 
     private static void UpdateLevels(CubData data, long now)

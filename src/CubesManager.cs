@@ -25,21 +25,10 @@ public class CubesManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The scene cub whose CubIdHolder carries the current id, or null when none is spawned.
+    /// The current cub's object that CubesCreator spawned (the menu copy carries the same id).
     /// </summary>
     public CubController CurrentCub
     {
-        get
-        {
-            var id = CurrentCubId.ToString();
-            foreach (CubIdHolder holder in FindObjectsOfType(typeof(CubIdHolder)))
-            {
-                if (holder.Id == id)
-                {
-                    return holder.GetComponent<CubController>();
-                }
-            }
-            return null;
-        }
+        get { return Velnotia.CubesCreator.Instance.GetCub(CurrentCubId).GetComponent<CubController>(); }
     }
 }

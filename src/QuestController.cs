@@ -144,8 +144,9 @@ public class QuestController : MonoBehaviour
         int count = PlayerPrefs.GetInt("velnotia_questsys_count_" + questId + "_" + itemName, 0);
         count++;
         PlayerPrefs.SetInt("velnotia_questsys_count_" + questId + "_" + itemName, count);
-        // Invoked without a null check, so it throws if nothing has subscribed.
-        OnQuestItemIncreased();
+        // Mended: invoked without a null check it threw, as nothing subscribes, and the quest
+        // never completed.
+        if (OnQuestItemIncreased != null) OnQuestItemIncreased();
     }
 
     public int GetOBjectCount(string questId, string itemName)

@@ -8,7 +8,8 @@ using UnityEngine.UI;
 public class RpgData
 {
     public const string ModelId = "player";
-    public const int BundlesVersion = 1;
+    // AssetBundleManager deletes v1..v5 as old bundle folders on start and v6 when the list's version rises.
+    public const int BundlesVersion = 6;
 
     public static bool PurchasedSeasonPass 
     {
@@ -246,7 +247,8 @@ public class RpgData
         {
             _musicLvlCache = value;
             Velnotia.RpgDataUtils.SetFloat("velnotia_music_level", value);
-            OnMusicChanged();
+            // Mended: nothing listens for music changes, so the unchecked call threw on every set.
+            if (OnMusicChanged != null) OnMusicChanged();
         }
     }
 

@@ -4,6 +4,12 @@ using DigitalRuby.WeatherMaker;
 
 public class WeatherController : MonoBehaviour
 {
+    // Joined here: nothing else called WeatherManager, so a scene's weather was never set.
+    private void Start()
+    {
+        WeatherManager.SetRandomWeather();
+    }
+
     private void OnEnable()
     {
         RpgData.OnCameraModeChanged += OnCameraModeChanged;

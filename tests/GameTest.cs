@@ -24,8 +24,8 @@ namespace Velnotia.Tests
 
         /// <summary>
         /// A restart of the game on the same PlayerPrefs folder: the engine anew, and what a new
-        /// process would not have: the behaviours' static state, static event subscribers and
-        /// RpgData's caches.
+        /// process would not have: the behaviours' static state, static event subscribers, static
+        /// registries and RpgData's caches.
         /// </summary>
         protected void Restart()
         {
@@ -35,6 +35,7 @@ namespace Velnotia.Tests
                 bool behaviour = typeof(UnityEngine.Object).IsAssignableFrom(type);
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    if (f.IsInitOnly && typeof(System.Collections.IDictionary).IsAssignableFrom(f.FieldType)) ((System.Collections.IDictionary)f.GetValue(null)).Clear();
                     if (f.IsLiteral || f.IsInitOnly || f.FieldType == typeof(UnityLogger.ILog)) continue;
                     if (type == typeof(RpgData) && f.Name.EndsWith("Cache"))
                     {

@@ -34,7 +34,6 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET";
 
-        private static readonly HttpClient client = new HttpClient();
         private Task task;
         private UnityWebRequestAsyncOperation operation;
 
@@ -84,6 +83,8 @@ namespace UnityEngine.Networking
         {
             try
             {
+                // A client per request, so the proxy setting in force at the time is used.
+                using (var client = new HttpClient())
                 using (var request = new HttpRequestMessage(new HttpMethod(method), url))
                 using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false))
                 {

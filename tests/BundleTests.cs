@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using CdnStandIn;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Velnotia.Tests
+{
+    /// <summary>The CDN stand-in on a folder of this test, which the proxy setting points every HTTP client at while it runs.</summary>
+    internal sealed class LocalCdn : IDisposable
+    {
+        private readonly CdnServer _server;
+        private readonly IWebProxy _proxy = HttpClient.DefaultProxy, _webProxy = WebRequest.DefaultWebProxy;
+
+        public LocalCdn(string root)
+        {
+            NewRun();
+            _server = new CdnServer(root);
+            HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy(_server.ProxyUrl);
+        }
+
+        // BundleUtils keeps the folders of the persistentDataPath that its static constructor saw first; a new run sees this test's.
+        public static void NewRun()
+        {
+            string dir = Application.persistentDataPath + "/Bundles";
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+            typeof(BundleUtils).GetField("_bundlesDir", flags).SetValue(null, dir);
+            typeof(BundleUtils).GetField("_bundlesDirWithVersion", flags).SetValue(null, dir + "/v" + RpgData.BundlesVersion);
+            BundleUtils.CreateBundlesSubdir();
+        }
+
+        public void Dispose()
+        {
+            HttpClient.DefaultProxy = _proxy;
+            WebRequest.DefaultWebProxy = _webProxy;
+            _server.Dispose();
+        }
+    }
+
+    /// <summary>Job 22: extra locations, served by the CDN stand-in that the proxy setting points the CDN hosts at.</summary>
+    public class BundleTests : GameTest, IDisposable
+    {
+        private const string Dir = "games/com.velnotia.game/bundles/linuxplayer/v6/";
+        private readonly LocalCdn _cdn;
+        private readonly List<string> _log = new List<string>();
+        private LoadSceneUI _loadUi;
+
+        public BundleTests()
+        {
+            _cdn = new LocalCdn(Path.Combine(DataPath, "cdn"));
+            Application.logMessageReceived += OnLog;
+        }
+
+        void IDisposable.Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            _cdn.Dispose();
+            Dispose();
+        }
+
+        private void OnLog(string message, string stack, LogType type) { _log.Add(message); }
+
+        // A CDN host's folder holding one location: list, descriptor (with the given MD5 or the bundle's own), bundle and icon.
+        private void Publish(string host, int price, string md5 = null)
+        {
+            string dir = Path.Combine(DataPath, "cdn", host, Dir);
+            Directory.CreateDirectory(Path.Combine(dir, "forest"));
+            File.WriteAllText(Path.Combine(dir, "list"), "{\"bundles\":[{\"name\":\"forest\",\"descName\":\"ForestKey\",\"price\":" + price + "}],\"version\":1}");
+            byte[] bundle = System.Text.Encoding.ASCII.GetBytes("UnityFS\0Assets/Bundles/ForestIsland.unity\0");
+            File.WriteAllBytes(Path.Combine(dir, "forest/forest.bundle"), bundle);
+            md5 = md5 ?? string.Concat(System.Security.Cryptography.MD5.HashData(bundle).Select(b => b.ToString("x2")));
+            File.WriteAllText(Path.Combine(dir, "forest/forest.desc"), "{\"Md5Hash\":\"" + md5 + "\"}");
+            File.WriteAllBytes(Path.Combine(dir, "forest/forest.icon"), new Texture2D(4, 4).EncodeToPNG());
+        }
+
+        private static GameObject Prefab(string path, GameObject parent = null)
+        {
+            var go = UnityEngine.Resources.Load<GameObject>("Test/" + path);
+            if (parent != null) go.transform.SetParent(parent.transform);
+            return go;
+        }
+
+        // The host's part: the bundle manager of the loading scene, the loader, and a game scene's location list and download window.
+        private BundleListViewController BuildScene()
+        {
+            EngineLoop.SceneBuilder = scene =>
+            {
+                if (scene == "LoadScene")
+                    new GameObject("Loader").AddComponent<LoadingSceneController>().progressBar = new GameObject("Bar").AddComponent<ProgressBar>();
+            };
+            new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+
+            var row = Prefab("BundleView");
+            row.AddComponent<RectTransform>();
+            var view = row.AddComponent<BundleView>();
+            view.icon = Prefab("BundleView/Icon", row).AddComponent<Image>();
+            view.sceneDesc = Prefab("BundleView/Desc", row).AddComponent<Text>();
+            view.downloadButton = Prefab("BundleView/Download", row).AddComponent<Button>();
+            view.playButton = Prefab("BundleView/Play", row).AddComponent<Button>();
+            view.buyButton = Prefab("BundleView/Buy", row).AddComponent<Button>();
+            view.buyButton.gameObject.AddComponent<Text>();
+
+            var list = new GameObject("BundleList").AddComponent<BundleListViewController>();
+            list.window = new GameObject("Window");
+            list.scrollBar = new GameObject("Scroll").AddComponent<Scrollbar>();
+            list.viewPrefab = row;
+            list.listContent = new GameObject("Content").AddComponent<RectTransform>();
+            list.staticScenes = new GameObject[0];
+            list.infoWidnow = new GameObject("Info");
+            list.infoWidnow.SetActive(false);
+            list.infoWidnowtext = list.infoWidnow.AddComponent<I2.Loc.Localize>();
+            list.shopButton = new GameObject("Shop");
+
+            _loadUi = new GameObject("LoadSceneUI").AddComponent<LoadSceneUI>();
+            _loadUi.BundleLoadWindow = new GameObject("LoadWindow");
+            _loadUi.progressSlider = new GameObject("Progress").AddComponent<ProgressBarGradient>();
+            _loadUi.progressSlider.progressBar = new GameObject("Fill").AddComponent<Image>();
+            _loadUi.downloadBtn = new GameObject("DownloadBtn");
+            _loadUi.playBtn = new GameObject("PlayBtn");
+            _loadUi.cancelBtn = new GameObject("CancelBtn");
+            _loadUi.errorMsg = new GameObject("Error");
+            return list;
+        }
+
+        private static BundleView Row()
+        {
+            BundleView row = null;
+            Assert.True(EngineLoop.RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<BundleView>().FirstOrDefault(v => v.bundleName == "forest" && v.icon.sprite != null)) != null, 600));
+            EngineLoop.Frame();
+            return row;
+        }
+
+        [Fact]
+        public void LocationIsListedBoughtDownloadedAndPlayed()
+        {
+            Publish("primary-cdn.example", 300);
+            var list = BuildScene();
+            var row = Row();
+            Assert.Equal("ForestKey", row.sceneDesc.text);
+            Assert.True(row.buyButton.gameObject.activeSelf);
+
+            row.buyButton.onClick.Invoke();
+            Assert.True(list.infoWidnow.activeSelf && list.shopButton.activeSelf);
+            Assert.Equal("NotEnoughCoinsKey", list.infoWidnowtext.mTerm);
+
+            RpgData.AddCoins(500);
+            row.buyButton.onClick.Invoke();
+            Assert.Equal(200, RpgData.CoinsAmount);
+            Assert.True(row.downloadButton.gameObject.activeSelf && !row.buyButton.gameObject.activeSelf);
+
+            row.downloadButton.onClick.Invoke();
+            Assert.True(_loadUi.BundleLoadWindow.activeSelf && _loadUi.downloadBtn.activeSelf);
+            _loadUi.StartDownload();
+            Assert.True(_loadUi.progressSlider.gameObject.activeSelf);
+
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ForestIsland", 900));
+            Assert.Equal("forest", AssetBundleManager.Instance.LoadedBundleName);
+            Assert.True(BundleUtils.BundleExistsAndValid("forest"));
+
+            Restart();
+            LocalCdn.NewRun();
+            Assert.True(BundleUtils.IsBundlePurchased("forest") && BundleUtils.BundleExistsAndValid("forest"));
+        }
+
+        [Fact]
+        public void SecondCdnServesWhenFirstIsDownAndBundleNotMatchingItsMd5IsRefused()
+        {
+            Publish("backup-cdn.example", 0, md5: "0123456789abcdef0123456789abcdef");
+            BuildScene();
+            var row = Row();
+            Assert.True(row.downloadButton.gameObject.activeSelf);
+
+            row.downloadButton.onClick.Invoke();
+            _loadUi.StartDownload();
+            Assert.True(EngineLoop.RunUntil(() => _loadUi.errorMsg.activeSelf, 900));
+            Assert.False(BundleUtils.BundleExistsAndValid("forest"));
+
+            _loadUi.PlayBtn();
+            EngineLoop.Run(1f);
+            Assert.Contains("Trying to load not valid bundle", string.Join("\n", _log));
+            Assert.Equal("Untitled", SceneManager.GetActiveScene().name);
+            Assert.Equal(string.Empty, AssetBundleManager.Instance.LoadedBundleName);
+        }
+    }
+}

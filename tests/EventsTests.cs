@@ -1,0 +1,687 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Velnotia;
+using Xunit;
+
+namespace Velnotia.Tests
+{
+    public class EventsTests : GameTest, IDisposable
+    {
+        private readonly List<string> _log = new List<string>();
+
+        public EventsTests()
+        {
+            Application.logMessageReceived += OnLog;
+        }
+
+        private void OnLog(string message, string stack, LogType type)
+        {
+            _log.Add(type + ": " + message);
+        }
+
+        void IDisposable.Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            Dispose();
+        }
+
+        private static T Add<T>(string name) where T : Component
+        {
+            return new GameObject(name).AddComponent<T>();
+        }
+
+        private static void SetField(object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        private static long NowMs()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        }
+
+        private static CoinsUIController CoinsBar()
+        {
+            var go = Window("CoinsBar");
+            var bar = go.AddComponent<CoinsUIController>();
+            bar.CoinsLabel = Add<Text>("Coins");
+            bar.MeatLabel = Add<Text>("Meat");
+            bar.CoinIcon = Add<Animator>("CoinIcon");
+            bar.MeatIcon = Add<Animator>("MeatIcon");
+            go.SetActive(true);
+            return bar;
+        }
+
+        private static PerkController Perk(string id, PerkController.PerkType type, int secondsPerPerk)
+        {
+            var perk = Add<PerkController>("Perk_" + id);
+            perk.Id = id;
+            perk.Type = type;
+            perk.SecondsPerPerk = secondsPerPerk;
+            return perk;
+        }
+
+        private static RpgPlayerController Player()
+        {
+            if (GameController.Instance == null) Add<GameController>("GameController");
+            var go = new GameObject("Player");
+            go.SetActive(false);
+            go.AddComponent<ObjectId>().Id = "player";
+            go.AddComponent<Velnotia.SimEngine.Stats>();
+            go.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300 };
+            go.AddComponent<PlayerLiveSystem>();
+            go.AddComponent<Animator>();
+            go.AddComponent<BoxCollider>();
+            var player = go.AddComponent<RpgPlayerController>();
+            player.enabled = false; // only its RPG parts take rewards here
+            var bar = Add<PlayerBarUIController>("PlayerBar");
+            bar.playerLevelLabel = Add<Text>("Level");
+            bar.playerHpLabel = Add<Text>("Hp");
+            bar.playerManaLabel = Add<Text>("Mana");
+            bar.playerHpBar = Add<ProgressBar>("HpBar");
+            bar.playerManaBar = Add<ProgressBar>("ManaBar");
+            bar.Paw = new GameObject("Paw");
+            bar.OuterGlow = new GameObject("Glow");
+            go.SetActive(true);
+            return player;
+        }
+
+        private static GameObject BossPrefab(string name)
+        {
+            var prefab = Resources.Load<GameObject>("SnowBosses/" + name);
+            prefab.AddComponent<Velnotia.SimEngine.Stats>().name = name;
+            prefab.AddComponent<Velnotia.SimEngine.LiveSystem>();
+            prefab.AddComponent<Animator>();
+            prefab.AddComponent<AnimalBehaviorTest>();
+            prefab.AddComponent<BoxCollider>();
+            prefab.AddComponent<MobAi>();
+            prefab.AddComponent<SnowEventBoss>();
+            return prefab;
+        }
+
+        private static GameObject Window(string name)
+        {
+            var w = new GameObject(name);
+            w.SetActive(false);
+            return w;
+        }
+
+        private static SnowmanBossController SnowEvent()
+        {
+            var go = new GameObject("SnowEvent");
+            go.SetActive(false);
+            var ev = go.AddComponent<SnowmanBossController>();
+            ev.FirstTimeWindow = Window("FirstTime");
+            ev.snowmenPrefabs = new[] { BossPrefab("SnowmanA"), BossPrefab("SnowmanB") };
+            ev.spawnPoints = new[] { new GameObject("SpawnA").transform, new GameObject("SpawnB").transform };
+            ev.spawnPoints[1].position = new Vector3(10, 0, 0);
+            ev.chest = Add<DailyChestController>("Chest");
+            ev.chest.animator = ev.chest.gameObject.AddComponent<Animator>();
+            ev.timeLeftWindow = Window("TimeLeft");
+            ev.hoursLabel = Add<Text>("Hours");
+            ev.minutesLabel = Add<Text>("Minutes");
+            ev.questInProgresWindow = Window("InProgress");
+            ev.rewardWindow = Window("Reward");
+            go.SetActive(true);
+            return ev;
+        }
+
+        private static List<SnowEventBoss> Bosses()
+        {
+            return new List<SnowEventBoss>(UnityEngine.Object.FindObjectsOfType<SnowEventBoss>());
+        }
+
+        // Job 26: the event spawns its bosses, each death is saved, the last one completes it and the chest pays once.
+        [Fact]
+        public void SnowBossesKilledCompleteTheEventAndTheChestOpensOnce()
+        {
+            var player = Player();
+            var ev = SnowEvent();
+            EngineLoop.Run(0.1f);
+            Assert.True(ev.FirstTimeWindow.activeSelf);
+            var bosses = Bosses();
+            Assert.Equal(2, bosses.Count);
+
+            bosses[0].GetComponent<MobAi>().LS.takeDamage(1000);
+            EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
+            Assert.True(ev.questInProgresWindow.activeSelf);
+
+            bosses[1].GetComponent<MobAi>().LS.takeDamage(1000);
+            Assert.True(ev.EventCompleted());
+            EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
+            EngineLoop.Run(2.1f);
+            Assert.True(ev.rewardWindow.activeSelf);
+            Assert.True(ev.chest.animator.IsTriggerSet("HasOpened"));
+            ev.RewardCoins();
+            Assert.Equal(700, RpgData.CoinsAmount);
+
+            EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
+            Assert.True(ev.timeLeftWindow.activeSelf);
+            Assert.Equal("23", ev.hoursLabel.text);
+        }
+
+        [Fact]
+        public void SnowEventKeepsKillsAcrossRestartsAndComesBackAfterADay()
+        {
+            Player();
+            SnowEvent();
+            EngineLoop.Run(0.1f);
+            Bosses()[0].GetComponent<MobAi>().LS.takeDamage(1000);
+
+            Restart();
+            Player();
+            var ev = SnowEvent();
+            EngineLoop.Run(0.1f);
+            Assert.False(ev.FirstTimeWindow.activeSelf);
+            Assert.Equal("SnowmanB", Assert.Single(Bosses()).GetComponent<Velnotia.SimEngine.Stats>().name);
+            Bosses()[0].GetComponent<MobAi>().LS.takeDamage(1000);
+
+            Restart();
+            Player();
+            ev = SnowEvent();
+            EngineLoop.Run(0.1f);
+            Assert.Empty(Bosses());
+            Assert.True(ev.chest.animator.IsTriggerSet("HasOpened"));
+
+            long dayAgo = DateTime.Now.AddHours(-24.5).Ticks / TimeSpan.TicksPerMillisecond;
+            RpgDataUtils.SetString("velnotia_snowevent_lasttime", dayAgo.ToString());
+            Restart();
+            Player();
+            ev = SnowEvent();
+            EngineLoop.Run(0.1f);
+            Assert.Equal(2, Bosses().Count);
+            Assert.False(ev.EventCompleted());
+        }
+
+        private static ExtraCoinsUIController ExtraCoinsWindow(out ExtraCoinsItem fb, out ExtraCoinsItem vk)
+        {
+            var money = Window("ReceiveMoney").AddComponent<InfoAboutReceiveMoney>();
+            money.Root = Window("MoneyRoot");
+            money.text = Add<Text>("MoneyText");
+            money.text.gameObject.AddComponent<I2.Loc.Localize>();
+            money.Gold = Window("Gold");
+            money.Meat = Window("Meat");
+            money.gameObject.SetActive(true);
+
+            var window = Add<ExtraCoinsUIController>("ExtraCoins");
+            window.Root = new GameObject("ExtraCoinsRoot");
+            fb = Window("FB").AddComponent<ExtraCoinsItem>();
+            vk = Window("VK").AddComponent<ExtraCoinsItem>();
+            fb.BonusType = ExtraCoinsUIController.BonusType.Facebook;
+            vk.BonusType = ExtraCoinsUIController.BonusType.VK;
+            fb.CoinsAmount = 50;
+            vk.CoinsAmount = 30;
+            foreach (var item in new[] { fb, vk })
+            {
+                item.CoinsLable = Add<Text>("Label");
+                item.gameObject.SetActive(true);
+            }
+            SetField(window, "_extraCoinsItems", new List<ExtraCoinsItem> { fb, vk });
+            return window;
+        }
+
+        // Job 27: a link's bonus is paid after its page is opened, and saved as taken.
+        [Fact]
+        public void ExtraCoinsLinkOpensItsPageAndPaysItsBonus()
+        {
+            ExtraCoinsItem fb, vk;
+            var window = ExtraCoinsWindow(out fb, out vk);
+            EngineLoop.Frame();
+            Assert.Equal("50", fb.CoinsLable.text);
+
+            fb.OnClick();
+            Assert.Contains("Log: OpenURL: https://www.facebook.com/SampleStudioOfficial", _log);
+            Assert.False(fb.gameObject.activeSelf);
+            Assert.Equal(0, RpgData.CoinsAmount);
+            EngineLoop.Run(1.3f);
+            Assert.Equal(50, RpgData.CoinsAmount);
+            Assert.True(InfoAboutReceiveMoney.Instance.Root.activeSelf);
+            Assert.True(window.Root.activeSelf);
+
+            Restart();
+            Assert.True(RpgData.ReceivedExtraCoinsFB);
+            Assert.False(RpgData.ReceivedExtraCoinsVK);
+        }
+
+        [Fact]
+        public void ExtraCoinsWindowClosesWhenAllAreTakenAndStopsAfterFiveShowings()
+        {
+            ExtraCoinsItem fb, vk;
+            var window = ExtraCoinsWindow(out fb, out vk);
+            EngineLoop.Frame();
+            fb.OnClick();
+            vk.OnClick();
+            Assert.Contains("Log: OpenURL: https://vk.com/samplestudio", _log);
+            Assert.False(window.Root.activeSelf);
+            Assert.False(window.ExtraCoinsItemsAvailable());
+            EngineLoop.Run(1.3f);
+            Assert.Equal(80, RpgData.CoinsAmount);
+
+            Assert.False(window.IsUserAnnoyed());
+            for (int i = 0; i < 4; i++) window.Close();
+            Assert.True(window.IsUserAnnoyed());
+        }
+
+        // Job 27: the rate window sends the player to the store page and is not offered again.
+        [Fact]
+        public void RateUsOpensTheStorePageAndRemembersTheGameWasRated()
+        {
+            var rate = Add<RateUsUIController>("RateUs");
+            rate.Root = Window("RateRoot");
+            rate.windowElements = new[] { Window("Stars"), Window("Text") };
+            EngineLoop.Frame();
+            Assert.False(RpgData.IsRated);
+
+            RateUsUIController.Instance.Open();
+            Assert.True(rate.Root.activeSelf);
+            Assert.True(rate.windowElements[1].activeSelf);
+            rate.OpenPlayMarketLink();
+
+            Assert.Contains("Log: OpenURL: market://details?id=com.velnotia.game", _log);
+            Assert.False(rate.Root.activeSelf);
+            Restart();
+            Assert.True(RpgData.IsRated);
+        }
+
+        private static CutSceneController CutScenes(params string[] phraseKeys)
+        {
+            var go = Window("CutScene");
+            go.AddComponent<AudioSource>();
+            var cs = go.AddComponent<CutSceneController>();
+            var stage = Window("Stage");
+            cs.animator = new GameObject("Actors").AddComponent<Animator>();
+            cs.animator.transform.SetParent(stage.transform);
+            cs.masterAnimator = Add<Animator>("Master");
+            cs.master = cs.masterAnimator.gameObject;
+            cs.mainCanvas = Add<Canvas>("MainCanvas");
+            cs.textBoxObj = Window("TextBox");
+            cs.boxText = Add<Text>("BoxText");
+            cs.nextBtn = Add<Button>("Next");
+            cs.RenderCamera = Add<Camera>("RenderCamera");
+            cs.data = ScriptableObject.CreateInstance<CutsceneData>();
+            cs.data.data = Array.ConvertAll(phraseKeys, k => new PhraseData { phraseKey = k, audioLength = 0.5f });
+            go.SetActive(true);
+            return cs;
+        }
+
+        private static GameTutorialUIController TutorialUI(params TutorialElement[] elements)
+        {
+            var quests = Window("QuestWindow").AddComponent<QuestWindowUIController>();
+            quests.Root = new GameObject("QuestRoot");
+            quests.Root.AddComponent<ShowableWindow>();
+            quests.ShowBtn = Add<Button>("ShowQuests");
+            quests.CloseBtn = Add<Button>("CloseQuests");
+            quests.gameObject.SetActive(true);
+
+            var go = Window("TutorialCanvas");
+            go.AddComponent<Animator>();
+            var ui = go.AddComponent<GameTutorialUIController>();
+            ui.RootDescriptionWindow = Window("Hint");
+            ui.TakeToDesertButton = Window("ToDesert");
+            ui.ShowQuestsBtn = new GameObject("QuestsBtn");
+            ui.Joystick = Add<CnControls.SimpleJoystick>("Joystick");
+            ui.Description = Add<Text>("HintText").gameObject.AddComponent<I2.Loc.Localize>();
+            ui.tutorialElements = elements;
+            go.SetActive(true);
+            return ui;
+        }
+
+        private static TutorialElement Step(string name, string hint)
+        {
+            return new TutorialElement { name = name, objects = new[] { Window(name + "Arrow") }, overlay = Window(name + "Overlay"), delay = 0.5f, HintDescKey = hint };
+        }
+
+        // Job 28: the tutorial plays a dialog, then a hint, then ends the tutorial and takes the player to the island.
+        [Fact]
+        public void TutorialPlaysItsBlocksInOrderAndEndsTheTutorial()
+        {
+            Add<GeneralActions>("GeneralActions");
+            var quests = Window("Quests").AddComponent<SimpleQuestSystem>();
+            quests.questDb = new SimpleQuestSystem.SimpleQuest[0];
+            quests.gameObject.SetActive(true);
+            var cs = CutScenes("Intro_1", "Intro_2");
+            var move = Step("Move", "MoveHint");
+            var ui = TutorialUI(move, Step("EndTutorial", null));
+            var go = Window("Tutorial");
+            var tutorial = go.AddComponent<TutorialController>();
+            tutorial.dialogs = new[] { new CutSceneDialog { dialogName = "Intro", phraseKeys = new[] { "Intro_1", "Intro_2" } } };
+            tutorial.elements = new[]
+            {
+                new TutorialController.TurorialBlock { showInSeconds = 0.5f, Type = TutorialController.PartType.CutScene, Key = "Intro" },
+                new TutorialController.TurorialBlock { Type = TutorialController.PartType.TutorialBlock, Key = "Move" },
+                new TutorialController.TurorialBlock { Type = TutorialController.PartType.TutorialBlock, Key = "EndTutorial" },
+            };
+            go.SetActive(true);
+
+            EngineLoop.Run(3f);
+            Assert.True(cs.textBoxObj.activeSelf);
+            Assert.StartsWith("Intro_1", cs.boxText.text);
+            Assert.False(ui.Joystick.gameObject.activeSelf);
+            cs.nextBtn.onClick.Invoke();
+            EngineLoop.Run(1f);
+            Assert.StartsWith("Intro_2", cs.boxText.text);
+            cs.nextBtn.onClick.Invoke();
+            Assert.False(cs.textBoxObj.activeSelf);
+            Assert.True(ui.Joystick.gameObject.activeSelf);
+
+            EngineLoop.Run(1f);
+            Assert.True(move.objects[0].activeSelf);
+            Assert.True(move.overlay.activeSelf);
+            Assert.True(ui.RootDescriptionWindow.activeSelf);
+            Assert.Equal("MoveHint", ui.Description.GetComponent<Text>().text);
+            Assert.False(RpgData.IsGameTutorialEnded);
+
+            ui.OnJoystickBtnOverlay();
+            Assert.False(move.overlay.activeSelf);
+            Assert.True(RpgData.IsGameTutorialEnded);
+            EngineLoop.Run(2.5f);
+            Assert.Equal("LoadScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void TipsShowTheNextTipOnEachStartAndWrapAround()
+        {
+            var shown = new List<string>();
+            for (int run = 0; run < 3; run++)
+            {
+                if (run > 0) Restart();
+                var tips = Add<TipsController>("Tips");
+                tips.TipText = Add<Text>("TipText").gameObject.AddComponent<I2.Loc.Localize>();
+                tips.Tips = new[]
+                {
+                    new TipsController.Tip { TipTextKey = "TipEat", TipObject = Window("EatPic") },
+                    new TipsController.Tip { TipTextKey = "TipDrink", TipObject = Window("DrinkPic") },
+                };
+                EngineLoop.Frame();
+                Assert.Single(tips.Tips, t => t.TipObject.activeSelf);
+                shown.Add(tips.TipText.GetComponent<Text>().text);
+            }
+            Assert.Equal(new[] { "TipEat", "TipDrink", "TipEat" }, shown);
+        }
+
+        [Fact]
+        public void TutorialStepWithAnUnknownKeyIsReportedAndShowsNothing()
+        {
+            var ui = TutorialUI(Step("Move", "MoveHint"));
+            EngineLoop.Frame();
+            ui.ShowElement("Mvoe");
+            EngineLoop.Run(1f);
+            Assert.Contains("Error: Tutorial element with key [Mvoe] not found", _log);
+            Assert.False(ui.tutorialElements[0].overlay.activeSelf);
+            Assert.False(ui.RootDescriptionWindow.activeSelf);
+        }
+
+        private static HomeCutSceneController HomeCutScenes()
+        {
+            var home = Window("HomeCutScenes").AddComponent<HomeCutSceneController>();
+            home.dialogs = new[]
+            {
+                new CutSceneDialog { dialogName = "HomeIntro", phraseKeys = new[] { "HomeIntro_1" } },
+                new CutSceneDialog { dialogName = "BreedIntro", phraseKeys = new[] { "BreedIntro_1" } },
+                new CutSceneDialog { dialogName = "ChickensInfo", phraseKeys = new[] { "Chickens_1" } },
+            };
+            home.gameObject.SetActive(true);
+            return home;
+        }
+
+        [Fact]
+        public void HomeDialogsAreQueuedOnceEachAndBuyingChickensTellsAboutThem()
+        {
+            RpgData.FindMate = true;
+            Player();
+            var cs = CutScenes("HomeIntro_1", "BreedIntro_1", "Chickens_1");
+            HomeCutScenes();
+            EngineLoop.Run(3f);
+            Assert.StartsWith("HomeIntro_1", cs.boxText.text);
+            cs.nextBtn.onClick.Invoke();
+            EngineLoop.Run(4.5f);
+            Assert.StartsWith("BreedIntro_1", cs.boxText.text);
+            cs.nextBtn.onClick.Invoke();
+            EngineLoop.Run(4f);
+            Assert.False(cs.textBoxObj.activeSelf);
+
+            Restart();
+            Player();
+            cs = CutScenes("HomeIntro_1", "BreedIntro_1", "Chickens_1");
+            HomeCutScenes();
+            EngineLoop.Run(4f);
+            Assert.False(cs.textBoxObj.activeSelf);
+            RpgData.BuildHomeElement(HomeItemType.ISLAND_CHICKENS, 30);
+            EngineLoop.Run(2.5f);
+            Assert.StartsWith("Chickens_1", cs.boxText.text);
+        }
+
+        // Job 29: the booth pauses the game, places the tripod, takes a picture into the view and resumes.
+        [Fact]
+        public void PhotoBoothTakesAPictureFromThePlacedTripodAndResumesTheGame()
+        {
+            var player = Player();
+            player.transform.position = new Vector3(5, 0, 5);
+            bool paused = false;
+            GameController.Instance.OnPaused += () => paused = true;
+            GameController.Instance.OnResumed += () => paused = false;
+            var booth = Add<PhotoBoothController>("PhotoBooth");
+            booth.mainCanvas = Add<Canvas>("MainCanvas");
+            booth.boothCanvas = Window("BoothCanvas").AddComponent<Canvas>();
+            booth.mainCam = Add<Camera>("MainCamera");
+            booth.orbitalCamera = Window("OrbitCamera").AddComponent<Camera>();
+            booth.orbitalCamera.gameObject.AddComponent<GE_OrbitCamera>();
+            booth.tripod = Window("Tripod");
+            booth.tripod.AddComponent<BoxCollider>();
+            var tc = booth.tripod.AddComponent<TripodController>();
+            tc.tripodCam = Window("TripodCam").AddComponent<Camera>();
+            tc.tripodBody = new GameObject("TripodBody");
+            booth.placeBtn = Window("Place").AddComponent<Button>();
+            booth.camFocus = Add<Image>("Focus");
+            booth.orbitModBtn = Window("OrbitMode");
+            booth.tripodModBtn = new GameObject("TripodMode");
+            booth.picsPanel = Window("Pics");
+            booth.picData = Add<Image>("Pic");
+            EngineLoop.Frame();
+
+            booth.EnterBooth();
+            Assert.True(paused);
+            Assert.False(GameController.Instance.IsRunning);
+            Assert.True(booth.boothCanvas.gameObject.activeSelf);
+            Assert.False(booth.mainCanvas.gameObject.activeSelf);
+            Assert.True(booth.orbitalCamera.gameObject.activeSelf);
+            Assert.Same(player.transform, booth.orbitalCamera.GetComponent<GE_OrbitCamera>().m_Target);
+
+            booth.EnableTripodMode();
+            Assert.True(booth.tripod.activeSelf);
+            Assert.Equal(new Vector3(5, 0, 6.5f), booth.tripod.transform.position);
+            booth.PlaceBtn();
+            Assert.True(tc.tripodCam.gameObject.activeSelf);
+            Assert.False(tc.tripodBody.activeSelf);
+            Assert.False(booth.orbitalCamera.gameObject.activeSelf);
+
+            booth.TakePic();
+            EngineLoop.Frame();
+            Assert.True(booth.picsPanel.activeSelf);
+            Assert.Equal(400, booth.picData.sprite.texture.width);
+            Assert.Null(tc.tripodCam.targetTexture);
+
+            booth.LeaveBooth();
+            Assert.False(paused);
+            Assert.True(booth.mainCanvas.gameObject.activeSelf);
+            Assert.True(booth.mainCam.gameObject.activeSelf);
+            Assert.False(booth.tripod.activeSelf);
+            Assert.True(booth.tripod.GetComponent<Collider>().enabled);
+        }
+
+        private static DayNightCycle Sky(bool realTime, float progress)
+        {
+            var cycle = Window("Sky").AddComponent<DayNightCycle>();
+            cycle.dayColor = Color.white;
+            cycle.nightColor = Color.black;
+            cycle.fogDayColor = Color.white;
+            cycle.fogNightColor = Color.blue;
+            cycle.skyMat = new Material();
+            cycle.dayLight = Add<Light>("Sun");
+            cycle.dayCycleMinutes = 1;
+            cycle.IsRealTime = realTime;
+            cycle.progress = progress;
+            cycle.gameObject.SetActive(true);
+            return cycle;
+        }
+
+        // Job 30: the time of day sets ambient light, fog, sun and sky.
+        [Fact]
+        public void DayNightCycleSetsLightAndFogForTheTimeOfDay()
+        {
+            var cycle = Sky(false, 0.5f);
+            EngineLoop.Frame();
+            Assert.Equal(0.45f, RenderSettings.ambientLight.r, 3);
+            Assert.Equal(0.45f, RenderSettings.fogColor.r, 3);
+            Assert.Equal(0.54f, cycle.dayLight.intensity, 3);
+            Assert.Equal(0.5f, cycle.skyMat.GetFloat("_Blend"));
+        }
+
+        [Fact]
+        public void RealTimeDayTurnsBackToNightAfterItsCycle()
+        {
+            var cycle = Sky(true, 0f);
+            EngineLoop.Frame();
+            Assert.InRange(cycle.progress, 0f, 1f);
+            Assert.True(EngineLoop.RunUntil(() => cycle.progress > 1f, 2000));
+            float top = cycle.progress;
+            EngineLoop.Run(1f);
+            Assert.True(cycle.progress < top);
+
+            Restart();
+            Sky(true, 0f).dayCycleMinutes = 0;
+            EngineLoop.Frame();
+            Assert.Contains("Error: [DayNightCycle] : can't delete by 0", _log);
+        }
+
+        // Job 30: the weather is set when the scene starts and follows the player's camera.
+        [Fact]
+        public void WeatherIsChosenOnStartAndFollowsTheCameraMode()
+        {
+            var weather = Add<DigitalRuby.WeatherMaker.WeatherMakerScript>("WeatherMaker");
+            weather.RainScript = Add<DigitalRuby.WeatherMaker.WeatherMakerFallingParticleScript>("Rain");
+            weather.HailScript = Add<DigitalRuby.WeatherMaker.WeatherMakerFallingParticleScript>("Hail");
+            weather.LightningScript = Add<DigitalRuby.WeatherMaker.WeatherMakerThunderAndLightningScript>("Lightning");
+            Add<GameController>("GameController");
+            var cam = Add<Camera>("PlayerCamera");
+            cam.tag = "MainCamera";
+            Add<WeatherController>("Weather");
+            EngineLoop.Frame();
+
+            Assert.Equal(6f, weather.PrecipitationChangeDuration);
+            Assert.Contains(Tuple.Create(weather.LightningScript.EnableLightning, weather.CurrentPrecipitation, weather.PrecipitationIntensity), new[]
+            {
+                Tuple.Create(true, weather.RainScript, 0.52f), Tuple.Create(true, weather.HailScript, 0.40f),
+                Tuple.Create(false, weather.RainScript, 0.7f), Tuple.Create(false, weather.HailScript, 0.62f),
+                Tuple.Create(false, (DigitalRuby.WeatherMaker.WeatherMakerFallingParticleScript)null, 0f),
+            });
+
+            RpgData.IsCameraFixed = false;
+            Assert.Same(cam, weather.Camera);
+        }
+
+        private static BuyableObjectsController HomeElements()
+        {
+            var go = Window("Buyables");
+            var home = go.AddComponent<BuyableObjectsController>();
+            var types = new Queue<HomeItemType>();
+            foreach (HomeItemType t in Enum.GetValues(typeof(HomeItemType)))
+                if (!t.ToString().Contains("LOCK_WALL") && t != HomeItemType.ISLAND_CHICKENS) types.Enqueue(t);
+            foreach (var f in typeof(BuyableObjectsController).GetFields())
+            {
+                if (f.FieldType != typeof(BuyableObjectsController.ElementToBuy)) continue;
+                var e = new BuyableObjectsController.ElementToBuy { nameKey = f.Name + "Name", model = Window(f.Name), trigger = Window(f.Name + "Trigger") };
+                e.homeItemType = f.Name == "LockWallToBeach" ? HomeItemType.ISLAND_LOCK_WALL_BEACH
+                    : f.Name == "LockWallToTheIsland" ? HomeItemType.ISLAND_LOCK_WALL_ISLAND
+                    : f.Name == "chickens" ? HomeItemType.ISLAND_CHICKENS : types.Dequeue();
+                if (e.homeItemType == HomeItemType.ISLAND_CHICKENS)
+                {
+                    var timer = Add<HomeElementTimer>("ChickensTimer");
+                    timer.timer = Add<TMPro.TextMeshPro>("ChickensTime");
+                    e.constructionTimer = timer.gameObject;
+                }
+                f.SetValue(home, e);
+            }
+            go.SetActive(true);
+            return home;
+        }
+
+        // Job 31: the reminder, the cub reminders and the build-finished notice are scheduled (logged off-device).
+        [Fact]
+        public void NotificationsAreBuiltAndScheduledWhenTheGameGoesToTheBackground()
+        {
+            CubSystem.Init(); // a new process loads the family from the save
+            CubSystem.AddCub("Leo", true);
+            RpgData.BuildHomeElement(HomeItemType.ISLAND_CHICKENS, 90);
+            HomeElements();
+            Add<LocalNotificationController>("Reminder");
+            var cubs = Add<CubNotificatior>("CubNotifications");
+            var buildings = Add<BuyableNotificatior>("BuildNotifications");
+            EngineLoop.Frame();
+            Assert.Contains(_log, l => l.EndsWith("\"ReminderNotifTitleKey\" scheduled in 3.00:00:00, then every 3.00:00:00"));
+
+            EngineLoop.Send(cubs.gameObject, "OnApplicationPause", true);
+            EngineLoop.Send(buildings.gameObject, "OnApplicationPause", true);
+            Assert.Contains(_log, l => l.EndsWith("\"GeneralCubNameNotifKey GeneralCubHungryNotifKey\" scheduled in 1.00:00:00, then every 1.00:00:00"));
+            Assert.Contains(_log, l => l.EndsWith("\"GeneralCubNameNotifKey GeneralCubPlayNotifKey\" scheduled in 12:00:00, then every 1.00:00:00"));
+            Assert.Contains(_log, l => l.Contains("\"HomeElementUnlockedTitle\" scheduled in 01:29:5"));
+            var built = Assert.Single(buildings.GetNotifications());
+            Assert.Equal("HomeElementUnlockedDesc: chickensName", built.Body);
+            Assert.False(built.Repeating);
+        }
+
+        [Fact]
+        public void CubRemindersNeedACubAndSpeakOfManyCubs()
+        {
+            CubSystem.Init();
+            var cubs = Add<CubNotificatior>("CubNotifications");
+            Assert.Empty(cubs.GetNotifications());
+            CubSystem.AddCub("Leo", true);
+            CubSystem.AddCub("Mia", false);
+            var list = cubs.GetNotifications();
+            Assert.Equal(new[] { "GeneralCubsNameNotifKey GeneralCubsHungryNotifKey", "GeneralCubsNameNotifKey GeneralCubsPlayNotifKey" }, list.ConvertAll(n => n.Title));
+            Assert.Equal("ManyPlayNotifDescKey", list[1].Body);
+            Assert.NotEqual(list[0].Id, list[1].Id);
+        }
+
+        // Job 25: the manager's 10 s check pays the periods that passed in real time since the saved check.
+        [Fact]
+        public void CoinPerkPaysThePeriodsPassedSinceItsSavedTime()
+        {
+            var bar = CoinsBar();
+            Add<PerksManager>("Perks");
+            PlayerPrefs.SetString("perk_last_time_coins", (NowMs() - 150000).ToString());
+            Perk("coins", PerkController.PerkType.COINS, 60);
+
+            EngineLoop.Run(9f);
+            Assert.Equal(0, RpgData.CoinsAmount);
+            EngineLoop.Run(2f);
+
+            Assert.Equal(2, RpgData.CoinsAmount);
+            Assert.Equal("2", bar.CoinsLabel.text);
+            Assert.True(bar.CoinIcon.IsTriggerSet("Highlight"));
+            Assert.InRange(long.Parse(PlayerPrefs.GetString("perk_last_time_coins")), NowMs() - 5000, NowMs());
+        }
+
+        [Fact]
+        public void MeatPerkAtTheCapPaysNothingAndANewPerkStartsCountingNow()
+        {
+            var bar = CoinsBar();
+            Add<PerksManager>("Perks");
+            RpgData.AddMeat(RpgData.MeatCountMax);
+            long longAgo = NowMs() - 600000;
+            PlayerPrefs.SetString("perk_last_time_meat", longAgo.ToString());
+            Perk("meat", PerkController.PerkType.MEAT, 60);
+            Perk("coins", PerkController.PerkType.COINS, 60);
+            EngineLoop.Run(11f);
+
+            Assert.Equal(15, RpgData.MeatCount);
+            Assert.False(bar.MeatIcon.IsTriggerSet("Highlight"));
+            Assert.True(long.Parse(PlayerPrefs.GetString("perk_last_time_meat")) > longAgo);
+            Assert.Equal(0, RpgData.CoinsAmount);
+            Assert.InRange(long.Parse(PlayerPrefs.GetString("perk_last_time_coins")), NowMs() - 15000, NowMs());
+        }
+    }
+}

@@ -1,0 +1,231 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Input;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Velnotia.SimEngine;
+using Xunit;
+
+namespace Velnotia.Tests
+{
+    /// <summary>Jobs 23 and 24: online play and chat through the Photon stand-ins.</summary>
+    public class OnlineTests : GameTest, System.IDisposable
+    {
+        private const string Island = "GameSceneIsland-Multiplayer";
+        private readonly LocalCdn _cdn;
+        private readonly List<string> _errors = new List<string>();
+        private I2.Loc.Localize _status;
+        private ChatController _chat;
+        private Transform _mobs;
+
+        public OnlineTests()
+        {
+            // The loading scene's bundle manager asks the CDN for its list: the stand-in serves an empty one.
+            string list = Path.Combine(DataPath, "cdn/primary-cdn.example/games/com.velnotia.game/bundles/linuxplayer/v6/list");
+            Directory.CreateDirectory(Path.GetDirectoryName(list));
+            File.WriteAllText(list, "{\"bundles\":[],\"version\":1}");
+            _cdn = new LocalCdn(Path.Combine(DataPath, "cdn"));
+            Assets.Scripts.PlayerController.Players.Clear();
+            Application.logMessageReceived += OnLog;
+        }
+
+        void System.IDisposable.Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            _cdn.Dispose();
+            Dispose();
+        }
+
+        private void OnLog(string message, string trace, LogType type)
+        {
+            if (type != LogType.Log && type != LogType.Warning) _errors.Add(message + " " + trace);
+        }
+
+        private static T Ui<T>(string name, Transform parent = null) where T : Component
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent);
+            return go.AddComponent<T>();
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        // The "AnimalPlayer" prefab as the online build holds it, and the "wolf" mob prefab.
+        private static void BuildPrefabs()
+        {
+            var go = Resources.Load<GameObject>("Prefabs/AnimalPlayer");
+            go.AddComponent<PhotonView>();
+            go.AddComponent<PhotonTransformView>();
+            go.AddComponent<NetworkPlayerAnimator>();
+            go.AddComponent<MalbersPlayerInput>();
+            go.AddComponent<MalbersAnimations.Animal>();
+            go.AddComponent<Stats>();
+            go.AddComponent<ObjectId>().Id = RpgData.ModelId;
+            go.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300 };
+            go.AddComponent<PlayerLiveSystem>();
+            go.AddComponent<PlayerSkinChanger>().MeshRenderer = go.AddComponent<SkinnedMeshRenderer>();
+            go.AddComponent<CapsuleCollider>();
+            go.AddComponent<RpgPlayerController>();
+            go.AddComponent<MultiplayerConfigurator>();
+
+            var mob = Resources.Load<GameObject>("wolf");
+            mob.AddComponent<PhotonView>();
+            mob.AddComponent<Stats>().name = "wolf";
+            mob.AddComponent<CharacterController>();
+            mob.AddComponent<AnimalBehaviorTest>();
+            mob.AddComponent<AnimalMotor>();
+            mob.AddComponent<LiveSystem>();
+            mob.AddComponent<MapMarker>();
+            mob.AddComponent<SkinnedMeshRenderer>().bones = new[] { mob.transform };
+            mob.AddComponent<MobAi>();
+        }
+
+        // The host's part of the scenes: loading scene, start island with the online button's window, the online island and its logic scene.
+        private void BuildScenes()
+        {
+            EngineLoop.SceneBuilder = scene =>
+            {
+                if (scene == "LoadScene")
+                {
+                    new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+                    Ui<LoadingSceneController>("Loader").progressBar = Ui<ProgressBar>("Bar");
+                }
+                else if (scene == "StartSceneIsland")
+                {
+                    var ui = new GameObject("MultiplayerUi");
+                    ui.SetActive(false);
+                    var window = ui.AddComponent<StartSceneMultiplayerUi>();
+                    Set(window, "_window", new GameObject("Window"));
+                    Set(window, "_msgLabel", _status = Ui<I2.Loc.Localize>("Status"));
+                    Set(window, "_closeBtn", Ui<Button>("Close"));
+                    ui.SetActive(true);
+                    new GameObject("Multiplayer").AddComponent<MultiplayerController>();
+                }
+                else if (scene == Island)
+                {
+                    Ui<LogicSceneLoader>("Loader");
+                    Ui<MultiplayerGameController>("MultiplayerGame");
+                    Ui<Terrain>("Terrain");
+                    _mobs = new GameObject("NetworkAnimals").transform;
+                    _mobs.gameObject.tag = "NetworkAnimals";
+                    var spawner = new GameObject("WolfSpawner");
+                    spawner.SetActive(false);
+                    spawner.AddComponent<PhotonView>().viewID = 1;
+                    var mobs = spawner.AddComponent<NetworkAnimalSpawner>();
+                    Set(mobs, "_count", 2);
+                    Set(mobs, "_mobName", "wolf");
+                    spawner.SetActive(true);
+                    Ui<AnimalDatabase>("Animals").AnimalPrefs = new GameObject[0];
+                    var spawners = new GameObject("Spawners");
+                    spawners.SetActive(false);
+                    spawners.AddComponent<SpawnerManager>().Spawners = new GameObject[0];
+                    spawners.SetActive(true);
+                    BuildChat();
+                }
+                else if (scene == "LogicScene")
+                {
+                    new GameObject("GameController").AddComponent<GameController>();
+                    Ui<GeneralActions>("GeneralActions").Joystick = Ui<CnControls.SimpleJoystick>("Joystick");
+                    Ui<PlayerPosMarker>("PlayerPos");
+                    var camera = Ui<Camera>("Camera");
+                    camera.tag = "MainCamera";
+                    camera.gameObject.AddComponent<SmoothFollow>();
+                    Ui<MapCanvasController>("Map");
+                    GeneralActions.Instance.Camera2Animals = Ui<OverlayStoreButtonsController>("Camera2Animals");
+                    GeneralActions.Instance.Camera2Animals.overlays = new GameObject[0];
+                    var bar = new GameObject("PlayerBar");
+                    bar.SetActive(false);
+                    var barUi = bar.AddComponent<PlayerBarUIController>();
+                    barUi.Root = bar;
+                    barUi.playerLevelLabel = Ui<Text>("Level", bar.transform);
+                    barUi.playerHpLabel = Ui<Text>("Hp", bar.transform);
+                    barUi.playerHpBar = Ui<ProgressBar>("HpBar", bar.transform);
+                    barUi.playerManaLabel = Ui<Text>("Mana", bar.transform);
+                    barUi.playerManaBar = Ui<ProgressBar>("ManaBar", bar.transform);
+                    barUi.Paw = new GameObject("Paw");
+                    barUi.OuterGlow = new GameObject("Glow");
+                    bar.SetActive(true);
+                }
+            };
+        }
+
+        private void BuildChat()
+        {
+            var row = Resources.Load<GameObject>("Test/ChatRow");
+            row.AddComponent<RectTransform>();
+            var msg = row.AddComponent<ChatMsg>();
+            msg.authorName = Ui<Text>("Author", row.transform);
+            msg.msgText = Ui<Text>("Text", row.transform);
+            msg.icon = Ui<Image>("Icon", row.transform);
+            var preview = Resources.Load<GameObject>("Test/ChatPreviewRow");
+            preview.AddComponent<Text>();
+            preview.AddComponent<CanvasRendererFadeOut>();
+
+            var go = new GameObject("Chat");
+            go.SetActive(false);
+            go.AddComponent<Animator>();
+            _chat = go.AddComponent<ChatController>();
+            _chat.chatWindowContent = Ui<RectTransform>("ChatContent");
+            _chat.previewContent = Ui<RectTransform>("PreviewContent");
+            _chat.msgPrefab = row;
+            _chat.previewMsgPrefab = preview;
+            _chat.input = Ui<InputField>("Input");
+            _chat.previewWindow = new GameObject("Preview");
+            var counter = new GameObject("Counter");
+            Ui<TMPro.TextMeshProUGUI>("Count", counter.transform);
+            Set(_chat, "_msgCounter", counter);
+            Set(_chat, "_scroll", Ui<Scrollbar>("Scroll"));
+            go.SetActive(true);
+        }
+
+        // From a fresh start to the start island, then the online button: connected, matched and on the online island.
+        private GameObject GoOnline()
+        {
+            RpgData.IsGameTutorialEnded = true;
+            RpgData.PlayerName = "Lynx";
+            BuildPrefabs();
+            BuildScenes();
+            SceneManager.LoadScene("LoadScene");
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "StartSceneIsland"));
+
+            Object.FindObjectOfType<MultiplayerController>().Connect();
+            Assert.Equal("MultConnectingKey", _status.mTerm);
+            Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom));
+            Assert.Equal("MultJoinedRoomKey", _status.mTerm);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == Island && GameObject.Find("MyPlayer") != null));
+            EngineLoop.Run(0.5f);
+            return GameObject.Find("MyPlayer");
+        }
+
+        [Fact]
+        public void OnlineButtonCreatesARoomAndTheOnlineIslandSpawnsThePlayerAndTheMobs()
+        {
+            var player = GoOnline();
+            Assert.True(PhotonNetwork.isMasterClient && PhotonNetwork.isMessageQueueRunning);
+            var view = player.GetComponent<PhotonView>();
+            Assert.True(view.isMine);
+            Assert.Equal(new object[] { "Lynx", 0, 1 }, view.instantiationData);
+            Assert.Same(RpgPlayerController.Instance, player.GetComponent<RpgPlayerController>());
+            Assert.NotNull(player.GetComponent<NetworkPlayerController>());
+            Assert.Null(player.GetComponent<MultiplayerConfigurator>());
+            Assert.Equal(1, PhotonNetwork.room.CustomProperties[view.viewID + "_lvl"]);
+
+            // The master client keeps the spawner's count of wolves, spawning only the missing ones.
+            Assert.Equal(2, _mobs.childCount);
+            EngineLoop.Run(4f);
+            Assert.Equal(2, _mobs.childCount);
+            Assert.False(MultiplayerGameController.RetardDetected);
+            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+
+            Velnotia.LoadingSceneController.LoadScene("StartSceneIsland");
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "StartSceneIsland"));
+            Assert.False(PhotonNetwork.inRoom);
+        }
+    }
+}

@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.Scripts.Storage.Bindings.UGUI;
+using Assets.Scripts.Storage.Properties;
+using UnityEngine;
+using UnityEngine.UI;
+using Velnotia.SimEngine;
+using Xunit;
+
+namespace Velnotia.Tests
+{
+    public class SaveSettingsTests : GameTest
+    {
+        public class Den { public int cubs; public string name; }
+
+        private static List<string> Logged(Action action)
+        {
+            var logs = new List<string>();
+            Action<string, string, LogType> add = (m, s, t) => logs.Add(m);
+            Application.logMessageReceived += add;
+            try { action(); }
+            finally { Application.logMessageReceived -= add; }
+            return logs;
+        }
+
+        [Fact]
+        public void ProgressSurvivesARestart()
+        {
+            RpgData.MultyplierCoinsAndExperience = 2;
+            Assert.Equal(100, RpgData.AddCoins(50));
+            Assert.Equal(70, RpgData.ReduceCoins(30));
+            RpgData.AddMeat(12);
+            Assert.Equal(15, RpgData.AddMeat(5));          // capped at MeatCountMax
+            Assert.Equal(15, RpgData.ReduceMeat(20));      // not enough: nothing taken
+            Assert.Equal(5, RpgData.ReduceMeat(10));
+            RpgData.PlayerName = "";
+            string name = RpgData.PlayerName;
+            Assert.StartsWith("player_", name);
+            RpgData.AddKilled(new ItemName { name = "wolf" }, 3);
+            RpgData.IsGameTutorialEnded = true;
+
+            Restart();
+            Assert.Equal(70, RpgData.CoinsAmount);
+            Assert.Equal(5, RpgData.MeatCount);
+            Assert.Equal(name, RpgData.PlayerName);
+            Assert.Equal(3, RpgData.GetKilled(new ItemName { name = "wolf" }));
+            Assert.Equal(3, RpgData.TotalKilled);
+            Assert.True(RpgData.IsGameTutorialEnded);
+            // Stored through the anti-cheat prefs: no key or value in plain text.
+            Assert.DoesNotContain("velnotia_playercoins", File.ReadAllText(Path.Combine(DataPath, "PlayerPrefs.json")));
+        }
+
+        [Fact]
+        public void BindingsShowStoragePropertiesOnTextAndFollowChanges()
+        {
+            RpgDataExperimental.CoinsAmount.Value = 7;
+            var coinsGo = new GameObject("Coins");
+            coinsGo.SetActive(false);
+            var coins = coinsGo.AddComponent<IntBinding>();
+            coins.Path = "RpgDataExperimental.CoinsAmount";
+            coinsGo.SetActive(true);
+            var label = coins.GetComponent<Text>();
+            Assert.Equal("7", label.text);
+            RpgDataExperimental.CoinsAmount.Value = 12;
+            Assert.Equal("12", label.text);
+
+            var nameGo = new GameObject("Name");
+            nameGo.SetActive(false);
+            var nameText = nameGo.AddComponent<Text>();
+            nameGo.AddComponent<StringBinding>().Path = "RpgDataExperimental.PlayerName";
+            RpgDataExperimental.PlayerName.Value = "Kiara";
+            nameGo.SetActive(true);
+            Assert.Equal("Kiara", nameText.text);
+
+            // A disabled binding no longer follows; a wrong path is reported and shows nothing.
+            coins.gameObject.SetActive(false);
+            RpgDataExperimental.CoinsAmount.Value = 20;
+            Assert.Equal("12", label.text);
+            var bad = new GameObject("Bad");
+            bad.SetActive(false);
+            bad.AddComponent<IntBinding>().Path = "RpgDataExperimental.Gems";
+            var logs = Logged(() => bad.SetActive(true));
+            Assert.Contains(logs, l => l.Contains("Field not found: Gems"));
+            Assert.Equal("", bad.GetComponent<Text>().text);
+
+            Restart();
+            Assert.Equal(20, new IntStorageProperty("velnotia_playercoins").Value);
+        }
+
+        [Fact]
+        public void ObjectsAndLongsAreStoredAsTextAndReadBackAfterARestart()
+        {
+            new ObjectStorageProperty<Den>("den").Value = new Den { cubs = 2, name = "Rock" };
+            new LongStorageProperty("last_visit").Value = 1234567890123L;
+            PlayerPrefs.SetString("broken", "{not json");
+
+            Restart();
+            var den = new ObjectStorageProperty<Den>("den").Value;
+            Assert.Equal(2, den.cubs);
+            Assert.Equal("Rock", den.name);
+            Assert.Equal(1234567890123L, new LongStorageProperty("last_visit").Value);
+            Assert.Equal(9L, new LongStorageProperty("never_saved", 9).Value);
+            Den broken = null;
+            var logs = Logged(() => broken = LocalStorage.GetObject<Den>("broken"));
+            Assert.Null(broken);
+            Assert.NotEmpty(logs);
+        }
+
+        [Fact]
+        public void DataHandlerKeepsPlayerStatsAndMigrationFindsNoKeysHere()
+        {
+            var data = new DataHandler();
+            data.setPlayerXP(120);
+            data.setPlayerWalkSpeed(3.5f);
+            data.setIsFirstTimeLoaded(true);
+            data.setSeenVictim("ZEBRA");
+
+            Restart();
+            data = new DataHandler();
+            Assert.Equal(120, data.getPlayerXP());
+            Assert.Equal(3.5f, data.getPlayerWalkSpeed());
+            Assert.True(data.getIsFirstTimeLoaded());
+            Assert.True(data.getSeenVictim("ZEBRA"));
+            Assert.False(data.getSeenVictim("LION"));
+            Assert.Equal(0, data.getPlayerDamage());
+
+            var logs = Logged(() => new GameObject("Migration").AddComponent<PlayerPrefsMigration>());
+            Assert.Equal(new[] { "[PlayerPrefsMigration] Awake" }, logs);
+        }
+
+        private SettingsWindowTabController SettingsTab()
+        {
+            var tab = new GameObject("SettingsTab").AddComponent<SettingsWindowTabController>();
+            tab.musicSlider = new GameObject("Music").AddComponent<Slider>();
+            tab.soundSlider = new GameObject("Sound").AddComponent<Slider>();
+            tab.sensitivitySlider = new GameObject("Sensitivity").AddComponent<Slider>();
+            tab.musicSlider.onValueChanged.AddListener(v => tab.SetMusic = v);
+            tab.soundSlider.onValueChanged.AddListener(v => tab.SetSound = v);
+            tab.sensitivitySlider.onValueChanged.AddListener(v => tab.SetSensitivity = v);
+            tab.restartWindow = new GameObject("RestartWindow");
+            tab.restartWindow.SetActive(false);
+            EngineLoop.Frame();
+            return tab;
+        }
+
+        [Fact]
+        public void SettingsSlidersShowAndSaveLevelsAndQualityAppliesAfterRestart()
+        {
+            new GameObject("AudioManager").AddComponent<AudioManager>();
+            var tab = SettingsTab();
+            Assert.Equal(0.3f, tab.musicSlider.value);
+            Assert.Equal(0.5f, tab.soundSlider.value);
+            Assert.Equal(0.5f, tab.sensitivitySlider.value);
+
+            tab.musicSlider.value = 0.8f;
+            tab.soundSlider.value = 0.1f;
+            tab.sensitivitySlider.value = 0.9f;
+            tab.SetQualityLevel((int)RpgData.QualityLevel);
+            Assert.False(tab.restartWindow.activeSelf);
+            tab.SetQualityLevel(2);
+            Assert.True(tab.restartWindow.activeSelf);
+            tab.SetSelectedQualityLevel();
+
+            Restart();
+            new GameObject("AudioManager").AddComponent<AudioManager>();
+            tab = SettingsTab();
+            Assert.Equal(0.8f, tab.musicSlider.value);
+            Assert.Equal(0.1f, tab.soundSlider.value);
+            Assert.Equal(0.9f, tab.sensitivitySlider.value);
+            QualitySettings.SetQualityLevel(0);
+            new GameObject("Quality").AddComponent<QualityController>();
+            EngineLoop.Frame();
+            Assert.Equal(2, QualitySettings.GetQualityLevel());
+        }
+
+        [Fact]
+        public void UnknownSavedQualityIsReportedAndLeavesTheLevel()
+        {
+            RpgData.QualityLevel = (QualityController.LevelOfQuality)7;
+            QualitySettings.SetQualityLevel(1);
+            new GameObject("Quality").AddComponent<QualityController>();
+            var logs = Logged(EngineLoop.Frame);
+            Assert.Contains("No such LeveOfQuality", logs);
+            Assert.Equal(1, QualitySettings.GetQualityLevel());
+        }
+    }
+}

@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.Input;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Velnotia.SimEngine;
+using Xunit;
+
+namespace Velnotia.Tests
+{
+    public class WorldTests : GameTest
+    {
+        public WorldTests() { Application.logMessageReceived += (m, st, t) => { if (t != LogType.Log) System.IO.File.AppendAllText("/tmp/ja-logs.txt", GetHashCode() + " " + t + ": " + m + "\n----\n"); }; } //TMP
+        /// <summary>The objects of a game scene that the player prefab and the triggers rest on.</summary>
+        private GameObject Player()
+        {
+            Assets.Scripts.PlayerController.Players.Clear(); // a static readonly registry Restart() keeps
+            new GameObject("GameController").AddComponent<GameController>();
+            new GameObject("PlayerPos").AddComponent<PlayerPosMarker>();
+            var bar = new GameObject("PlayerBar").AddComponent<PlayerBarUIController>();
+            bar.Root = bar.gameObject;
+            bar.playerLevelLabel = new GameObject("Level").AddComponent<Text>();
+            bar.playerHpLabel = new GameObject("Hp").AddComponent<Text>();
+            bar.playerManaLabel = new GameObject("Mana").AddComponent<Text>();
+            bar.playerHpBar = new GameObject("HpBar").AddComponent<ProgressBar>();
+            bar.playerManaBar = new GameObject("ManaBar").AddComponent<ProgressBar>();
+            var p = new GameObject("Player");
+            p.SetActive(false);
+            p.AddComponent<ObjectId>();
+            p.AddComponent<Stats>();
+            p.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300, 400, 500, 600, 700, 800, 900, 1000, 1100 };
+            p.AddComponent<PlayerLiveSystem>();
+            p.AddComponent<MalbersPlayerInput>();
+            p.AddComponent<MalbersAnimations.Animal>();
+            p.AddComponent<CapsuleCollider>();
+            p.AddComponent<PlayerSkinChanger>().MeshRenderer = p.AddComponent<SkinnedMeshRenderer>();
+            new GameObject("Map").AddComponent<MapCanvasController>();
+            new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" }.AddComponent<SmoothFollow>();
+            var family = new GameObject("FamilyPoint").AddComponent<FamilyPointStats>();
+            family.transform.SetParent(p.transform);
+            p.AddComponent<RpgPlayerController>().FamilyPoint = family;
+            p.SetActive(true);
+            return p;
+        }
+
+        private static T Make<T>(string name, bool active = true) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(active);
+            return go.AddComponent<T>();
+        }
+
+        [Fact]
+        public void ChestOpensOnceDropsItsCoinsAndThePlayerPicksThemUp()
+        {
+            var player = Player();
+            var coin = Resources.Load<GameObject>("Prefabs/Coin");
+            coin.AddComponent<CapsuleCollider>();
+            coin.AddComponent<Collectible>().type = Collectible.CollectibleType.COINS;
+            new GameObject("Label", typeof(TextMesh)).transform.SetParent(coin.transform);
+            var chest = Make<ChestOpener>("Chest", false);
+            chest.animator = chest.gameObject.AddComponent<Animator>();
+            chest.gameObject.AddComponent<LootDropper>().lootItems = new[]
+            {
+                new LootDropper.LootItem { lootPrefabs = new[] { coin }, chance = 100, minAmount = 5, maxAmount = 10 }
+            };
+            chest.gameObject.SetActive(true);
+            chest.transform.position = new Vector3(10, 0, 10);
+
+            EngineLoop.Send(chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
+            EngineLoop.Send(chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
+            Assert.True(chest._isOpened);
+            Assert.True(chest.animator.IsTriggerSet("HasOpened"));
+            EngineLoop.Run(1.1f);
+            var dropped = UnityEngine.Object.FindObjectsOfType<Collectible>();
+            var loot = Assert.Single(dropped);
+            Assert.InRange(loot.amount, 5, 9);
+            Assert.Equal(loot.amount + " Coins", loot.GetComponentInChildren<TextMesh>().text);
+            Assert.InRange(loot.transform.position.x, 7.5f, 12.5f);
+
+            Assert.True(EngineLoop.RunUntil(() => loot.GetComponent<Collider>().enabled && loot.GetComponent<ThrowSimulation>() == null));
+            EngineLoop.Send(loot.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
+            EngineLoop.Frame();
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<Collectible>());
+        }
+
+        [Fact]
+        public void HoldingTheActionButtonFillsTheBarAndRunsTheTriggersAction()
+        {
+            var player = Player().GetComponent<Collider>();
+            var ui = Make<ActionButton>("ActionButton", false);
+            ui.button = Make<Button>("Button");
+            new GameObject("Label", typeof(Text)).transform.SetParent(ui.button.transform);
+            ui.progressBar = new GameObject("ProgressBar");
+            ui.bar = Make<Image>("Bar");
+            ui.gameObject.SetActive(true);
+            var trigger = Make<ActionTrigger>("Den", false);
+            trigger.actionName = "Sleep";
+            trigger.takesTime = true;
+            trigger.timeRequired = 2;
+            int acted = 0;
+            trigger.triggerAction = new UnityEngine.Events.UnityEvent();
+            trigger.triggerAction.AddListener(() => acted++);
+            trigger.gameObject.SetActive(true);
+            var events = (IPointerDownHandler)ui.button.GetComponent<EventTrigger>();
+            var data = new PointerEventData(null);
+
+            EngineLoop.Send(trigger.gameObject, "OnTriggerEnter", player);
+            Assert.True(ui.button.gameObject.activeSelf);
+            Assert.Equal("Sleep", ui.button.GetComponentInChildren<Text>().text);
+            events.OnPointerDown(data);
+            EngineLoop.Run(1);
+            Assert.True(ui.progressBar.activeSelf);
+            Assert.InRange(ui.bar.rectTransform.localScale.x, 0.4f, 0.6f);
+            ((IPointerUpHandler)events).OnPointerUp(data);   // released early: nothing happens
+            EngineLoop.Run(2);
+            Assert.Equal(0, acted);
+            Assert.False(ui.progressBar.activeSelf);
+
+            events.OnPointerDown(data);
+            EngineLoop.Run(2.1f);
+            Assert.Equal(1, acted);
+            Assert.False(ui.button.gameObject.activeSelf);
+
+            EngineLoop.Send(trigger.gameObject, "OnTriggerEnter", player);
+            EngineLoop.Send(trigger.gameObject, "OnTriggerExit", player);
+            Assert.False(ui.button.gameObject.activeSelf);
+            Assert.Null(ActionTrigger.CurrentTrigger);
+        }
+
+        /// <summary>An animal as its prefab holds it, not yet active.</summary>
+        private static T Animal<T>(string name, Vector3 at) where T : MonoBehaviour
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            go.transform.position = at;
+            go.AddComponent<Stats>().name = name;
+            go.AddComponent<Animator>();
+            go.AddComponent<AnimalBehaviorTest>();
+            go.AddComponent<AnimalMotor>();
+            go.AddComponent<LiveSystem>();
+            go.AddComponent<CharacterController>();
+            return go.AddComponent<T>();
+        }
+
+        [Fact]
+        public void CubFollowsOnceAMateIsFoundFightsThePlayersTargetAndEatsWithThePlayer()
+        {
+            var player = Player().GetComponent<RpgPlayerController>();
+            var cub = Animal<PetAi>("Cub", new Vector3(30, 0, 0));
+            cub.gameObject.SetActive(true);
+            var cubAnim = cub.GetComponent<Animator>();
+            EngineLoop.Run(1);
+            Assert.Equal(30f, cub.transform.position.x);           // frozen: no mate yet
+
+            RpgData.FindMate = true;
+            EngineLoop.Run(1);
+            Assert.InRange(cub.transform.position.x, 20f, 29f);    // runs to the player
+            Assert.True(cubAnim.IsTriggerSet("StartRun"));
+            Assert.True(EngineLoop.RunUntil(() => cub.transform.position.x < 2f, 300));
+
+            var wolf = Animal<MobAi>("Wolf", new Vector3(1, 0, 1));
+            wolf.AutoTrack = false;
+            wolf.GetComponent<Stats>().maxHealth = 15;
+            wolf.gameObject.SetActive(true);
+            EngineLoop.Frame();
+            EngineLoop.Send(player.gameObject, "OnAttack", 1f);    // the player's bite lands
+            int health = wolf.LS.CurrentHealth;
+            Assert.True(EngineLoop.RunUntil(() => cubAnim.IsTriggerSet("StartAttack"), 300));
+            EngineLoop.Send(cub.gameObject, "OnAttack");            // the cub's bite lands
+            Assert.Equal(Math.Max(0, health - 10), (int)wolf.LS.CurrentHealth);
+            Assert.True(wolf.LS.isDead());
+
+            EngineLoop.Run(1);
+            player.Eat();
+            EngineLoop.Frame();
+            Assert.True(cubAnim.IsTriggerSet("StartEating"));
+        }
+
+        [Fact]
+        public void SpawnerManagerHoldsItsSpawnersUntilActivatedThenTheySpawnTheirItems()
+        {
+            var tree = Resources.Load<GameObject>("Prefabs/Tree");
+            var spawner = Make<PrefabSpawner>("Trees", false);
+            spawner.items = new[] { new PrefabSpawner.SpawnItem { Prefab = tree, Position = new Vector3(5, 0, 5), Rotation = new Vector3(0, 90, 0), Scale = new Vector3(2, 2, 2) } };
+            var manager = Make<SpawnerManager>("Spawners", false);
+            manager.Spawners = new[] { spawner.gameObject };
+            spawner.gameObject.SetActive(true);
+            manager.gameObject.SetActive(true);
+            EngineLoop.Run(1);
+            Assert.False(spawner.gameObject.activeSelf);
+            Assert.Equal(0, spawner.transform.childCount);
+
+            manager.Activate();
+            EngineLoop.Frame();
+            var spawned = spawner.transform.GetChild(0);
+            Assert.Equal(new Vector3(5, 0, 5), spawned.position);
+            Assert.Equal(new Vector3(2, 2, 2), spawned.localScale);
+            Assert.True(spawner == null);                           // spawns once, then removes itself
+        }
+
+        [Fact]
+        public void NetworkAnimalSpawnerKeepsItsCountOfMobsInTheRoom()
+        {
+            PhotonNetwork.ConnectUsingSettings("1");
+            Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.connected));
+            PhotonNetwork.CreateRoom(null, new RoomOptions(), null);
+            Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom));
+            LoadingSceneController.LoadMultiplayerScene();
+            EngineLoop.Frame();
+            new GameObject("Terrain").AddComponent<Terrain>();
+            var group = new GameObject("NetworkAnimals") { tag = "NetworkAnimals" };
+            var wolf = Resources.Load<GameObject>("Wolf");
+            foreach (var t in new[] { typeof(Stats), typeof(Animator), typeof(AnimalBehaviorTest), typeof(AnimalMotor), typeof(LiveSystem), typeof(CharacterController), typeof(MobAi) })
+                wolf.AddComponent(t);
+            wolf.GetComponent<Stats>().name = "Wolf";
+            var spawner = new GameObject("WolfSpawner");
+            spawner.SetActive(false);
+            spawner.AddComponent<PhotonView>();
+            JsonUtility.FromJsonOverwrite("{\"_count\":2,\"_mobName\":\"Wolf\"}", spawner.AddComponent<NetworkAnimalSpawner>());
+            spawner.SetActive(true);
+
+            EngineLoop.Frame();
+            Assert.Equal(2, group.transform.childCount);
+            PhotonNetwork.Destroy(group.transform.GetChild(0).gameObject);
+            EngineLoop.Run(1);
+            Assert.Equal(1, group.transform.childCount);
+            EngineLoop.Run(3);
+            Assert.Equal(2, group.transform.childCount);
+        }
+    }
+}

@@ -6,7 +6,7 @@ using Velnotia;
 /// Rules of the family's cubs over CubDatabase: a stat bar is the time left on its timer (hunger
 /// 24 h, joy 12 h, health 12 h past the first of both to run out, so every timer fits the 24 h that
 /// UITimer shows); feeding and play refill them, and care
-/// given while the cub needs it (hunger bar not full, joy bar under half) grows the cub until its
+/// given while the cub needs it (its bar not full) grows the cub until its
 /// progress reaches 1.
 /// </summary>
 public static class CubSystem
@@ -119,7 +119,7 @@ public static class CubSystem
         if (data == null) return;
 
         var now = TimelineUtils.CurrentTimeMilis();
-        var needed = data.joyLevel < 0.5f;
+        var needed = data.joyLevel < 0.99f;
         data.joyTime = now + JoyPeriod;
         Grow(data, needed ? PlayProgress : 0f, now, TimerType.TIMER_JOY);
     }

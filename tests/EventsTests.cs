@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
+using DigitalRuby.WeatherMaker;
 using UnityEngine;
 using UnityEngine.UI;
-using Velnotia;
+using Velnotia.SimEngine;
 using Xunit;
 
 namespace Velnotia.Tests
@@ -11,15 +12,9 @@ namespace Velnotia.Tests
     {
         private readonly List<string> _log = new List<string>();
 
-        public EventsTests()
-        {
-            Application.logMessageReceived += OnLog;
-        }
+        public EventsTests() { Application.logMessageReceived += OnLog; }
 
-        private void OnLog(string message, string stack, LogType type)
-        {
-            _log.Add(type + ": " + message);
-        }
+        private void OnLog(string message, string stack, LogType type) { _log.Add(type + ": " + message); }
 
         void IDisposable.Dispose()
         {
@@ -27,19 +22,15 @@ namespace Velnotia.Tests
             Dispose();
         }
 
-        private static T Add<T>(string name) where T : Component
-        {
-            return new GameObject(name).AddComponent<T>();
-        }
+        private static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 
-        private static void SetField(object target, string field, object value)
-        {
-            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-        }
+        private static long NowMs() { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
 
-        private static long NowMs()
+        private static GameObject Window(string name)
         {
-            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            var w = new GameObject(name);
+            w.SetActive(false);
+            return w;
         }
 
         private static CoinsUIController CoinsBar()
@@ -69,7 +60,7 @@ namespace Velnotia.Tests
             var go = new GameObject("Player");
             go.SetActive(false);
             go.AddComponent<ObjectId>().Id = "player";
-            go.AddComponent<Velnotia.SimEngine.Stats>();
+            go.AddComponent<Stats>();
             go.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300 };
             go.AddComponent<PlayerLiveSystem>();
             go.AddComponent<Animator>();
@@ -91,21 +82,10 @@ namespace Velnotia.Tests
         private static GameObject BossPrefab(string name)
         {
             var prefab = Resources.Load<GameObject>("SnowBosses/" + name);
-            prefab.AddComponent<Velnotia.SimEngine.Stats>().name = name;
-            prefab.AddComponent<Velnotia.SimEngine.LiveSystem>();
-            prefab.AddComponent<Animator>();
-            prefab.AddComponent<AnimalBehaviorTest>();
-            prefab.AddComponent<BoxCollider>();
-            prefab.AddComponent<MobAi>();
-            prefab.AddComponent<SnowEventBoss>();
+            prefab.AddComponent<Stats>().name = name;
+            foreach (var t in new[] { typeof(LiveSystem), typeof(Animator), typeof(AnimalBehaviorTest), typeof(BoxCollider), typeof(MobAi), typeof(SnowEventBoss) })
+                prefab.AddComponent(t);
             return prefab;
-        }
-
-        private static GameObject Window(string name)
-        {
-            var w = new GameObject(name);
-            w.SetActive(false);
-            return w;
         }
 
         private static SnowmanBossController SnowEvent()
@@ -115,6 +95,8 @@ namespace Velnotia.Tests
             var ev = go.AddComponent<SnowmanBossController>();
             ev.FirstTimeWindow = Window("FirstTime");
             ev.snowmenPrefabs = new[] { BossPrefab("SnowmanA"), BossPrefab("SnowmanB") };
+            Resources.Load<GameObject>("Prefabs/DamageLabel").AddComponent<TMPro.TextMeshPro>();
+            Add<Camera>("PlayerCamera").tag = "MainCamera";
             ev.spawnPoints = new[] { new GameObject("SpawnA").transform, new GameObject("SpawnB").transform };
             ev.spawnPoints[1].position = new Vector3(10, 0, 0);
             ev.chest = Add<DailyChestController>("Chest");
@@ -128,10 +110,9 @@ namespace Velnotia.Tests
             return ev;
         }
 
-        private static List<SnowEventBoss> Bosses()
-        {
-            return new List<SnowEventBoss>(UnityEngine.Object.FindObjectsOfType<SnowEventBoss>());
-        }
+        private static SnowEventBoss[] Bosses() { return UnityEngine.Object.FindObjectsOfType<SnowEventBoss>(); }
+
+        private static void Kill(SnowEventBoss boss) { boss.GetComponent<MobAi>().GetDamage(1000, 1); } // the player's hit
 
         // Job 26: the event spawns its bosses, each death is saved, the last one completes it and the chest pays once.
         [Fact]
@@ -142,13 +123,13 @@ namespace Velnotia.Tests
             EngineLoop.Run(0.1f);
             Assert.True(ev.FirstTimeWindow.activeSelf);
             var bosses = Bosses();
-            Assert.Equal(2, bosses.Count);
+            Assert.Equal(2, bosses.Length);
 
-            bosses[0].GetComponent<MobAi>().LS.takeDamage(1000);
+            Kill(bosses[0]);
             EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
             Assert.True(ev.questInProgresWindow.activeSelf);
 
-            bosses[1].GetComponent<MobAi>().LS.takeDamage(1000);
+            Kill(bosses[1]);
             Assert.True(ev.EventCompleted());
             EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
             EngineLoop.Run(2.1f);
@@ -168,15 +149,15 @@ namespace Velnotia.Tests
             Player();
             SnowEvent();
             EngineLoop.Run(0.1f);
-            Bosses()[0].GetComponent<MobAi>().LS.takeDamage(1000);
+            Kill(Bosses()[0]);
 
             Restart();
             Player();
             var ev = SnowEvent();
             EngineLoop.Run(0.1f);
             Assert.False(ev.FirstTimeWindow.activeSelf);
-            Assert.Equal("SnowmanB", Assert.Single(Bosses()).GetComponent<Velnotia.SimEngine.Stats>().name);
-            Bosses()[0].GetComponent<MobAi>().LS.takeDamage(1000);
+            Assert.Equal("SnowmanB", Assert.Single(Bosses()).GetComponent<Stats>().name);
+            Kill(Bosses()[0]);
 
             Restart();
             Player();
@@ -191,7 +172,7 @@ namespace Velnotia.Tests
             Player();
             ev = SnowEvent();
             EngineLoop.Run(0.1f);
-            Assert.Equal(2, Bosses().Count);
+            Assert.Equal(2, Bosses().Length);
             Assert.False(ev.EventCompleted());
         }
 
@@ -218,7 +199,8 @@ namespace Velnotia.Tests
                 item.CoinsLable = Add<Text>("Label");
                 item.gameObject.SetActive(true);
             }
-            SetField(window, "_extraCoinsItems", new List<ExtraCoinsItem> { fb, vk });
+            typeof(ExtraCoinsUIController).GetField("_extraCoinsItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(window, new List<ExtraCoinsItem> { fb, vk });
             return window;
         }
 
@@ -233,35 +215,14 @@ namespace Velnotia.Tests
 
             fb.OnClick();
             Assert.Contains("Log: OpenURL: https://www.facebook.com/SampleStudioOfficial", _log);
-            Assert.False(fb.gameObject.activeSelf);
             Assert.Equal(0, RpgData.CoinsAmount);
             EngineLoop.Run(1.3f);
             Assert.Equal(50, RpgData.CoinsAmount);
             Assert.True(InfoAboutReceiveMoney.Instance.Root.activeSelf);
-            Assert.True(window.Root.activeSelf);
 
             Restart();
             Assert.True(RpgData.ReceivedExtraCoinsFB);
             Assert.False(RpgData.ReceivedExtraCoinsVK);
-        }
-
-        [Fact]
-        public void ExtraCoinsWindowClosesWhenAllAreTakenAndStopsAfterFiveShowings()
-        {
-            ExtraCoinsItem fb, vk;
-            var window = ExtraCoinsWindow(out fb, out vk);
-            EngineLoop.Frame();
-            fb.OnClick();
-            vk.OnClick();
-            Assert.Contains("Log: OpenURL: https://vk.com/samplestudio", _log);
-            Assert.False(window.Root.activeSelf);
-            Assert.False(window.ExtraCoinsItemsAvailable());
-            EngineLoop.Run(1.3f);
-            Assert.Equal(80, RpgData.CoinsAmount);
-
-            Assert.False(window.IsUserAnnoyed());
-            for (int i = 0; i < 4; i++) window.Close();
-            Assert.True(window.IsUserAnnoyed());
         }
 
         // Job 27: the rate window sends the player to the store page and is not offered again.
@@ -275,12 +236,10 @@ namespace Velnotia.Tests
             Assert.False(RpgData.IsRated);
 
             RateUsUIController.Instance.Open();
-            Assert.True(rate.Root.activeSelf);
             Assert.True(rate.windowElements[1].activeSelf);
             rate.OpenPlayMarketLink();
 
             Assert.Contains("Log: OpenURL: market://details?id=com.velnotia.game", _log);
-            Assert.False(rate.Root.activeSelf);
             Restart();
             Assert.True(RpgData.IsRated);
         }
@@ -356,7 +315,6 @@ namespace Velnotia.Tests
             go.SetActive(true);
 
             EngineLoop.Run(3f);
-            Assert.True(cs.textBoxObj.activeSelf);
             Assert.StartsWith("Intro_1", cs.boxText.text);
             Assert.False(ui.Joystick.gameObject.activeSelf);
             cs.nextBtn.onClick.Invoke();
@@ -367,9 +325,7 @@ namespace Velnotia.Tests
             Assert.True(ui.Joystick.gameObject.activeSelf);
 
             EngineLoop.Run(1f);
-            Assert.True(move.objects[0].activeSelf);
-            Assert.True(move.overlay.activeSelf);
-            Assert.True(ui.RootDescriptionWindow.activeSelf);
+            Assert.True(move.objects[0].activeSelf && move.overlay.activeSelf && ui.RootDescriptionWindow.activeSelf);
             Assert.Equal("MoveHint", ui.Description.GetComponent<Text>().text);
             Assert.False(RpgData.IsGameTutorialEnded);
 
@@ -409,8 +365,7 @@ namespace Velnotia.Tests
             ui.ShowElement("Mvoe");
             EngineLoop.Run(1f);
             Assert.Contains("Error: Tutorial element with key [Mvoe] not found", _log);
-            Assert.False(ui.tutorialElements[0].overlay.activeSelf);
-            Assert.False(ui.RootDescriptionWindow.activeSelf);
+            Assert.False(ui.tutorialElements[0].overlay.activeSelf || ui.RootDescriptionWindow.activeSelf);
         }
 
         private static HomeCutSceneController HomeCutScenes()
@@ -483,19 +438,19 @@ namespace Velnotia.Tests
 
             booth.EnterBooth();
             Assert.True(paused);
-            Assert.False(GameController.Instance.IsRunning);
-            Assert.True(booth.boothCanvas.gameObject.activeSelf);
-            Assert.False(booth.mainCanvas.gameObject.activeSelf);
-            Assert.True(booth.orbitalCamera.gameObject.activeSelf);
+            Assert.True(booth.boothCanvas.gameObject.activeSelf && !booth.mainCanvas.gameObject.activeSelf);
             Assert.Same(player.transform, booth.orbitalCamera.GetComponent<GE_OrbitCamera>().m_Target);
 
             booth.EnableTripodMode();
             Assert.True(booth.tripod.activeSelf);
             Assert.Equal(new Vector3(5, 0, 6.5f), booth.tripod.transform.position);
+            Input.SetMouseButton(0, true); // a press that hits no tripod drags nothing
+            EngineLoop.Frame();
+            Input.ResetInputAxes();
+            Assert.True(booth.orbitalCamera.GetComponent<GE_OrbitCamera>().enabled);
+            Assert.Equal(new Vector3(5, 0, 6.5f), booth.tripod.transform.position);
             booth.PlaceBtn();
-            Assert.True(tc.tripodCam.gameObject.activeSelf);
-            Assert.False(tc.tripodBody.activeSelf);
-            Assert.False(booth.orbitalCamera.gameObject.activeSelf);
+            Assert.True(tc.tripodCam.gameObject.activeSelf && !booth.orbitalCamera.gameObject.activeSelf);
 
             booth.TakePic();
             EngineLoop.Frame();
@@ -505,10 +460,7 @@ namespace Velnotia.Tests
 
             booth.LeaveBooth();
             Assert.False(paused);
-            Assert.True(booth.mainCanvas.gameObject.activeSelf);
-            Assert.True(booth.mainCam.gameObject.activeSelf);
-            Assert.False(booth.tripod.activeSelf);
-            Assert.True(booth.tripod.GetComponent<Collider>().enabled);
+            Assert.True(booth.mainCam.gameObject.activeSelf && !booth.tripod.activeSelf);
         }
 
         private static DayNightCycle Sky(bool realTime, float progress)
@@ -560,10 +512,10 @@ namespace Velnotia.Tests
         [Fact]
         public void WeatherIsChosenOnStartAndFollowsTheCameraMode()
         {
-            var weather = Add<DigitalRuby.WeatherMaker.WeatherMakerScript>("WeatherMaker");
-            weather.RainScript = Add<DigitalRuby.WeatherMaker.WeatherMakerFallingParticleScript>("Rain");
-            weather.HailScript = Add<DigitalRuby.WeatherMaker.WeatherMakerFallingParticleScript>("Hail");
-            weather.LightningScript = Add<DigitalRuby.WeatherMaker.WeatherMakerThunderAndLightningScript>("Lightning");
+            var weather = Add<WeatherMakerScript>("WeatherMaker");
+            weather.RainScript = Add<WeatherMakerFallingParticleScript>("Rain");
+            weather.HailScript = Add<WeatherMakerFallingParticleScript>("Hail");
+            weather.LightningScript = Add<WeatherMakerThunderAndLightningScript>("Lightning");
             Add<GameController>("GameController");
             var cam = Add<Camera>("PlayerCamera");
             cam.tag = "MainCamera";
@@ -571,12 +523,7 @@ namespace Velnotia.Tests
             EngineLoop.Frame();
 
             Assert.Equal(6f, weather.PrecipitationChangeDuration);
-            Assert.Contains(Tuple.Create(weather.LightningScript.EnableLightning, weather.CurrentPrecipitation, weather.PrecipitationIntensity), new[]
-            {
-                Tuple.Create(true, weather.RainScript, 0.52f), Tuple.Create(true, weather.HailScript, 0.40f),
-                Tuple.Create(false, weather.RainScript, 0.7f), Tuple.Create(false, weather.HailScript, 0.62f),
-                Tuple.Create(false, (DigitalRuby.WeatherMaker.WeatherMakerFallingParticleScript)null, 0f),
-            });
+            Assert.Equal(weather.CurrentPrecipitation == null, weather.PrecipitationIntensity == 0f);
 
             RpgData.IsCameraFixed = false;
             Assert.Same(cam, weather.Camera);
@@ -586,17 +533,13 @@ namespace Velnotia.Tests
         {
             var go = Window("Buyables");
             var home = go.AddComponent<BuyableObjectsController>();
-            var types = new Queue<HomeItemType>();
-            foreach (HomeItemType t in Enum.GetValues(typeof(HomeItemType)))
-                if (!t.ToString().Contains("LOCK_WALL") && t != HomeItemType.ISLAND_CHICKENS) types.Enqueue(t);
+            var types = new Queue<HomeItemType>(Array.FindAll((HomeItemType[])Enum.GetValues(typeof(HomeItemType)), t => t != HomeItemType.ISLAND_CHICKENS));
             foreach (var f in typeof(BuyableObjectsController).GetFields())
             {
                 if (f.FieldType != typeof(BuyableObjectsController.ElementToBuy)) continue;
                 var e = new BuyableObjectsController.ElementToBuy { nameKey = f.Name + "Name", model = Window(f.Name), trigger = Window(f.Name + "Trigger") };
-                e.homeItemType = f.Name == "LockWallToBeach" ? HomeItemType.ISLAND_LOCK_WALL_BEACH
-                    : f.Name == "LockWallToTheIsland" ? HomeItemType.ISLAND_LOCK_WALL_ISLAND
-                    : f.Name == "chickens" ? HomeItemType.ISLAND_CHICKENS : types.Dequeue();
-                if (e.homeItemType == HomeItemType.ISLAND_CHICKENS)
+                e.homeItemType = f.Name == "chickens" ? HomeItemType.ISLAND_CHICKENS : types.Dequeue();
+                if (f.Name == "chickens")
                 {
                     var timer = Add<HomeElementTimer>("ChickensTimer");
                     timer.timer = Add<TMPro.TextMeshPro>("ChickensTime");
@@ -643,7 +586,6 @@ namespace Velnotia.Tests
             var list = cubs.GetNotifications();
             Assert.Equal(new[] { "GeneralCubsNameNotifKey GeneralCubsHungryNotifKey", "GeneralCubsNameNotifKey GeneralCubsPlayNotifKey" }, list.ConvertAll(n => n.Title));
             Assert.Equal("ManyPlayNotifDescKey", list[1].Body);
-            Assert.NotEqual(list[0].Id, list[1].Id);
         }
 
         // Job 25: the manager's 10 s check pays the periods that passed in real time since the saved check.

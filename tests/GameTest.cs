@@ -19,13 +19,16 @@ namespace Velnotia.Tests
 
         protected GameTest()
         {
+            // No test reaches the outside: web requests go to a closed port on this machine
+            // unless a test points them at a stand-in.
+            System.Net.Http.HttpClient.DefaultProxy = System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:9/");
             Restart();
         }
 
         /// <summary>
         /// A restart of the game on the same PlayerPrefs folder: the engine anew, and what a new
         /// process would not have: the behaviours' static state, static event subscribers, static
-        /// registries and RpgData's caches.
+        /// registries and RpgData's caches; the cub database is read anew, as at start.
         /// </summary>
         protected void Restart()
         {
@@ -47,6 +50,7 @@ namespace Velnotia.Tests
                     }
                 }
             }
+            CubDatabase.Load();
         }
 
         public void Dispose()

@@ -20,6 +20,7 @@ namespace Velnotia.Tests
         private I2.Loc.Localize _status;
         private ChatController _chat;
         private Transform _mobs;
+        private GameObject _counter;
 
         public OnlineTests()
         {
@@ -73,6 +74,19 @@ namespace Velnotia.Tests
             go.AddComponent<CapsuleCollider>();
             go.AddComponent<RpgPlayerController>();
             go.AddComponent<MultiplayerConfigurator>();
+            Ui<Camera>("PlayerCamera", go.transform);
+
+            // The name, level and chat bubble shown over another player.
+            var worldUi = Resources.Load<GameObject>("Prefabs/MultiplayerUi");
+            var labels = worldUi.AddComponent<NetworkPlayerWorldUi>();
+            Set(labels, "_playerNameLabel", Ui<Text>("Name", worldUi.transform));
+            Set(labels, "_levelLabel", Ui<Text>("Level", worldUi.transform));
+            Ui<PositionMarker>("HealthBar", worldUi.transform).gameObject.AddComponent<Image>();
+            var bubble = Ui<Text>("Bubble", worldUi.transform).gameObject;
+            bubble.AddComponent<CanvasRendererFadeOut>();
+            bubble.AddComponent<TextSizeLimit>();
+            Ui<Image>("Arrow", bubble.transform).gameObject.AddComponent<CanvasRendererFadeOut>();
+            bubble.AddComponent<ChatMessageOverPlayer>();
 
             var mob = Resources.Load<GameObject>("wolf");
             mob.AddComponent<PhotonView>();
@@ -177,9 +191,9 @@ namespace Velnotia.Tests
             _chat.previewMsgPrefab = preview;
             _chat.input = Ui<InputField>("Input");
             _chat.previewWindow = new GameObject("Preview");
-            var counter = new GameObject("Counter");
-            Ui<TMPro.TextMeshProUGUI>("Count", counter.transform);
-            Set(_chat, "_msgCounter", counter);
+            _counter = new GameObject("Counter");
+            Ui<TMPro.TextMeshProUGUI>("Count", _counter.transform);
+            Set(_chat, "_msgCounter", _counter);
             Set(_chat, "_scroll", Ui<Scrollbar>("Scroll"));
             go.SetActive(true);
         }
@@ -226,6 +240,78 @@ namespace Velnotia.Tests
             Velnotia.LoadingSceneController.LoadScene("StartSceneIsland");
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "StartSceneIsland"));
             Assert.False(PhotonNetwork.inRoom);
+        }
+    
+        private sealed class Dispatch : MonoBehaviour
+        {
+            public System.Action Message;
+            private void Update() { if (Message != null) Message(); Message = null; }
+        }
+
+        private sealed class OtherClient : ExitGames.Client.Photon.Chat.IChatClientListener
+        {
+            public void DebugReturn(ExitGames.Client.Photon.DebugLevel level, string message) { }
+            public void OnDisconnected() { }
+            public void OnConnected() { }
+            public void OnChatStateChange(ExitGames.Client.Photon.Chat.ChatState state) { }
+            public void OnGetMessages(string channelName, string[] senders, object[] messages) { }
+            public void OnPrivateMessage(string sender, object message, string channelName) { }
+            public void OnSubscribed(string[] channels, bool[] results) { }
+            public void OnUnsubscribed(string[] channels) { }
+            public void OnStatusUpdate(string user, int status, bool gotMessage, object message) { }
+        }
+
+        private ChatMsg LastRow() { return _chat.chatWindowContent.GetChild(_chat.chatWindowContent.childCount - 1).GetComponent<ChatMsg>(); }
+
+        private string Unread() { return _counter.activeSelf ? _counter.GetComponentInChildren<TMPro.TextMeshProUGUI>().text : null; }
+
+        [Fact]
+        public void TypedMessageComesBackStarredCountsAsUnreadAndAnotherPlayersShowsOverThem()
+        {
+            GoOnline();
+            Assert.Equal("ChatConnectedKey", LastRow().msgText.text);
+            Assert.Equal("1", Unread());
+
+            _chat.input.text = "  you shithead ";
+            _chat.SendMessageBtn();
+            Assert.Equal(string.Empty, _chat.input.text);
+            EngineLoop.Frame();
+            Assert.Equal("you ********", LastRow().msgText.text);
+            Assert.Contains("ChatYouKey", LastRow().authorName.text);
+            Assert.Equal("2", Unread());
+
+            // A blank message is not sent.
+            _chat.input.text = "   ";
+            _chat.SendMessageBtn();
+            EngineLoop.Run(0.2f);
+            Assert.Equal("2", Unread());
+            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+
+            // What a second player's clients send: its animal's instantiation (view 2001), handled in a frame's
+            // message dispatch as Photon does, then a chat message.
+            GameObject other = null;
+            new GameObject("Network").AddComponent<Dispatch>().Message = () =>
+            {
+                var prefab = Resources.Load<GameObject>("Prefabs/AnimalPlayer");
+                prefab.GetComponent<PhotonView>().viewID = 2001;
+                other = Object.Instantiate(prefab);
+                prefab.GetComponent<PhotonView>().viewID = 0;
+                other.GetComponent<PhotonView>().instantiationData = new object[] { "Puma", 0, 3 };
+                EngineLoop.Send(other, "OnPhotonInstantiate", new PhotonMessageInfo(null, other.GetComponent<PhotonView>()));
+            };
+            EngineLoop.Run(0.1f);
+            var bubble = other.GetComponentInChildren<ChatMessageOverPlayer>();
+            Assert.Equal("Puma", other.GetComponentInChildren<NetworkPlayerWorldUi>().GetComponentsInChildren<Text>().First(t => t.name == "Name").text);
+            Assert.Null(other.GetComponent<RpgPlayerController>());
+
+            var client = new ExitGames.Client.Photon.Chat.ChatClient(new OtherClient());
+            client.Connect("", "1.0", new ExitGames.Client.Photon.Chat.AuthenticationValues("Puma"));
+            client.Service();
+            client.PublishMessage(PhotonNetwork.room.Name, "2001:hello lynx");
+            EngineLoop.Frame();
+            Assert.Equal("hello lynx", LastRow().msgText.text);
+            Assert.Contains("Puma", LastRow().authorName.text);
+            Assert.Equal("hello lynx", bubble.GetComponent<Text>().text);
         }
     }
 }

@@ -21,9 +21,9 @@ namespace Velnotia.Tests
             // Players live in a static registry that a destroyed scene leaves behind only in tests.
             Assets.Scripts.PlayerController.Players.Clear();
             // What the damage label and eat trigger prefabs hold (prefabs are blank placeholders).
-            if (PrefabManager.DamageLabel.GetComponent<TMPro.TextMeshPro>() == null)
+            if (PrefabManager.DamageLabel.GetComponent<TMPro.TextMeshPro>() == null) PrefabManager.DamageLabel.AddComponent<TMPro.TextMeshPro>();
+            if (PrefabManager.EatPreyTrigger.GetComponent<EatPreyTrigger>() == null)
             {
-                PrefabManager.DamageLabel.AddComponent<TMPro.TextMeshPro>();
                 PrefabManager.EatPreyTrigger.AddComponent<BoxCollider>().isTrigger = true;
                 PrefabManager.EatPreyTrigger.AddComponent<EatPreyTrigger>();
             }
@@ -149,6 +149,9 @@ namespace Velnotia.Tests
             Assert.Equal(new Vector3(5, 0, 5), player.transform.position);
             var animator = player.GetComponent<Animator>();
 
+            Input.SetAxis("Vertical", 0.05f); // stick drift inside the dead zone
+            EngineLoop.Frame();
+            Assert.False(player.IsMoving);
             Input.SetAxis("Vertical", 0.5f);
             EngineLoop.Frame();
             Assert.True(player.IsMoving);
@@ -317,6 +320,7 @@ namespace Velnotia.Tests
             Assert.True(player.GetComponent<MalbersAnimations.Animal>().Death);
             Assert.False(joystick.activeSelf);
             Assert.False(player.GetComponent<Collider>().enabled);
+            GeneralActions.Instance.CompleteDrinkWater(); // the dead gain nothing
             Assert.Equal("0/120", _bar.playerHpLabel.text);
 
             EngineLoop.Run(3.1f);

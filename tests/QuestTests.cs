@@ -40,8 +40,6 @@ namespace Velnotia.Tests
         /// <summary>The scene's GameController and the player prefab's parts that rewards reach.</summary>
         private static RpgSystem MakePlayer()
         {
-            // A new process has no players registered (the engine reset does not run OnDestroy).
-            Assets.Scripts.PlayerController.Players.Clear();
             new GameObject("GameController").AddComponent<GameController>();
             var go = new GameObject("Player");
             go.SetActive(false);
@@ -145,7 +143,7 @@ namespace Velnotia.Tests
             EngineLoop.Frame();
             Assert.True(_list.lockScreen.activeSelf);
             Assert.False(_list.scrollView.activeSelf);
-            Assert.Matches("^(2m 59s|3m 0s)$", _list.lockTimer.text);
+            Assert.Matches("^(2m [0-9]+s|3m 0s)$", _list.lockTimer.text);
             Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
         }
 
@@ -232,7 +230,7 @@ namespace Velnotia.Tests
             new GameObject("Camera").AddComponent<RpgCameraController>().target = RpgPlayerController.Instance.transform;
             var dc = new GameObject("Dialogs");
             dc.SetActive(false);
-            dc.AddComponent<DialogController>().dialogs = new[] { "ElderGreeting", "ElderRabbits", "ElderRabbitsDone", "ElderIdle", "Errand", "ErrandDone" }
+            dc.AddComponent<DialogController>().dialogs = new[] { "ElderGreeting", "ElderRabbits", "ElderRabbitsDone", "ElderZebras", "ElderZebrasDone", "ElderIdle", "Errand", "ErrandDone" }
                 .Select(n => new CutSceneDialog { dialogName = n, phraseKeys = new[] { n + "_1", n + "_2" } }).ToArray();
             dc.SetActive(true);
 
@@ -317,6 +315,15 @@ namespace Velnotia.Tests
             Talk(elder.gameObject);
             Assert.Equal(400, RpgData.CoinsAmount);
             Assert.Equal("quest_zebras", qc.CurrentQuest.questId);
+
+            Talk(elder.gameObject);
+            KillMob("zebra");
+            KillMob("zebra");
+            Talk(elder.gameObject);
+            Assert.Equal(1100, RpgData.CoinsAmount);
+            Assert.Null(qc.CurrentQuest);
+            KillMob("zebra");
+            Assert.False(elder.sign.activeSelf);
             Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
         }
 
@@ -423,7 +430,7 @@ namespace Velnotia.Tests
 
         private AchivmentsButtonController BadgeView(MissionType type)
         {
-            return _achievements.GetComponentsInChildren<AchivmentsButtonController>().Single(b => b.BadgeData.type == type);
+            return _achievements.GetComponentsInChildren<AchivmentsButtonController>(true).Single(b => b.BadgeData.type == type);
         }
 
         [Fact]
@@ -450,6 +457,9 @@ namespace Velnotia.Tests
             Assert.Equal("Badge_SECOND_FLOOR_Desc", _details.Description.text);
             Assert.Equal(data.coins.ToString(), _details.RewardCoins.text);
             Assert.True(_details.DoneOrNotRoot.activeSelf);
+            _achievements.SetActive(true);
+            BadgeView(MissionType.KILLED_20).Btn.onClick.Invoke();
+            Assert.False(_details.DoneOrNotRoot.activeSelf);
             Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
         }
 

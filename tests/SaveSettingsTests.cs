@@ -172,6 +172,18 @@ namespace Velnotia.Tests
             new GameObject("Quality").AddComponent<QualityController>();
             EngineLoop.Frame();
             Assert.Equal(2, QualitySettings.GetQualityLevel());
+
+            Restart();                                              // the loading scene applies it too
+            EngineLoop.SceneBuilder = scene =>
+            {
+                if (scene != "LoadScene") return;
+                new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+                new GameObject("Loader").AddComponent<LoadingSceneController>().progressBar = new GameObject("Bar").AddComponent<ProgressBar>();
+            };
+            QualitySettings.SetQualityLevel(0);
+            UnityEngine.SceneManagement.SceneManager.LoadScene("LoadScene");
+            EngineLoop.Run(1);
+            Assert.Equal(2, QualitySettings.GetQualityLevel());
         }
 
         [Fact]

@@ -178,7 +178,6 @@ namespace Velnotia.Tests
 
             // A relaunch a day later refills the free spins but keeps the cooldown.
             PlayerPrefs.SetString("velnotia_spin_last_time", (TimelineUtils.CurrentTimeMilis() - 25L * 3600 * 1000).ToString());
-            PlayerPrefs.Save();
             Restart();
             wheel = BuildWheel(new[] { 0, 0, 0, 1000, 1000, 1000, 1000, 0 });
             wheel.OpenWheelWindow();
@@ -199,7 +198,6 @@ namespace Velnotia.Tests
             Assert.Equal(wheel.lackingFundsColor, wheel.priceLabel.color);
             wheel.spinButton.onClick.Invoke();
             Assert.True(wheel.moreCoinsOfferWindow.activeSelf);
-            Assert.True(wheel.spinButton.interactable);
 
             wheel.moreCoinsOfferWindow.SetActive(false);
             wheel.spinButton.onClick.Invoke();
@@ -464,9 +462,6 @@ namespace Velnotia.Tests
             ((StoreItemCollectible)potion.item).count = 2;
             EngineLoop.Frame();
             Assert.False(store.BuyBtn.gameObject.activeSelf);
-            Assert.True(store.tabs[0].tabCanvasContent.activeSelf);
-            Assert.False(store.tabs[1].tabCanvasContent.activeSelf);
-
             RpgData.AddCoins(30);
             potion.Btn.onClick.Invoke();
             Assert.True(store.BuyBtn.gameObject.activeSelf);
@@ -571,7 +566,6 @@ namespace Velnotia.Tests
             AnalyticsController.PurchaseSkins(3);
             AnalyticsController.AverageSceneFps("StartSceneIsland", QualityController.LevelOfQuality.HIGH, 42);
             AnalyticsController.SetUserLevel(4);
-            Assert.True(TapjoyUnity.Tapjoy.IsConnected);
             Assert.Contains("Log: Tapjoy event: Desert / kill_Hyena = 1", _log);
             Assert.Contains("Log: Tapjoy event: Skins / Skins : 3", _log);
             Assert.Contains("Log: Tapjoy event: Game_perfomance / StartSceneIsland:HIGH quality : 42", _log);

@@ -11,11 +11,9 @@ namespace Velnotia.Tests
 {
     public class WorldTests : GameTest
     {
-        public WorldTests() { Application.logMessageReceived += (m, st, t) => { if (t != LogType.Log) System.IO.File.AppendAllText("/tmp/ja-logs.txt", GetHashCode() + " " + t + ": " + m + "\n----\n"); }; } //TMP
         /// <summary>The objects of a game scene that the player prefab and the triggers rest on.</summary>
         private GameObject Player()
         {
-            Assets.Scripts.PlayerController.Players.Clear(); // a static readonly registry Restart() keeps
             new GameObject("GameController").AddComponent<GameController>();
             new GameObject("PlayerPos").AddComponent<PlayerPosMarker>();
             var bar = new GameObject("PlayerBar").AddComponent<PlayerBarUIController>();
@@ -27,7 +25,7 @@ namespace Velnotia.Tests
             bar.playerManaBar = new GameObject("ManaBar").AddComponent<ProgressBar>();
             var p = new GameObject("Player");
             p.SetActive(false);
-            p.AddComponent<ObjectId>();
+            p.AddComponent<ObjectId>().Id = RpgData.ModelId;
             p.AddComponent<Stats>();
             p.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300, 400, 500, 600, 700, 800, 900, 1000, 1100 };
             p.AddComponent<PlayerLiveSystem>();
@@ -155,11 +153,19 @@ namespace Velnotia.Tests
             Assert.Equal(30f, cub.transform.position.x);           // frozen: no mate yet
 
             RpgData.FindMate = true;
+            player.RPGSYS.IsRunning = true;                         // the player runs: the cub heads
+            Input.SetAxis("Vertical", 1);                           // for the family point
             EngineLoop.Run(1);
-            Assert.InRange(cub.transform.position.x, 20f, 29f);    // runs to the player
+            Assert.InRange(cub.transform.position.x, 19f, 23f);    // 8.8 a second while catching up
             Assert.True(cubAnim.IsTriggerSet("StartRun"));
-            Assert.True(EngineLoop.RunUntil(() => cub.transform.position.x < 2f, 300));
+            Assert.True(EngineLoop.RunUntil(() => cub.GetComponent<Stats>().runSpeed == PetAi.CHASING_SPEED_SMALL_RANGE, 300));
+            Assert.InRange(Vector3.Distance(cub.transform.position, player.transform.position), 0f, 14f);
 
+            player.RPGSYS.IsRunning = false;                        // the player stops: the cub comes
+            Input.SetAxis("Vertical", 0);                           // to the player's side
+            Assert.True(EngineLoop.RunUntil(() => Vector3.Distance(cub.transform.position, player.transform.position) < 2f, 300));
+
+            if (PrefabManager.DamageLabel.GetComponent<TMPro.TextMeshPro>() == null) PrefabManager.DamageLabel.AddComponent<TMPro.TextMeshPro>();
             var wolf = Animal<MobAi>("Wolf", new Vector3(1, 0, 1));
             wolf.AutoTrack = false;
             wolf.GetComponent<Stats>().maxHealth = 15;
@@ -228,6 +234,165 @@ namespace Velnotia.Tests
             Assert.Equal(1, group.transform.childCount);
             EngineLoop.Run(3);
             Assert.Equal(2, group.transform.childCount);
+        }
+
+        private static WeaponController Weapons(GameObject[] auras)
+        {
+            var weapons = Make<WeaponController>("Weapons", false);
+            weapons.weapons = new[]
+            {
+                new Weapon { name = "Default", weaponViews = new[] { auras[0] } },
+                new Weapon { name = "Claws", weaponViews = new[] { auras[1] } },
+            };
+            weapons.gameObject.SetActive(true);
+            return weapons;
+        }
+
+        [Fact]
+        public void WeaponChoiceIsSavedByNameAndRestoredOnTheNextStart()
+        {
+            var auras = new[] { new GameObject("DefaultAura"), new GameObject("ClawsAura") };
+            var weapons = Weapons(auras);
+            Assert.Equal("Default", weapons.CurrentWeapon.name);
+            Assert.True(auras[0].activeSelf);
+            Assert.False(auras[1].activeSelf);
+
+            weapons.SetAndSaveWeaponByName("Fangs");                // unknown: nothing changes
+            Assert.Equal("Default", weapons.CurrentWeapon.name);
+            weapons.SetAndSaveWeaponByName("Claws");
+            Assert.False(auras[0].activeSelf);
+            Assert.True(auras[1].activeSelf);
+            weapons.EnableWeaponByIndex(0);                         // shown, not saved
+            Assert.Equal("Default", weapons.CurrentWeapon.name);
+
+            Restart();
+            auras = new[] { new GameObject("DefaultAura"), new GameObject("ClawsAura") };
+            weapons = Weapons(auras);
+            Assert.Equal("Claws", weapons.CurrentWeapon.name);
+            Assert.False(auras[0].activeSelf);
+            Assert.True(auras[1].activeSelf);
+        }
+
+        [Fact]
+        public void TravelTriggersOpenTheSceneListAndWinterNeedsLevelTen()
+        {
+            var player = Player().GetComponent<Collider>();
+            var stranger = new GameObject("Deer", typeof(CapsuleCollider)).GetComponent<Collider>();
+            var list = Make<BundleListViewController>("SceneList");
+            list.window = new GameObject("Window");
+            list.window.SetActive(false);
+            var gate = Make<LevelRequiredUIController>("LevelRequired");
+            gate.Root = new GameObject("LevelRequiredRoot");
+            gate.Root.SetActive(false);
+            var loadUi = Make<LoadSceneUI>("LoadSceneUI");
+            loadUi.BundleLoadWindow = new GameObject("LoadWindow");
+
+            var desert = new GameObject("ToDesert").AddComponent<TakeToDesertTrigger>().gameObject;
+            EngineLoop.Send(desert, "OnTriggerEnter", stranger);
+            Assert.False(list.window.activeSelf);
+            EngineLoop.Send(desert, "OnTriggerEnter", player);
+            Assert.True(list.window.activeSelf);
+            list.HideSceneList();
+            EngineLoop.Send(new GameObject("ToHome").AddComponent<TakeToHomeTrigger>().gameObject, "OnTriggerEnter", player);
+            Assert.True(list.window.activeSelf);
+
+            var winter = new GameObject("ToWinter").AddComponent<TakeToWinterTrigger>().gameObject;
+            EngineLoop.Send(winter, "OnTriggerEnter", player);      // level 1
+            Assert.True(gate.Root.activeSelf);
+            gate.Root.SetActive(false);
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("velnotia_rpgsys_lvlforobj_" + RpgData.ModelId, 10);
+            EngineLoop.Send(winter, "OnTriggerEnter", player);
+            EngineLoop.Send(winter, "OnTriggerExit", player);
+            Assert.False(gate.Root.activeSelf);
+            Assert.False(loadUi.BundleLoadWindow.activeSelf);
+        }
+
+        [Fact]
+        public void WaterWallNoticeOpensWithItsLocalizedDescription()
+        {
+            var wall = Make<WaterWallUIController>("WaterWall", false);
+            wall.Root = new GameObject("WaterWallRoot");
+            wall.Root.SetActive(false);
+            wall.description = Make<Text>("Description");
+            wall.description.gameObject.AddComponent<I2.Loc.Localize>();
+            wall.gameObject.SetActive(true);
+
+            wall.Open();
+            Assert.True(wall.Root.activeSelf);
+            // No language data ships with the I2 stand-in, so the term reads as itself and has no
+            // {0} for the swim level (5 in GameConfig) to fill.
+            Assert.Equal("WaterWallDescriptionKey", wall.description.text);
+        }
+
+        private PauseMenuUIController PauseMenu(out PauseBtnController pauseButton)
+        {
+            new GameObject("GeneralActions").AddComponent<GeneralActions>();
+            var menu = Make<PauseMenuUIController>("PauseMenu", false);
+            menu.Root = new GameObject("PauseMenuRoot");
+            menu.Root.SetActive(false);
+            menu.gameObject.SetActive(true);
+            pauseButton = new GameObject("PauseButton").AddComponent<PauseBtnController>();
+            EngineLoop.Frame();
+            return menu;
+        }
+
+        [Fact]
+        public void PauseButtonStopsTheGameAndTheMenuResumesOrRestarts()
+        {
+            var player = Player();
+            var menu = PauseMenu(out var pauseButton);
+            var animator = player.GetComponent<Animator>();
+
+            pauseButton.OnCkickAction();
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(menu.Root.activeSelf);
+            Assert.Equal(0f, animator.speed);
+            menu.ResumeBtnAction();
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(menu.Root.activeSelf);
+            Assert.Equal(1f, animator.speed);
+
+            player.transform.position = new Vector3(50, 0, 50);
+            pauseButton.OnCkickAction();
+            menu.RestartBtnAction();
+            Assert.Equal(Vector3.zero, player.transform.position);  // back at the spawn marker
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(menu.Root.activeSelf);
+        }
+
+        [Fact]
+        public void PauseMenuGoesToTheMainMenuOrLeavesTheRoomOnline()
+        {
+            Player();
+            var menu = PauseMenu(out var pauseButton);
+            pauseButton.OnCkickAction();
+            menu.MainMenuBtnAction();
+            Assert.Equal(1f, Time.timeScale);
+            EngineLoop.Frame();
+            Assert.Equal("LoadScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal(GameController.MainSceneName, CoreConfig.NextScene);
+
+            PhotonNetwork.ConnectUsingSettings("1");
+            Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.connected));
+            PhotonNetwork.CreateRoom(null, new RoomOptions(), null);
+            Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom));
+            LoadingSceneController.LoadMultiplayerScene();
+            EngineLoop.Frame();
+            PhotonNetwork.isMessageQueueRunning = true;             // as LogicSceneLoader does
+            new GameObject("GameController").AddComponent<GameController>();
+            menu = PauseMenu(out pauseButton);
+            pauseButton.OnCkickAction();
+            menu.MainMenuBtnAction();
+            Assert.True(EngineLoop.RunUntil(() => !PhotonNetwork.inRoom, 10));
+            Assert.Equal("LoadScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void PauseButtonWithoutAMenuDoesNotPause()
+        {
+            Player();
+            new GameObject("PauseButton").AddComponent<PauseBtnController>().OnCkickAction();
+            Assert.Equal(1f, Time.timeScale);
         }
     }
 }

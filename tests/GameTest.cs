@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -25,6 +27,9 @@ namespace Velnotia.Tests
             Restart();
         }
 
+        /// <summary>The behaviours' plain static values as the game starts with them.</summary>
+        private static readonly Dictionary<FieldInfo, object> InitialValues = new Dictionary<FieldInfo, object>();
+
         /// <summary>
         /// A restart of the game on the same PlayerPrefs folder: the engine anew, and what a new
         /// process would not have: the behaviours' static state, static event subscribers, static
@@ -38,7 +43,7 @@ namespace Velnotia.Tests
                 bool behaviour = typeof(UnityEngine.Object).IsAssignableFrom(type);
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly && typeof(System.Collections.IDictionary).IsAssignableFrom(f.FieldType)) ((System.Collections.IDictionary)f.GetValue(null)).Clear();
+                    if (f.IsInitOnly && typeof(IDictionary).IsAssignableFrom(f.FieldType)) ((IDictionary)f.GetValue(null)).Clear();
                     if (f.IsLiteral || f.IsInitOnly || f.FieldType == typeof(UnityLogger.ILog)) continue;
                     if (type == typeof(RpgData) && f.Name.EndsWith("Cache"))
                     {
@@ -46,7 +51,9 @@ namespace Velnotia.Tests
                     }
                     else if (behaviour || typeof(Delegate).IsAssignableFrom(f.FieldType))
                     {
-                        f.SetValue(null, null);
+                        bool plain = f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string);
+                        if (plain && !InitialValues.ContainsKey(f)) InitialValues[f] = f.GetValue(null);
+                        f.SetValue(null, plain ? InitialValues[f] : null);
                     }
                 }
             }

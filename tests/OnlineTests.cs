@@ -11,6 +11,77 @@ using Xunit;
 
 namespace Velnotia.Tests
 {
+    /// <summary>The host's part shared by this area's tests: UI objects, prefab parts, the player's prefab and a game scene's hubs.</summary>
+    internal static class Host
+    {
+        public static T Ui<T>(string name, Transform parent = null) where T : Component
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent);
+            return go.AddComponent<T>();
+        }
+
+        // A child object of a prefab (an asset too, so nothing of it runs until the prefab is instantiated).
+        public static T Part<T>(GameObject prefab, string name) where T : Component
+        {
+            var go = Resources.Load<GameObject>("Test/" + prefab.name + "/" + name);
+            go.transform.SetParent(prefab.transform);
+            return go.AddComponent<T>();
+        }
+
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        // The "AnimalPlayer" prefab, which serves offline and online.
+        public static GameObject Player()
+        {
+            var go = Resources.Load<GameObject>("Prefabs/AnimalPlayer");
+            go.AddComponent<PhotonView>();
+            go.AddComponent<PhotonTransformView>();
+            go.AddComponent<NetworkPlayerAnimator>();
+            go.AddComponent<MalbersPlayerInput>();
+            go.AddComponent<MalbersAnimations.Animal>();
+            go.AddComponent<Stats>();
+            go.AddComponent<ObjectId>().Id = RpgData.ModelId;
+            go.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300 };
+            go.AddComponent<PlayerLiveSystem>();
+            go.AddComponent<PlayerSkinChanger>().MeshRenderer = go.AddComponent<SkinnedMeshRenderer>();
+            go.AddComponent<CapsuleCollider>();
+            go.AddComponent<RpgPlayerController>();
+            go.AddComponent<MultiplayerConfigurator>();
+            Part<Camera>(go, "Camera");
+            return go;
+        }
+
+        // What a game scene holds around the player: hubs, spawn point, follow camera, map, player bar.
+        public static void Hubs()
+        {
+            new GameObject("GameController").AddComponent<GameController>();
+            Ui<GeneralActions>("GeneralActions").Joystick = Ui<CnControls.SimpleJoystick>("Joystick");
+            GeneralActions.Instance.Camera2Animals = Ui<OverlayStoreButtonsController>("Camera2Animals");
+            GeneralActions.Instance.Camera2Animals.overlays = new GameObject[0];
+            Ui<PlayerPosMarker>("PlayerPos");
+            var camera = Ui<Camera>("Camera");
+            camera.tag = "MainCamera";
+            camera.gameObject.AddComponent<SmoothFollow>();
+            Ui<MapCanvasController>("Map");
+            var bar = new GameObject("PlayerBar");
+            bar.SetActive(false);
+            var barUi = bar.AddComponent<PlayerBarUIController>();
+            barUi.Root = bar;
+            barUi.playerLevelLabel = Ui<Text>("Level", bar.transform);
+            barUi.playerHpLabel = Ui<Text>("Hp", bar.transform);
+            barUi.playerHpBar = Ui<ProgressBar>("HpBar", bar.transform);
+            barUi.playerManaLabel = Ui<Text>("Mana", bar.transform);
+            barUi.playerManaBar = Ui<ProgressBar>("ManaBar", bar.transform);
+            barUi.Paw = new GameObject("Paw");
+            barUi.OuterGlow = new GameObject("Glow");
+            bar.SetActive(true);
+        }
+    }
+
     /// <summary>Jobs 23 and 24: online play and chat through the Photon stand-ins.</summary>
     public class OnlineTests : GameTest, System.IDisposable
     {
@@ -45,47 +116,22 @@ namespace Velnotia.Tests
             if (type != LogType.Log && type != LogType.Warning) _errors.Add(message + " " + trace);
         }
 
-        private static T Ui<T>(string name, Transform parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent);
-            return go.AddComponent<T>();
-        }
+        private static T Ui<T>(string name, Transform parent = null) where T : Component { return Host.Ui<T>(name, parent); }
 
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-        }
+        private static void Set(object target, string field, object value) { Host.Set(target, field, value); }
 
-        // The "AnimalPlayer" prefab as the online build holds it, and the "wolf" mob prefab.
+        // The "MultiplayerUi" prefab (name, level and chat bubble over another player) and the "wolf" mob prefab.
         private static void BuildPrefabs()
         {
-            var go = Resources.Load<GameObject>("Prefabs/AnimalPlayer");
-            go.AddComponent<PhotonView>();
-            go.AddComponent<PhotonTransformView>();
-            go.AddComponent<NetworkPlayerAnimator>();
-            go.AddComponent<MalbersPlayerInput>();
-            go.AddComponent<MalbersAnimations.Animal>();
-            go.AddComponent<Stats>();
-            go.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            go.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300 };
-            go.AddComponent<PlayerLiveSystem>();
-            go.AddComponent<PlayerSkinChanger>().MeshRenderer = go.AddComponent<SkinnedMeshRenderer>();
-            go.AddComponent<CapsuleCollider>();
-            go.AddComponent<RpgPlayerController>();
-            go.AddComponent<MultiplayerConfigurator>();
-            Ui<Camera>("PlayerCamera", go.transform);
-
-            // The name, level and chat bubble shown over another player.
             var worldUi = Resources.Load<GameObject>("Prefabs/MultiplayerUi");
             var labels = worldUi.AddComponent<NetworkPlayerWorldUi>();
-            Set(labels, "_playerNameLabel", Ui<Text>("Name", worldUi.transform));
-            Set(labels, "_levelLabel", Ui<Text>("Level", worldUi.transform));
-            Ui<PositionMarker>("HealthBar", worldUi.transform).gameObject.AddComponent<Image>();
-            var bubble = Ui<Text>("Bubble", worldUi.transform).gameObject;
+            Set(labels, "_playerNameLabel", Host.Part<Text>(worldUi, "Name"));
+            Set(labels, "_levelLabel", Host.Part<Text>(worldUi, "Level"));
+            Host.Part<PositionMarker>(worldUi, "HealthBar").gameObject.AddComponent<Image>();
+            var bubble = Host.Part<Text>(worldUi, "Bubble").gameObject;
             bubble.AddComponent<CanvasRendererFadeOut>();
             bubble.AddComponent<TextSizeLimit>();
-            Ui<Image>("Arrow", bubble.transform).gameObject.AddComponent<CanvasRendererFadeOut>();
+            Host.Part<Image>(bubble, "Arrow").gameObject.AddComponent<CanvasRendererFadeOut>();
             bubble.AddComponent<ChatMessageOverPlayer>();
 
             var mob = Resources.Load<GameObject>("wolf");
@@ -144,27 +190,7 @@ namespace Velnotia.Tests
                 }
                 else if (scene == "LogicScene")
                 {
-                    new GameObject("GameController").AddComponent<GameController>();
-                    Ui<GeneralActions>("GeneralActions").Joystick = Ui<CnControls.SimpleJoystick>("Joystick");
-                    Ui<PlayerPosMarker>("PlayerPos");
-                    var camera = Ui<Camera>("Camera");
-                    camera.tag = "MainCamera";
-                    camera.gameObject.AddComponent<SmoothFollow>();
-                    Ui<MapCanvasController>("Map");
-                    GeneralActions.Instance.Camera2Animals = Ui<OverlayStoreButtonsController>("Camera2Animals");
-                    GeneralActions.Instance.Camera2Animals.overlays = new GameObject[0];
-                    var bar = new GameObject("PlayerBar");
-                    bar.SetActive(false);
-                    var barUi = bar.AddComponent<PlayerBarUIController>();
-                    barUi.Root = bar;
-                    barUi.playerLevelLabel = Ui<Text>("Level", bar.transform);
-                    barUi.playerHpLabel = Ui<Text>("Hp", bar.transform);
-                    barUi.playerHpBar = Ui<ProgressBar>("HpBar", bar.transform);
-                    barUi.playerManaLabel = Ui<Text>("Mana", bar.transform);
-                    barUi.playerManaBar = Ui<ProgressBar>("ManaBar", bar.transform);
-                    barUi.Paw = new GameObject("Paw");
-                    barUi.OuterGlow = new GameObject("Glow");
-                    bar.SetActive(true);
+                    Host.Hubs();
                 }
             };
         }
@@ -174,9 +200,9 @@ namespace Velnotia.Tests
             var row = Resources.Load<GameObject>("Test/ChatRow");
             row.AddComponent<RectTransform>();
             var msg = row.AddComponent<ChatMsg>();
-            msg.authorName = Ui<Text>("Author", row.transform);
-            msg.msgText = Ui<Text>("Text", row.transform);
-            msg.icon = Ui<Image>("Icon", row.transform);
+            msg.authorName = Host.Part<Text>(row, "Author");
+            msg.msgText = Host.Part<Text>(row, "Text");
+            msg.icon = Host.Part<Image>(row, "Icon");
             var preview = Resources.Load<GameObject>("Test/ChatPreviewRow");
             preview.AddComponent<Text>();
             preview.AddComponent<CanvasRendererFadeOut>();
@@ -203,6 +229,7 @@ namespace Velnotia.Tests
         {
             RpgData.IsGameTutorialEnded = true;
             RpgData.PlayerName = "Lynx";
+            Host.Player();
             BuildPrefabs();
             BuildScenes();
             SceneManager.LoadScene("LoadScene");

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Assets.Scripts.Input;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -274,7 +273,7 @@ namespace Velnotia.Tests
         }
 
         [Fact]
-        public void TravelTriggersOpenTheSceneListAndWinterNeedsLevelTen()
+        public void TravelTriggersOpenTheSceneListWinterNeedsLevelTenAndTheWaterWallTells()
         {
             var player = Player().GetComponent<Collider>();
             var stranger = new GameObject("Deer", typeof(CapsuleCollider)).GetComponent<Collider>();
@@ -305,22 +304,16 @@ namespace Velnotia.Tests
             EngineLoop.Send(winter, "OnTriggerExit", player);
             Assert.False(gate.Root.activeSelf);
             Assert.False(loadUi.BundleLoadWindow.activeSelf);
-        }
 
-        [Fact]
-        public void WaterWallNoticeOpensWithItsLocalizedDescription()
-        {
             var wall = Make<WaterWallUIController>("WaterWall", false);
             wall.Root = new GameObject("WaterWallRoot");
-            wall.Root.SetActive(false);
             wall.description = Make<Text>("Description");
             wall.description.gameObject.AddComponent<I2.Loc.Localize>();
             wall.gameObject.SetActive(true);
-
             wall.Open();
             Assert.True(wall.Root.activeSelf);
-            // No language data ships with the I2 stand-in, so the term reads as itself and has no
-            // {0} for the swim level (5 in GameConfig) to fill.
+            // No language data ships with the I2 stand-in: the term reads as itself, with no {0}
+            // for the swim level to fill.
             Assert.Equal("WaterWallDescriptionKey", wall.description.text);
         }
 

@@ -51,13 +51,9 @@ public class LootDropper : MonoBehaviour {
                 z += Random.Range(0, radius);
                 Vector3 rayOrigin = new Vector3(x, height, z);
                 RaycastHit hit;
-                // Mended: a ray that hit nothing (no ground below) looped forever; a miss now
-                // counts as a try like a non-terrain hit, and the last try drops at the dropper's height.
-                bool isHit = Physics.Raycast(rayOrigin, -Vector3.up, out hit);
-                if (!isHit) hit.point = new Vector3(x, transform.position.y, z);
-                if (isHit || timesToCheckTheGround >= maxTimeToCheckTheGround)
+                if (Physics.Raycast(rayOrigin, -Vector3.up, out hit))
                 {
-                    if ((timesToCheckTheGround < maxTimeToCheckTheGround) && (hit.collider.tag != "Terrain"))
+                    if ((hit.collider.tag != "Terrain") && (timesToCheckTheGround < maxTimeToCheckTheGround))
                     {
                         continue;
                     }

@@ -8,6 +8,7 @@ using CdnStandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Velnotia.Config;
 using Xunit;
 
 namespace Velnotia.Tests
@@ -79,14 +80,7 @@ namespace Velnotia.Tests
             File.WriteAllBytes(Path.Combine(dir, "forest/forest.icon"), new Texture2D(4, 4).EncodeToPNG());
         }
 
-        private static GameObject Prefab(string path, GameObject parent = null)
-        {
-            var go = UnityEngine.Resources.Load<GameObject>("Test/" + path);
-            if (parent != null) go.transform.SetParent(parent.transform);
-            return go;
-        }
-
-        // The host's part: the bundle manager of the loading scene, the loader, and a game scene's location list and download window.
+        // The host's part: the bundle manager of the loading scene, the loader, and a game scene's player, location list and download window.
         private BundleListViewController BuildScene()
         {
             EngineLoop.SceneBuilder = scene =>
@@ -95,15 +89,17 @@ namespace Velnotia.Tests
                     new GameObject("Loader").AddComponent<LoadingSceneController>().progressBar = new GameObject("Bar").AddComponent<ProgressBar>();
             };
             new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+            Host.Hubs();
+            UnityEngine.Object.Instantiate(Host.Player());
 
-            var row = Prefab("BundleView");
+            var row = UnityEngine.Resources.Load<GameObject>("Test/BundleView");
             row.AddComponent<RectTransform>();
             var view = row.AddComponent<BundleView>();
-            view.icon = Prefab("BundleView/Icon", row).AddComponent<Image>();
-            view.sceneDesc = Prefab("BundleView/Desc", row).AddComponent<Text>();
-            view.downloadButton = Prefab("BundleView/Download", row).AddComponent<Button>();
-            view.playButton = Prefab("BundleView/Play", row).AddComponent<Button>();
-            view.buyButton = Prefab("BundleView/Buy", row).AddComponent<Button>();
+            view.icon = Host.Part<Image>(row, "Icon");
+            view.sceneDesc = Host.Part<Text>(row, "Desc");
+            view.downloadButton = Host.Part<Button>(row, "Download");
+            view.playButton = Host.Part<Button>(row, "Play");
+            view.buyButton = Host.Part<Button>(row, "Buy");
             view.buyButton.gameObject.AddComponent<Text>();
 
             var list = new GameObject("BundleList").AddComponent<BundleListViewController>();
@@ -128,6 +124,18 @@ namespace Velnotia.Tests
             return list;
         }
 
+        // The bundle file comes through WebClient on its own thread: frames run at a real pace (bounded) until it has.
+        private static bool WhileDownloading(Func<bool> done)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < 20)
+            {
+                EngineLoop.Frame();
+                System.Threading.Thread.Sleep(2);
+            }
+            return done();
+        }
+
         private static BundleView Row()
         {
             BundleView row = null;
@@ -136,10 +144,13 @@ namespace Velnotia.Tests
             return row;
         }
 
+        private static void SaveLevel(int level) { CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("velnotia_rpgsys_lvlforobj_" + RpgData.ModelId, level); }
+
         [Fact]
         public void LocationIsListedBoughtDownloadedAndPlayed()
         {
             Publish("primary-cdn.example", 300);
+            SaveLevel(GameConfig.MinDlcLevel);
             var list = BuildScene();
             var row = Row();
             Assert.Equal("ForestKey", row.sceneDesc.text);
@@ -159,26 +170,46 @@ namespace Velnotia.Tests
             _loadUi.StartDownload();
             Assert.True(_loadUi.progressSlider.gameObject.activeSelf);
 
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ForestIsland", 900));
+            Assert.True(WhileDownloading(() => SceneManager.GetActiveScene().name == "ForestIsland"));
             Assert.Equal("forest", AssetBundleManager.Instance.LoadedBundleName);
             Assert.True(BundleUtils.BundleExistsAndValid("forest"));
 
+            // Next run: the bought and downloaded location is offered to play.
             Restart();
             LocalCdn.NewRun();
-            Assert.True(BundleUtils.IsBundlePurchased("forest") && BundleUtils.BundleExistsAndValid("forest"));
+            BuildScene();
+            row = Row();
+            Assert.True(row.playButton.gameObject.activeSelf);
+            row.playButton.onClick.Invoke();
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ForestIsland"));
+        }
+
+        [Fact]
+        public void BuyingNeedsTheMinimumLevel()
+        {
+            Publish("primary-cdn.example", 300);
+            SaveLevel(GameConfig.MinDlcLevel - 1);
+            RpgData.AddCoins(500);
+            var list = BuildScene();
+            var row = Row();
+            row.buyButton.onClick.Invoke();
+            Assert.Equal("NeedHigherLevelKey", list.infoWidnowtext.mTerm);
+            Assert.Equal(500, RpgData.CoinsAmount);
+            Assert.True(row.buyButton.gameObject.activeSelf);
         }
 
         [Fact]
         public void SecondCdnServesWhenFirstIsDownAndBundleNotMatchingItsMd5IsRefused()
         {
             Publish("backup-cdn.example", 0, md5: "0123456789abcdef0123456789abcdef");
+            SaveLevel(GameConfig.MinDlcLevel);
             BuildScene();
             var row = Row();
             Assert.True(row.downloadButton.gameObject.activeSelf);
 
             row.downloadButton.onClick.Invoke();
             _loadUi.StartDownload();
-            Assert.True(EngineLoop.RunUntil(() => _loadUi.errorMsg.activeSelf, 900));
+            Assert.True(WhileDownloading(() => _loadUi.errorMsg.activeSelf));
             Assert.False(BundleUtils.BundleExistsAndValid("forest"));
 
             _loadUi.PlayBtn();

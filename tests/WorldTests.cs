@@ -52,6 +52,7 @@ namespace Velnotia.Tests
         public void ChestOpensOnceDropsItsCoinsAndThePlayerPicksThemUp()
         {
             var player = Player();
+            new GameObject("Ground", typeof(Terrain), typeof(BoxCollider)) { tag = "Terrain" };
             var coin = Resources.Load<GameObject>("Prefabs/Coin");
             coin.AddComponent<CapsuleCollider>();
             coin.AddComponent<Collectible>().type = Collectible.CollectibleType.COINS;
@@ -181,6 +182,40 @@ namespace Velnotia.Tests
             player.Eat();
             EngineLoop.Frame();
             Assert.True(cubAnim.IsTriggerSet("StartEating"));
+        }
+
+        [Fact]
+        public void WaveSpawnerKeepsItsMobsOutUntilThePoolIsKilledThenTheWaveIsCleared()
+        {
+            var player = Player().GetComponent<Collider>();
+            new GameObject("Ground", typeof(Terrain), typeof(BoxCollider)) { tag = "Terrain" };
+            var mob = Resources.Load<GameObject>("Prefabs/WaveMob");
+            mob.AddComponent<Stats>().maxHealth = 10;
+            mob.AddComponent<LiveSystem>();
+            var wave = Make<WaveSpawner>("Wave", false);
+            wave.mobPrefab = mob;
+            wave.mobCount = 3;
+            wave.activeMobs = 2;
+            wave.spawnDelay = 1;
+            wave.mask = -1;
+            bool cleared = false;
+            wave.OnWaveCleared = new UnityEngine.Events.UnityEvent();
+            wave.OnWaveCleared.AddListener(() => cleared = true);
+            wave.gameObject.SetActive(true);
+            EngineLoop.Frame();
+            Func<LiveSystem[]> alive = () => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(
+                UnityEngine.Object.FindObjectsOfType<LiveSystem>(), l => l.name == "WaveMob(Clone)" && l.CurrentHealth > 0));
+            Assert.Empty(alive());
+
+            EngineLoop.Send(wave.gameObject, "OnTriggerEnter", player);
+            Assert.Equal(2, alive().Length);
+            Assert.Equal(0.1f, alive()[0].transform.position.y, 3);
+            alive()[0].decHealth(10);
+            Assert.Single(alive());
+            EngineLoop.Run(1.1f);
+            Assert.Equal(2, alive().Length);
+            foreach (var l in alive()) l.decHealth(10);
+            Assert.True(cleared);
         }
 
         [Fact]

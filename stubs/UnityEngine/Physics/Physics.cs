@@ -1,5 +1,6 @@
 // Stands in for Unity engine physics (Rigidbody, colliders, CharacterController, Physics, LayerMask): plain holders,
-// no simulation; a raycast hits nothing and triggers/collisions are raised by the host.
+// no simulation; a ray straight down hits the flat ground of a terrain with a collider, nothing
+// else is hit, and triggers/collisions are raised by the host.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -139,12 +140,28 @@ namespace UnityEngine
     {
         public const int AllLayers = -1;
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, AllLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, AllLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, AllLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, AllLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
+
+        // Only the flat ground of a terrain with a collider is there to hit, by a ray straight down.
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = default(RaycastHit);
+            if (direction.y >= 0 || direction.x != 0 || direction.z != 0) return false;
+            foreach (var terrain in Object.FindObjectsOfType<Terrain>())
+            {
+                var collider = terrain.GetComponent<Collider>();
+                float distance = origin.y - terrain.transform.position.y;
+                if (collider == null || !collider.enabled || (layerMask & (1 << terrain.gameObject.layer)) == 0) continue;
+                if (distance < 0 || distance > maxDistance) continue;
+                hitInfo = new RaycastHit { point = new Vector3(origin.x, terrain.transform.position.y, origin.z), normal = Vector3.up, collider = collider };
+                return true;
+            }
+            return false;
+        }
 
         // The enabled colliders of active objects on the mask whose box reaches into the sphere.
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)

@@ -53,8 +53,6 @@ public class BadgesController : MonoBehaviour
     {
         // Exact equality makes each kill badge fire only on the kill that reaches the count, and
         // never again on later kills.
-        // Mended: RpgData raises this once per kill mission with the same total, so without the
-        // type check each kill badge paid and showed twice.
         if (missionType == MissionType.KILLED_FIRST && RpgData.TotalKilled == 1)
         {
             var data = GetBadgetData(MissionType.KILLED_FIRST);
@@ -119,7 +117,6 @@ public class BadgesController : MonoBehaviour
             case MissionType.OPEN_LAGUNA:
                 return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_DECOR_LAGUNA);
             case MissionType.SECOND_FLOOR:
-                // Mended: tested the skeleton, while building the bridge raises SECOND_FLOOR.
                 return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_BRIDGE_SECOND_FLOOR);
             case MissionType.OPEN_SKELETON:
                 return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_DECOR_SKELETON);

@@ -144,8 +144,6 @@ public class QuestController : MonoBehaviour
         int count = PlayerPrefs.GetInt("velnotia_questsys_count_" + questId + "_" + itemName, 0);
         count++;
         PlayerPrefs.SetInt("velnotia_questsys_count_" + questId + "_" + itemName, count);
-        // Mended: invoked without a null check it threw, as nothing subscribes, and the quest
-        // never completed.
         if (OnQuestItemIncreased != null) OnQuestItemIncreased();
     }
 

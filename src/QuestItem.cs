@@ -14,7 +14,6 @@ public class QuestItem : MonoBehaviour
         {
             Velnotia.SimpleQuestSystem.Instance.RegisterItem(name);
         }
-        // Mended: nothing handed pickups on to the story quests' item counts.
         if (QuestController.Instance != null && QuestController.Instance.CurrentQuest != null)
         {
             QuestController.Instance.CheckInItem(name);

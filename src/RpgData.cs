@@ -247,7 +247,6 @@ public class RpgData
         {
             _musicLvlCache = value;
             Velnotia.RpgDataUtils.SetFloat("velnotia_music_level", value);
-            // Mended: nothing listens for music changes, so the unchecked call threw on every set.
             if (OnMusicChanged != null) OnMusicChanged();
         }
     }

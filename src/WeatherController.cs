@@ -4,7 +4,6 @@ using DigitalRuby.WeatherMaker;
 
 public class WeatherController : MonoBehaviour
 {
-    // Joined here: nothing else called WeatherManager, so a scene's weather was never set.
     private void Start()
     {
         WeatherManager.SetRandomWeather();

@@ -14,7 +14,6 @@ namespace UnityEngine.Store
     {
         public string channel;
         public string userId;
-        public string userLoginToken;
     }
 
     public interface ILoginListener

@@ -241,8 +241,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = EngineLoop.FrameTime;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - SceneManager.loadedAt; } }
 
         internal static void Advance(float dt)
         {

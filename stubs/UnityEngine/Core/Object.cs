@@ -20,8 +20,6 @@ namespace UnityEngine
             set { _name = value; }
         }
 
-        public int GetInstanceID() { return _id; }
-
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
         public override int GetHashCode() { return _id; }
@@ -165,9 +163,6 @@ namespace UnityEngine
         }
         public void CancelInvoke() { invokes.Clear(); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

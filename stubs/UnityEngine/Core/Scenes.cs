@@ -15,13 +15,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) { _name = name; }
         public string name { get { return _name; } }
         public string path { get { return "Assets/" + _name + ".unity"; } }
-        public bool isLoaded { get { return _name != null; } }
-        public bool IsValid() { return _name != null; }
-        public GameObject[] GetRootGameObjects()
-        {
-            var self = this;
-            return EngineLoop.Live().Where(g => g.transform.parent == null && g.scene.name == self.name).ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) { return a._name == b._name; }
         public static bool operator !=(Scene a, Scene b) { return a._name != b._name; }
         public override bool Equals(object o) { return o is Scene && (Scene)o == this; }
@@ -33,7 +26,6 @@ namespace UnityEngine.SceneManagement
         private static Scene _active;
         private static readonly List<Scene> _loaded = new List<Scene>();
         private static readonly List<KeyValuePair<string, LoadSceneMode>> _pending = new List<KeyValuePair<string, LoadSceneMode>>();
-        internal static float loadedAt;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
@@ -46,7 +38,6 @@ namespace UnityEngine.SceneManagement
             sceneLoaded = null;
         }
 
-        public static int sceneCount { get { return _loaded.Count; } }
         public static Scene GetActiveScene() { return _active; }
         public static Scene GetSceneAt(int index) { return _loaded[index]; }
 
@@ -85,7 +76,6 @@ namespace UnityEngine.SceneManagement
                 }
                 _loaded.Clear();
                 _active = scene;
-                loadedAt = Time.time;
             }
             _loaded.Add(scene);
             if (EngineLoop.SceneBuilder != null) EngineLoop.SceneBuilder(sceneName);

@@ -27,8 +27,6 @@ namespace UnityEngine
     {
         private static readonly List<string> labels = new List<string>();
 
-        // The labels drawn in OnGUI this frame, as the player would read them.
-        public static IList<string> drawnLabels { get { return labels.AsReadOnly(); } }
 
         public static void Label(Rect position, string text) { labels.Add(text); }
         public static void Label(Rect position, string text, GUIStyle style) { labels.Add(text); }

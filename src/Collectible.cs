@@ -76,6 +76,7 @@ public class Collectible : MonoBehaviour
             case CollectibleType.MANA_POTION:
                 break;
             case CollectibleType.COINS:
+                RpgData.AddCoins(amount);
                 break;
             case CollectibleType.WATCH_VIDEO:
                 break;

@@ -87,6 +87,7 @@ public class StoreController : MonoBehaviour {
 
     public void UpdateCoins()
     {
+        coinsAmount.text = RpgData.CoinsAmount.ToString();
     }
 
     public void SetCurrentItem(StoreItem item)

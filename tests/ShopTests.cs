@@ -477,6 +477,7 @@ namespace Velnotia.Tests
             store.BuyBtn.onClick.Invoke();
             Assert.Equal("Item bought", notif.msgText.text);
             Assert.Equal(80, RpgData.CoinsAmount);
+            Assert.Equal("80", store.coinsAmount.text);
             Assert.Equal(2, RpgData.HealthPotionAmount);
             Assert.True(store.BuyBtn.gameObject.activeSelf);
             store.BuyBtn.onClick.Invoke();

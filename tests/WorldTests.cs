@@ -81,6 +81,7 @@ namespace Velnotia.Tests
             EngineLoop.Send(loot.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
             EngineLoop.Frame();
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<Collectible>());
+            Assert.Equal(loot.amount, RpgData.CoinsAmount);
         }
 
         [Fact]

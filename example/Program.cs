@@ -1,6 +1,8 @@
 // The host's part, as the Unity player does it: builds the objects the first scene ("LoadScene")
 // holds, then runs frames until the loading scene has handed over to the next scene.
 using System;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -8,7 +10,18 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        EngineLoop.Reset(args.Length > 0 ? args[0] : null);
+        // The game's CDN hosts are reached through the proxy setting (http_proxy, e.g. the CDN
+        // stand-in of stubs/Cdn); without one they point at a closed port of this machine.
+        if (Environment.GetEnvironmentVariable("http_proxy") == null)
+        {
+            HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9/");
+        }
+        EngineLoop.Reset(args.Length > 0 && !args[0].StartsWith("--") ? args[0] : null);
+        // A save whose tutorial is over, as a player who has played it has.
+        if (Array.IndexOf(args, "--tutorial-ended") >= 0)
+        {
+            RpgData.IsGameTutorialEnded = true;
+        }
         EngineLoop.SceneBuilder = BuildScene;
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Scene active: " + scene.name);
         SceneManager.LoadScene("LoadScene");

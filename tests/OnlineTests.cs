@@ -100,7 +100,6 @@ namespace Velnotia.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(list));
             File.WriteAllText(list, "{\"bundles\":[],\"version\":1}");
             _cdn = new LocalCdn(Path.Combine(DataPath, "cdn"));
-            Assets.Scripts.PlayerController.Players.Clear();
             Application.logMessageReceived += OnLog;
         }
 

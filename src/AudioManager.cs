@@ -31,14 +31,6 @@ public class AudioManager : MonoBehaviour
         return _instance;
     }
 
-    private void Awake()
-    {
-        if (_instance == null)
-        {
-            _instance = this;
-        }
-    }
-
     private void OnEnable()
     {
         RpgData.OnSoundChanged += ApplyVolume;

@@ -16,7 +16,7 @@ public class GameCanvasController : ICanvasController
         Canvas = canvas;
     }
 
-    public virtual void SpawnInfoLabel(string text)
+    public void SpawnInfoLabel(string text)
     {
         var label = Object.Instantiate(Links.InfoLabelPrefab);
         label.transform.SetParent(Canvas, false);
@@ -24,41 +24,41 @@ public class GameCanvasController : ICanvasController
         Object.Destroy(label, InfoLabelLifeTime);
     }
 
-    public virtual void SetPlayerName(string name)
+    public void SetPlayerName(string name)
     {
         Links.PlayerName.text = name;
     }
 
-    public virtual void SetFadeInOut(bool state)
+    public void SetFadeInOut(bool state)
     {
         SetActive(Links.FadePanel, state);
     }
 
-    public virtual void ShowActionButtonActionHint(string hintKey)
+    public void ShowActionButtonActionHint(string hintKey)
     {
         Links.ActionHint.SetTerm(hintKey);
         Links.ActionHint.gameObject.SetActive(true);
     }
 
-    public virtual void SetPreviewMode(bool state)
+    public void SetPreviewMode(bool state)
     {
         SetHud(!state);
         SetActive(Links.PreviewHud, state);
     }
 
-    public virtual void SetPreviewInteractionMode(bool state)
+    public void SetPreviewInteractionMode(bool state)
     {
         SetHud(!state);
         SetActive(Links.InteractionHud, state);
     }
 
-    public virtual void SetPreviewFeedMode(bool state)
+    public void SetPreviewFeedMode(bool state)
     {
         SetHud(!state);
         SetActive(Links.FeedHud, state);
     }
 
-    public virtual void SetTakeToLevelRequired(bool state)
+    public void SetTakeToLevelRequired(bool state)
     {
         SetActive(Links.LevelRequired, state);
     }

@@ -10,7 +10,6 @@ namespace Velnotia
     public class GeneralActions : MonoBehaviour
     {
         public const string NoManaTerm = "NoManaKey";
-        public const string DesertSceneName = "StartSceneIsland";
 
         public static GeneralActions Instance;
 
@@ -164,7 +163,7 @@ namespace Velnotia
             {
                 CanvasController.Instance.SetFadeInOut(true);
             }
-            LoadingSceneController.LoadScene(DesertSceneName);
+            LoadingSceneController.LoadScene(GameController.MainSceneName);
         }
 
         public void PlyerGrabTheVictim()

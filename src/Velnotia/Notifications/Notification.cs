@@ -17,10 +17,5 @@ namespace Velnotia.Notifications
         public string SmallIcon;
         public string LargeIcon;
         public int Defaults;
-
-        internal Notification Copy()
-        {
-            return (Notification)MemberwiseClone();
-        }
     }
 }

@@ -49,12 +49,9 @@ namespace Velnotia.Notifications
             _notification.Defaults = defaults;
         }
 
-        /// <summary>
-        /// Each call gives a separate copy, so the builder can be changed and built again.
-        /// </summary>
         public Notification build()
         {
-            return _notification.Copy();
+            return _notification;
         }
     }
 }

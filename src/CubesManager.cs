@@ -9,12 +9,6 @@ public class CubesManager : MonoBehaviour
 
     private void Awake()
     {
-        if (Instance != null && Instance != this)
-        {
-            Destroy(this);
-            return;
-        }
-
         Instance = this;
     }
 

@@ -115,11 +115,6 @@ public class GameController : MonoBehaviour
 
     public void RewardForQuest(Quest quest)
     {
-        if (quest == null)
-        {
-            return;
-        }
-
         RpgData.AddCoins(quest.Coins);
         if (RpgPlayerController.Instance != null)
         {

@@ -10,16 +10,13 @@ namespace UnityLogger
 
         public static ILog GetLogger(string name)
         {
-            lock (Loggers)
+            Logger logger;
+            if (!Loggers.TryGetValue(name, out logger))
             {
-                Logger logger;
-                if (!Loggers.TryGetValue(name, out logger))
-                {
-                    logger = new Logger(name);
-                    Loggers[name] = logger;
-                }
-                return logger;
+                logger = new Logger(name);
+                Loggers[name] = logger;
             }
+            return logger;
         }
 
         public static void Disable(string name)

@@ -7,7 +7,6 @@ namespace Crosstales.BWF.Model
     [System.Flags]
     public enum ManagerMask
     {
-        None = 0,
         BadWord = 1,
         DomainWord = 2,
         Capitalization = 4,

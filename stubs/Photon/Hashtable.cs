@@ -17,12 +17,5 @@ namespace ExitGames.Client.Photon
         }
     }
 
-    public enum DebugLevel : byte
-    {
-        OFF = 0,
-        ERROR = 1,
-        WARNING = 2,
-        INFO = 3,
-        ALL = 5
-    }
+    public enum DebugLevel : byte { }
 }

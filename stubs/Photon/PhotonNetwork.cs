@@ -6,7 +6,7 @@ using UnityEngine;
 
 public enum PhotonTargets { All, Others, MasterClient, AllBuffered }
 
-public enum DisconnectCause { ExceptionOnConnect = 1023, DisconnectByServerUserLimit = 1042 }
+public enum DisconnectCause { }
 
 public class TypedLobby
 {

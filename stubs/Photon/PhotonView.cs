@@ -59,11 +59,6 @@ public class PhotonStream
     private readonly List<object> _data = new List<object>();
     private int _read;
 
-    public PhotonStream(bool write)
-    {
-        isWriting = write;
-    }
-
     public bool isWriting { get; private set; }
 
     public void SendNext(object obj)

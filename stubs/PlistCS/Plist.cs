@@ -1,6 +1,5 @@
 // Stand-in for PlistCS: Plist.readPlist hands on to plist-cil and gives back PlistCS's plain types
 // (Dictionary<string, object>, List<object>, string, int/long, double, bool, DateTime, byte[]).
-using System.Collections.Generic;
 using System.Linq;
 using Claunia.PropertyList;
 

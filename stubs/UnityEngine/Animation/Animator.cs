@@ -1,11 +1,11 @@
-// Stands in for the Unity engine's Animator and friends (AnimatorStateInfo, RuntimeAnimatorController, StateMachineBehaviour): the Animator keeps its parameters; no state machine runs, so states change only through Play.
+// Stands in for the Unity engine's Animator and friends (AnimatorStateInfo, RuntimeAnimatorController, StateMachineBehaviour): the Animator keeps its parameters; no state machine runs, so states change only through EnterState.
 using System;
 using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorUpdateMode { Normal = 0 }
 
     public class RuntimeAnimatorController : Object { }
 
@@ -36,7 +36,6 @@ namespace UnityEngine
         private readonly HashSet<int> triggers = new HashSet<int>();
         private readonly Dictionary<int, string> names = new Dictionary<int, string>();
         private AnimatorStateInfo[] current = new AnimatorStateInfo[1];
-        private readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
@@ -63,53 +62,35 @@ namespace UnityEngine
             return id;
         }
 
-        public void SetFloat(string name, float value) { floats[Id(name)] = value; }
         public void SetFloat(int id, float value) { floats[id] = value; }
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
         public void SetInteger(string name, int value) { ints[Id(name)] = value; }
         public void SetInteger(int id, int value) { ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { int v; return ints.TryGetValue(id, out v) ? v : 0; }
-        public void SetBool(string name, bool value) { bools[Id(name)] = value; }
         public void SetBool(int id, bool value) { bools[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
         public void SetTrigger(string name) { triggers.Add(Id(name)); }
         public void SetTrigger(int id) { triggers.Add(id); }
-        public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
-        public void ResetTrigger(int id) { triggers.Remove(id); }
 
-        // A trigger stays set until a state machine (here: Play, or ResetTrigger) consumes it.
+        // A trigger stays set: no state machine consumes it.
         public bool IsTriggerSet(string name) { return triggers.Contains(StringToHash(name)); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return layerIndex < current.Length ? current[layerIndex] : default(AnimatorStateInfo); }
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
         public bool IsInTransition(int layerIndex) { return false; }
 
-        // Enters the named state on the layer at once: the behaviours leave the old state and enter the new one.
-        public void Play(string stateName, int layer = 0, float normalizedTime = 0f) { EnterState(stateName, null, layer, normalizedTime); }
-
-        // As Play, for a state whose tag the controller asset sets (the host names it).
+        // Enters the named state on the layer at once, with the tag that the controller asset sets (the host names both).
         public void EnterState(string stateName, string tag, int layer = 0, float normalizedTime = 0f)
         {
             if (layer < 0) layer = 0;
             if (layer >= current.Length) Array.Resize(ref current, layer + 1);
-            AnimatorStateInfo old = current[layer];
-            var next = new AnimatorStateInfo
+            current[layer] = new AnimatorStateInfo
             {
                 m_Name = StringToHash(stateName), m_FullPath = StringToHash(stateName), m_NormalizedTime = normalizedTime,
                 m_Tag = tag == null ? 0 : StringToHash(tag)
             };
-            if (old.m_Name != 0) foreach (var b in behaviours.ToArray()) b.OnStateExit(this, old, layer);
-            current[layer] = next;
-            foreach (var b in behaviours.ToArray()) b.OnStateEnter(this, next, layer);
         }
-
-        // The controller's state machine behaviours; the host adds them as the controller asset holds them.
-        public void AddBehaviour(StateMachineBehaviour behaviour) { behaviours.Add(behaviour); }
-        public T GetBehaviour<T>() where T : StateMachineBehaviour { foreach (var b in behaviours) if (b is T) return (T)b; return null; }
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return behaviours.FindAll(b => b is T).ConvertAll(b => (T)b).ToArray(); }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject

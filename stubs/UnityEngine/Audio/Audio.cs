@@ -40,11 +40,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixer : Object
-    {
-        private readonly System.Collections.Generic.Dictionary<string, float> floats = new System.Collections.Generic.Dictionary<string, float>();
-
-        public bool SetFloat(string name, float value) { floats[name] = value; return true; }
-        public bool GetFloat(string name, out float value) { return floats.TryGetValue(name, out value); }
-    }
+    public class AudioMixer : Object { }
 }

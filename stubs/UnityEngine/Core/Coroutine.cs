@@ -87,23 +87,7 @@ namespace UnityEngine
         internal void Begin() { until = Time.time + _seconds; }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float _seconds;
-        private float _until = -1f;
-        public WaitForSecondsRealtime(float time) { _seconds = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (_until < 0) _until = Time.unscaledTime + _seconds;
-                return Time.unscaledTime < _until;
-            }
-        }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -113,27 +97,12 @@ namespace UnityEngine
         public void Reset() { }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-        public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return !_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return _predicate(); } }
-    }
-
     /// <summary>A background operation; subclasses advance it once a frame through Tick.</summary>
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; protected set; }
         public float progress { get; protected set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
 
         protected void Complete()

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the player loop the host drives (EngineLoop), life-cycle calls and Time.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
@@ -11,13 +10,6 @@ namespace UnityEngine
     public static class EngineLoop
     {
         public const float FrameTime = 1f / 30f;
-
-        internal class Invocation
-        {
-            public string method;
-            public float due;
-            public float repeat;
-        }
 
         private static readonly List<GameObject> _objects = new List<GameObject>();
         private static readonly List<KeyValuePair<Object, float>> _toDestroy = new List<KeyValuePair<Object, float>>();
@@ -69,7 +61,7 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>One frame: scene loads, FixedUpdate, Start, Update, coroutines, Invoke, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>One frame: scene loads, FixedUpdate, Start, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
         public static void Frame()
         {
             Time.Advance(FrameTime);
@@ -85,7 +77,6 @@ namespace UnityEngine
             });
             ForEachOn(mb => { if (mb.started) Call(mb, "Update"); });
             ForEachOn(mb => { foreach (var c in mb.coroutines.ToList()) c.Step(Coroutine.Phase.Update); });
-            ForEachOn(RunInvokes);
             ForEachOn(mb => { if (mb.started) Call(mb, "LateUpdate"); });
             ForEachOn(mb => { foreach (var c in mb.coroutines.ToList()) c.Step(Coroutine.Phase.EndOfFrame); });
             foreach (var d in _toDestroy.Where(d => d.Value <= Time.time).ToList())
@@ -100,17 +91,6 @@ namespace UnityEngine
             foreach (var mb in Behaviours())
             {
                 if (mb.on && !mb.destroyed) action(mb);
-            }
-        }
-
-        private static void RunInvokes(MonoBehaviour mb)
-        {
-            foreach (var inv in mb.invokes.ToList())
-            {
-                if (inv.due > Time.time) continue;
-                if (inv.repeat > 0) inv.due += inv.repeat;
-                else mb.invokes.Remove(inv);
-                Call(mb, inv.method);
             }
         }
 

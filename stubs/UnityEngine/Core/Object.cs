@@ -47,11 +47,6 @@ namespace UnityEngine
         {
             return (T)Cloner.Clone(original, parent, position, rotation, false);
         }
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null, false); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, position, rotation, false);
-        }
 
         /// <summary>Destroys at the end of the current frame, or after t seconds.</summary>
         public static void Destroy(Object obj, float t = 0f)
@@ -69,7 +64,6 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -95,17 +89,14 @@ namespace UnityEngine
 
         public bool CompareTag(string t) { return owner.CompareTag(t); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return owner.GetComponentsInParent<T>(includeInactive); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             owner.SendMessage(methodName, value, options);
         }
-        public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, null, options); }
     }
 
     public partial class Behaviour : Component
@@ -132,7 +123,6 @@ namespace UnityEngine
     {
         internal bool awoken, started, on;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal readonly List<EngineLoop.Invocation> invokes = new List<EngineLoop.Invocation>();
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -147,22 +137,9 @@ namespace UnityEngine
             return c;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)EngineLoop.Call(this, methodName));
-        }
-
         public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.Where(c => c.root == routine).ToList()) c.Stop(); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToList()) c.Stop(); }
-
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            invokes.Add(new EngineLoop.Invocation { method = methodName, due = Time.time + time, repeat = repeatRate });
-        }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

@@ -12,8 +12,8 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, OSXPlayer, WindowsPlayer, WindowsEditor, OSXEditor }
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, OSXPlayer }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Application
     {

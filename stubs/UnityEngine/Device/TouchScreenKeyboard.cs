@@ -1,11 +1,11 @@
-// Stands in for UnityEngine.TouchScreenKeyboard (on-screen keyboard): holds its text; the host closes it.
+// Stands in for UnityEngine.TouchScreenKeyboard (on-screen keyboard): holds its text and stays open.
 namespace UnityEngine
 {
-    public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
+    public enum TouchScreenKeyboardType { Default = 0 }
 
     public class TouchScreenKeyboard
     {
-        public enum Status { Visible, Done, Canceled, LostFocus }
+        public enum Status { Visible, Done, Canceled }
 
         public static bool hideInput { get; set; }
 
@@ -26,13 +26,6 @@ namespace UnityEngine
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert)
         {
             return new TouchScreenKeyboard(text);
-        }
-
-        // The host ends the input, as the player pressing Done or Cancel.
-        public void Close(bool canceled)
-        {
-            active = false;
-            status = canceled ? Status.Canceled : Status.Done;
         }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
 
@@ -17,9 +16,7 @@ namespace UnityEngine
         }
 
         public T Call<T>(string methodName, params object[] args) { throw new UnityException("Java is only available on an Android device."); }
-        public void Call(string methodName, params object[] args) { throw new UnityException("Java is only available on an Android device."); }
         public T GetStatic<T>(string fieldName) { throw new UnityException("Java is only available on an Android device."); }
-        public T CallStatic<T>(string methodName, params object[] args) { throw new UnityException("Java is only available on an Android device."); }
         public void Dispose() { }
     }
 

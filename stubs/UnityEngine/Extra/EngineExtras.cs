@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class EngineExtras
     {
-        // Puts input, screen, quality, loaded bundles, GUI labels and render settings back as a fresh player starts them.
+        // Puts input, screen, quality, loaded bundles and render settings back as a fresh player starts them.
         public static void Reset()
         {
             Input.ResetInputAxes();
@@ -14,7 +14,6 @@ namespace UnityEngine
             Screen.Reset();
             QualitySettings.Reset();
             AssetBundle.UnloadAll();
-            GUI.ClearLabels();
             RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
             RenderSettings.fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
         }

@@ -4,6 +4,5 @@ namespace UnityEngine
     public partial class Transform
     {
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
     }
 }

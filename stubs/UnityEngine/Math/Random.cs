@@ -8,7 +8,6 @@ namespace UnityEngine
         // Seeds the generator, as the host or a test does for repeatable runs.
         public static void InitState(int seed) { rng = new System.Random(seed); }
 
-        public static float value { get { return (float)rng.NextDouble(); } }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
     }

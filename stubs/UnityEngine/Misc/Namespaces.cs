@@ -2,12 +2,12 @@
 // UnityEngine.Rendering, .Analytics, .Playables, .SocialPlatforms, .Assertions and .AI.
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum ShadowCastingMode { }
 }
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled }
+    public enum AnalyticsResult { }
 }
 
 namespace UnityEngine.Playables

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum TextAnchor { MiddleCenter }
 
     public class Texture : Object
     {
@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
-        public Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
@@ -28,7 +27,6 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
 
-        public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
 
         // Copies the active render texture's pixels into this texture (black: nothing is drawn).
@@ -75,16 +73,12 @@ namespace UnityEngine
 
         public int depth { get; set; }
 
-        public RenderTexture() : this(256, 256, 24) { }
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
             this.depth = depth;
         }
-
-        public bool Create() { return true; }
-        public void Release() { }
     }
 
     public class Sprite : Object
@@ -107,8 +101,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
         public Material() { }
         public Material(Material source)
         {
@@ -116,8 +108,6 @@ namespace UnityEngine
             name = source.name;
         }
 
-        public void SetColor(string name, Color value) { properties[name] = value; }
-        public Color GetColor(string name) { object v; return properties.TryGetValue(name, out v) ? (Color)v : Color.white; }
         public void SetFloat(string name, float value) { properties[name] = value; }
         public float GetFloat(string name) { object v; return properties.TryGetValue(name, out v) ? (float)v : 0f; }
     }

@@ -10,17 +10,12 @@ namespace UnityEngine
         private bool m_Enabled = true;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        // Reading material(s) gives this renderer's own copies, as Unity instantiates them on first access.
-        public Material material
-        {
-            get { return materials.FirstOrDefault(); }
-            set { m_Materials = new[] { value }; }
-        }
         public Material sharedMaterial
         {
             get { return m_Materials.FirstOrDefault(); }
             set { m_Materials = new[] { value }; }
         }
+        // Reading materials gives this renderer's own copies, as Unity instantiates them on first access.
         public Material[] materials
         {
             get
@@ -38,8 +33,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
-
     public class SkinnedMeshRenderer : Renderer
     {
         public Transform[] bones { get; set; } = new Transform[0];
@@ -47,7 +40,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
@@ -80,7 +72,6 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
     }
 

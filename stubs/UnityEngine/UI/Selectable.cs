@@ -6,24 +6,20 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Graphic m_TargetGraphic;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 
         public override bool IsActive() { return base.IsActive(); }
         public virtual bool IsInteractable() { return m_Interactable; }
 
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
-        public virtual void OnPointerEnter(PointerEventData eventData) { }
-        public virtual void OnPointerExit(PointerEventData eventData) { }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -39,7 +35,6 @@ namespace UnityEngine.UI
         }
 
         public virtual void OnPointerClick(PointerEventData eventData) { Press(); }
-        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
@@ -78,8 +73,6 @@ namespace UnityEngine.UI
         [SerializeField] protected float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         public virtual float value
@@ -97,43 +90,21 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        [Serializable]
-        public class ScrollEvent : UnityEvent<float> { }
-
         [SerializeField] private float m_Value;
-        [SerializeField] private float m_Size = 0.2f;
-        [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
         public float value
         {
             get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp01(value);
-                if (m_Value == v) return;
-                m_Value = v;
-                m_OnValueChanged.Invoke(v);
-            }
+            set { m_Value = Mathf.Clamp01(value); }
         }
-        public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
-        public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
     }
 
-    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
+    public class InputField : Selectable, IPointerClickHandler
     {
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
-
         protected TouchScreenKeyboard m_Keyboard;
         [SerializeField] protected Text m_TextComponent;
         [SerializeField] protected string m_Text = string.Empty;
-        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public bool isFocused { get; private set; }
 
         public string text
@@ -145,7 +116,6 @@ namespace UnityEngine.UI
                 if (m_Text == v) return;
                 m_Text = v;
                 if (m_TextComponent != null) m_TextComponent.text = v;
-                m_OnValueChanged.Invoke(v);
             }
         }
 
@@ -156,14 +126,6 @@ namespace UnityEngine.UI
             m_Keyboard = TouchScreenKeyboard.Open(m_Text);
         }
 
-        public void DeactivateInputField()
-        {
-            if (!isFocused) return;
-            isFocused = false;
-            m_OnEndEdit.Invoke(m_Text);
-        }
-
         public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) ActivateInputField(); }
-        public virtual void OnSubmit(BaseEventData eventData) { DeactivateInputField(); }
     }
 }

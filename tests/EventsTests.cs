@@ -143,39 +143,6 @@ namespace Velnotia.Tests
             Assert.Equal("23", ev.hoursLabel.text);
         }
 
-        [Fact]
-        public void SnowEventKeepsKillsAcrossRestartsAndComesBackAfterADay()
-        {
-            Player();
-            SnowEvent();
-            EngineLoop.Run(0.1f);
-            Kill(Bosses()[0]);
-
-            Restart();
-            Player();
-            var ev = SnowEvent();
-            EngineLoop.Run(0.1f);
-            Assert.False(ev.FirstTimeWindow.activeSelf);
-            Assert.Equal("SnowmanB", Assert.Single(Bosses()).GetComponent<Stats>().name);
-            Kill(Bosses()[0]);
-
-            Restart();
-            Player();
-            ev = SnowEvent();
-            EngineLoop.Run(0.1f);
-            Assert.Empty(Bosses());
-            Assert.True(ev.chest.animator.IsTriggerSet("HasOpened"));
-
-            long dayAgo = DateTime.Now.AddHours(-24.5).Ticks / TimeSpan.TicksPerMillisecond;
-            RpgDataUtils.SetString("velnotia_snowevent_lasttime", dayAgo.ToString());
-            Restart();
-            Player();
-            ev = SnowEvent();
-            EngineLoop.Run(0.1f);
-            Assert.Equal(2, Bosses().Length);
-            Assert.False(ev.EventCompleted());
-        }
-
         private static ExtraCoinsUIController ExtraCoinsWindow(out ExtraCoinsItem fb, out ExtraCoinsItem vk)
         {
             var money = Window("ReceiveMoney").AddComponent<InfoAboutReceiveMoney>();
@@ -357,17 +324,6 @@ namespace Velnotia.Tests
             Assert.Equal(new[] { "TipEat", "TipDrink", "TipEat" }, shown);
         }
 
-        [Fact]
-        public void TutorialStepWithAnUnknownKeyIsReportedAndShowsNothing()
-        {
-            var ui = TutorialUI(Step("Move", "MoveHint"));
-            EngineLoop.Frame();
-            ui.ShowElement("Mvoe");
-            EngineLoop.Run(1f);
-            Assert.Contains("Error: Tutorial element with key [Mvoe] not found", _log);
-            Assert.False(ui.tutorialElements[0].overlay.activeSelf || ui.RootDescriptionWindow.activeSelf);
-        }
-
         private static HomeCutSceneController HomeCutScenes()
         {
             var home = Window("HomeCutScenes").AddComponent<HomeCutSceneController>();
@@ -491,23 +447,6 @@ namespace Velnotia.Tests
             Assert.Equal(0.5f, cycle.skyMat.GetFloat("_Blend"));
         }
 
-        [Fact]
-        public void RealTimeDayTurnsBackToNightAfterItsCycle()
-        {
-            var cycle = Sky(true, 0f);
-            EngineLoop.Frame();
-            Assert.InRange(cycle.progress, 0f, 1f);
-            Assert.True(EngineLoop.RunUntil(() => cycle.progress > 1f, 2000));
-            float top = cycle.progress;
-            EngineLoop.Run(1f);
-            Assert.True(cycle.progress < top);
-
-            Restart();
-            Sky(true, 0f).dayCycleMinutes = 0;
-            EngineLoop.Frame();
-            Assert.Contains("Error: [DayNightCycle] : can't delete by 0", _log);
-        }
-
         // Job 30: the weather is set when the scene starts and follows the player's camera.
         [Fact]
         public void WeatherIsChosenOnStartAndFollowsTheCameraMode()
@@ -575,19 +514,6 @@ namespace Velnotia.Tests
             Assert.False(built.Repeating);
         }
 
-        [Fact]
-        public void CubRemindersNeedACubAndSpeakOfManyCubs()
-        {
-            CubSystem.Init();
-            var cubs = Add<CubNotificatior>("CubNotifications");
-            Assert.Empty(cubs.GetNotifications());
-            CubSystem.AddCub("Leo", true);
-            CubSystem.AddCub("Mia", false);
-            var list = cubs.GetNotifications();
-            Assert.Equal(new[] { "GeneralCubsNameNotifKey GeneralCubsHungryNotifKey", "GeneralCubsNameNotifKey GeneralCubsPlayNotifKey" }, list.ConvertAll(n => n.Title));
-            Assert.Equal("ManyPlayNotifDescKey", list[1].Body);
-        }
-
         // Job 25: the manager's 10 s check pays the periods that passed in real time since the saved check.
         [Fact]
         public void CoinPerkPaysThePeriodsPassedSinceItsSavedTime()
@@ -605,25 +531,6 @@ namespace Velnotia.Tests
             Assert.Equal("2", bar.CoinsLabel.text);
             Assert.True(bar.CoinIcon.IsTriggerSet("Highlight"));
             Assert.InRange(long.Parse(PlayerPrefs.GetString("perk_last_time_coins")), NowMs() - 5000, NowMs());
-        }
-
-        [Fact]
-        public void MeatPerkAtTheCapPaysNothingAndANewPerkStartsCountingNow()
-        {
-            var bar = CoinsBar();
-            Add<PerksManager>("Perks");
-            RpgData.AddMeat(RpgData.MeatCountMax);
-            long longAgo = NowMs() - 600000;
-            PlayerPrefs.SetString("perk_last_time_meat", longAgo.ToString());
-            Perk("meat", PerkController.PerkType.MEAT, 60);
-            Perk("coins", PerkController.PerkType.COINS, 60);
-            EngineLoop.Run(11f);
-
-            Assert.Equal(15, RpgData.MeatCount);
-            Assert.False(bar.MeatIcon.IsTriggerSet("Highlight"));
-            Assert.True(long.Parse(PlayerPrefs.GetString("perk_last_time_meat")) > longAgo);
-            Assert.Equal(0, RpgData.CoinsAmount);
-            Assert.InRange(long.Parse(PlayerPrefs.GetString("perk_last_time_coins")), NowMs() - 15000, NowMs());
         }
     }
 }

@@ -258,7 +258,10 @@ namespace Velnotia.Tests
 
             // The master client keeps the spawner's count of wolves, spawning only the missing ones.
             Assert.Equal(2, _mobs.childCount);
-            EngineLoop.Run(4f);
+            PhotonNetwork.Destroy(_mobs.GetChild(0).gameObject);
+            EngineLoop.Run(1f);
+            Assert.Equal(1, _mobs.childCount);
+            EngineLoop.Run(3f);
             Assert.Equal(2, _mobs.childCount);
             Assert.False(MultiplayerGameController.RetardDetected);
             Assert.True(_errors.Count == 0, string.Join("\n", _errors));

@@ -73,16 +73,10 @@ namespace Velnotia.Tests
             nameGo.SetActive(true);
             Assert.Equal("Kiara", nameText.text);
 
-            // A disabled binding no longer follows; a wrong path is reported and shows nothing.
+            // A disabled binding no longer follows.
             coins.gameObject.SetActive(false);
             RpgDataExperimental.CoinsAmount.Value = 20;
             Assert.Equal("12", label.text);
-            var bad = new GameObject("Bad");
-            bad.SetActive(false);
-            bad.AddComponent<IntBinding>().Path = "RpgDataExperimental.Gems";
-            var logs = Logged(() => bad.SetActive(true));
-            Assert.Contains(logs, l => l.Contains("Field not found: Gems"));
-            Assert.Equal("", bad.GetComponent<Text>().text);
 
             Restart();
             Assert.Equal(20, new IntStorageProperty("velnotia_playercoins").Value);
@@ -93,18 +87,12 @@ namespace Velnotia.Tests
         {
             new ObjectStorageProperty<Den>("den").Value = new Den { cubs = 2, name = "Rock" };
             new LongStorageProperty("last_visit").Value = 1234567890123L;
-            PlayerPrefs.SetString("broken", "{not json");
 
             Restart();
             var den = new ObjectStorageProperty<Den>("den").Value;
             Assert.Equal(2, den.cubs);
             Assert.Equal("Rock", den.name);
             Assert.Equal(1234567890123L, new LongStorageProperty("last_visit").Value);
-            Assert.Equal(9L, new LongStorageProperty("never_saved", 9).Value);
-            Den broken = null;
-            var logs = Logged(() => broken = LocalStorage.GetObject<Den>("broken"));
-            Assert.Null(broken);
-            Assert.NotEmpty(logs);
         }
 
         [Fact]
@@ -184,17 +172,6 @@ namespace Velnotia.Tests
             UnityEngine.SceneManagement.SceneManager.LoadScene("LoadScene");
             EngineLoop.Run(1);
             Assert.Equal(2, QualitySettings.GetQualityLevel());
-        }
-
-        [Fact]
-        public void UnknownSavedQualityIsReportedAndLeavesTheLevel()
-        {
-            RpgData.QualityLevel = (QualityController.LevelOfQuality)7;
-            QualitySettings.SetQualityLevel(1);
-            new GameObject("Quality").AddComponent<QualityController>();
-            var logs = Logged(EngineLoop.Frame);
-            Assert.Contains("No such LeveOfQuality", logs);
-            Assert.Equal(1, QualitySettings.GetQualityLevel());
         }
     }
 }

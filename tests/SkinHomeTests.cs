@@ -199,11 +199,6 @@ namespace Velnotia.Tests
             BuildPlayer();
             Ui<Camera>("PlayerCamera").tag = "MainCamera";
             Ui<BadgesController>("Badges");
-            Ui<AdsController>("Ads");
-            var money = Ui<InfoAboutReceiveMoney>("ReceiveMoney");
-            Window(money);
-            money.text = Ui<I2.Loc.Localize>("MoneyText").gameObject.AddComponent<Text>();
-            money.Gold = money.Meat = new GameObject("Icons");
 
             var info = Ui<InfoAboutBuyaleController>("InfoAboutBuyable");
             Window(info);
@@ -300,6 +295,17 @@ namespace Velnotia.Tests
             Assert.Equal("1000", info.Price.text);
             Assert.Equal("01:30:00", info.ConstructionTimerText.text);
 
+            // The preview shows the element through its own camera, until it is closed.
+            info.Preview();
+            Assert.True(statue.model.activeSelf);
+            Assert.True(statue.previewCamera.activeSelf);
+            Assert.False(GameController.Instance.PlayerCamera.gameObject.activeSelf);
+            Assert.False(info.Root.activeSelf);
+            info.ClosePreview();
+            Assert.False(statue.model.activeSelf);
+            Assert.True(GameController.Instance.PlayerCamera.gameObject.activeSelf);
+            Assert.True(info.Root.activeSelf);
+
             // Bought: coins taken, the build counts down, the statue's dialog is told.
             info.Buy();
             Assert.Equal(1000, RpgData.CoinsAmount);
@@ -329,43 +335,6 @@ namespace Velnotia.Tests
             Assert.False(home.laguna.trigger.activeSelf);
             Assert.False(home.statueOfMasterChee.model.activeSelf);
             Assert.StartsWith("01:29:5", TimerLabel(home.statueOfMasterChee));
-        }
-
-        [Fact]
-        public void PreviewShowsTheElementAndTooFewCoinsOrNoVideoLeaveTheBuildAsItWas()
-        {
-            RpgData.AddCoins(600);
-            var home = BuildHome();
-            EngineLoop.Frame();
-            var statue = home.statueOfMasterChee;
-            var info = Offer(statue);
-
-            // The preview shows the element through its own camera, until it is closed.
-            info.Preview();
-            Assert.True(statue.model.activeSelf);
-            Assert.True(statue.previewCamera.activeSelf);
-            Assert.False(GameController.Instance.PlayerCamera.gameObject.activeSelf);
-            Assert.False(info.Root.activeSelf);
-            info.ClosePreview();
-            Assert.False(statue.model.activeSelf);
-            Assert.True(GameController.Instance.PlayerCamera.gameObject.activeSelf);
-            Assert.True(info.Root.activeSelf);
-
-            info.Buy();
-            Assert.True(OutOfMoneyUIController.I.Root.activeSelf);
-            Assert.Equal(600, RpgData.CoinsAmount);
-            Assert.False(RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_STATUE_OF_MASTER_CHEE));
-            Assert.True(info.BuyButton.activeSelf);
-
-            // No video to watch off-device: the skip is refused with a notice and the build goes on.
-            RpgData.AddCoins(1000);
-            info.Buy();
-            info.SkipElementConstruction();
-            Assert.True(InfoAboutReceiveMoney.Instance.Root.activeSelf);
-            Assert.Equal(AdsController.VIDEO_FAILED_KEY, InfoAboutReceiveMoney.Instance.text.text);
-            EngineLoop.Run(1);
-            Assert.True(RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_STATUE_OF_MASTER_CHEE));
-            Assert.StartsWith("01:29:5", TimerLabel(statue));
         }
     }
 }

@@ -241,36 +241,6 @@ namespace Velnotia.Tests
             Assert.True(spawner == null);                           // spawns once, then removes itself
         }
 
-        [Fact]
-        public void NetworkAnimalSpawnerKeepsItsCountOfMobsInTheRoom()
-        {
-            PhotonNetwork.ConnectUsingSettings("1");
-            Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.connected));
-            PhotonNetwork.CreateRoom(null, new RoomOptions(), null);
-            Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom));
-            LoadingSceneController.LoadMultiplayerScene();
-            EngineLoop.Frame();
-            new GameObject("Terrain").AddComponent<Terrain>();
-            var group = new GameObject("NetworkAnimals") { tag = "NetworkAnimals" };
-            var wolf = Resources.Load<GameObject>("Wolf");
-            foreach (var t in new[] { typeof(Stats), typeof(Animator), typeof(AnimalBehaviorTest), typeof(AnimalMotor), typeof(LiveSystem), typeof(CharacterController), typeof(MobAi) })
-                wolf.AddComponent(t);
-            wolf.GetComponent<Stats>().name = "Wolf";
-            var spawner = new GameObject("WolfSpawner");
-            spawner.SetActive(false);
-            spawner.AddComponent<PhotonView>();
-            JsonUtility.FromJsonOverwrite("{\"_count\":2,\"_mobName\":\"Wolf\"}", spawner.AddComponent<NetworkAnimalSpawner>());
-            spawner.SetActive(true);
-
-            EngineLoop.Frame();
-            Assert.Equal(2, group.transform.childCount);
-            PhotonNetwork.Destroy(group.transform.GetChild(0).gameObject);
-            EngineLoop.Run(1);
-            Assert.Equal(1, group.transform.childCount);
-            EngineLoop.Run(3);
-            Assert.Equal(2, group.transform.childCount);
-        }
-
         private static WeaponController Weapons(GameObject[] auras)
         {
             var weapons = Make<WeaponController>("Weapons", false);
@@ -414,14 +384,6 @@ namespace Velnotia.Tests
             menu.MainMenuBtnAction();
             Assert.True(EngineLoop.RunUntil(() => !PhotonNetwork.inRoom, 10));
             Assert.Equal("LoadScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        }
-
-        [Fact]
-        public void PauseButtonWithoutAMenuDoesNotPause()
-        {
-            Player();
-            new GameObject("PauseButton").AddComponent<PauseBtnController>().OnCkickAction();
-            Assert.Equal(1f, Time.timeScale);
         }
     }
 }

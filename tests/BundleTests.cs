@@ -49,23 +49,18 @@ namespace Velnotia.Tests
     {
         private const string Dir = "games/com.velnotia.game/bundles/linuxplayer/v6/";
         private readonly LocalCdn _cdn;
-        private readonly List<string> _log = new List<string>();
         private LoadSceneUI _loadUi;
 
         public BundleTests()
         {
             _cdn = new LocalCdn(Path.Combine(DataPath, "cdn"));
-            Application.logMessageReceived += OnLog;
         }
 
         void IDisposable.Dispose()
         {
-            Application.logMessageReceived -= OnLog;
             _cdn.Dispose();
             Dispose();
         }
-
-        private void OnLog(string message, string stack, LogType type) { _log.Add(message); }
 
         // A CDN host's folder holding one location: list, descriptor (with the given MD5 or the bundle's own), bundle and icon.
         private void Publish(string host, int price, string md5 = null)
@@ -89,17 +84,16 @@ namespace Velnotia.Tests
                     new GameObject("Loader").AddComponent<LoadingSceneController>().progressBar = new GameObject("Bar").AddComponent<ProgressBar>();
             };
             new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-            Host.Hubs();
-            UnityEngine.Object.Instantiate(Host.Player());
+            SpawnPlayer();
 
             var row = UnityEngine.Resources.Load<GameObject>("Test/BundleView");
             row.AddComponent<RectTransform>();
             var view = row.AddComponent<BundleView>();
-            view.icon = Host.Part<Image>(row, "Icon");
-            view.sceneDesc = Host.Part<Text>(row, "Desc");
-            view.downloadButton = Host.Part<Button>(row, "Download");
-            view.playButton = Host.Part<Button>(row, "Play");
-            view.buyButton = Host.Part<Button>(row, "Buy");
+            view.icon = Part<Image>(row, "Icon");
+            view.sceneDesc = Part<Text>(row, "Desc");
+            view.downloadButton = Part<Button>(row, "Download");
+            view.playButton = Part<Button>(row, "Play");
+            view.buyButton = Part<Button>(row, "Buy");
             view.buyButton.gameObject.AddComponent<Text>();
 
             var list = new GameObject("BundleList").AddComponent<BundleListViewController>();
@@ -200,7 +194,7 @@ namespace Velnotia.Tests
 
             _loadUi.PlayBtn();
             EngineLoop.Run(1f);
-            Assert.Contains("Trying to load not valid bundle", string.Join("\n", _log));
+            Assert.Contains("Trying to load not valid bundle", string.Join("\n", Log));
             Assert.Equal("Untitled", SceneManager.GetActiveScene().name);
             Assert.Equal(string.Empty, AssetBundleManager.Instance.LoadedBundleName);
         }

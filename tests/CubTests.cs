@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Reflection;
 using I2.Loc;
-using Assets.Scripts.Input;
 using UnityEngine;
 using UnityEngine.UI;
 using Velnotia.SimEngine;
@@ -10,27 +9,11 @@ using Xunit;
 namespace Velnotia.Tests
 {
     /// <summary>Jobs 12-14: buy a cub and breed, the family list and release, feed and play with a cub.</summary>
-    public class CubTests : GameTest, System.IDisposable
+    public class CubTests : GameTest
     {
-        private readonly System.Collections.Generic.List<string> _errors = new System.Collections.Generic.List<string>();
-
         public CubTests()
         {
             CubSystem.Init();
-            Application.logMessageReceived += OnLog;
-        }
-
-        private void OnLog(string message, string trace, LogType type)
-        {
-            if (type == LogType.Exception || type == LogType.Error) _errors.Add(message);
-        }
-
-        void System.IDisposable.Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            CubDatabase.cubIds.Clear();
-            CubDatabase.cubData.Clear();
-            Dispose();
         }
 
         /// <summary>A relaunch; a new process also loads the saved cubs anew (CubDatabase's static constructor).</summary>
@@ -38,13 +21,6 @@ namespace Velnotia.Tests
         {
             Restart();
             CubSystem.Init();
-        }
-
-        private static T Ui<T>(string name, Transform parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent);
-            return go.AddComponent<T>();
         }
 
         /// <summary>A prefab asset (or a part of one): no life cycle until it is instantiated.</summary>
@@ -55,51 +31,10 @@ namespace Velnotia.Tests
             return go;
         }
 
-        private static T Window<T>(string name) where T : AbstractUIConroller
-        {
-            var go = new GameObject(name);
-            var root = new GameObject(name + "Root");
-            root.transform.SetParent(go.transform);
-            root.SetActive(false);
-            var window = go.AddComponent<T>();
-            window.Root = root;
-            return window;
-        }
-
-        private static void BuildPlayer()
-        {
-            new GameObject("GameController").AddComponent<GameController>();
-            new GameObject("GeneralActions").AddComponent<GeneralActions>();
-            new GameObject("PlayerPos").AddComponent<PlayerPosMarker>();
-            var camera = Ui<Camera>("Camera");
-            camera.tag = "MainCamera";
-            camera.gameObject.AddComponent<SmoothFollow>();
-            var bar = Window<PlayerBarUIController>("PlayerBar");
-            bar.playerLevelLabel = Ui<Text>("Level");
-            bar.playerHpLabel = Ui<Text>("Hp");
-            bar.playerHpBar = Ui<ProgressBar>("HpBar");
-            bar.playerManaLabel = Ui<Text>("Mana");
-            bar.playerManaBar = Ui<ProgressBar>("ManaBar");
-            bar.Paw = new GameObject("Paw");
-            bar.OuterGlow = new GameObject("Glow");
-            var go = new GameObject("AnimalPlayer");
-            go.SetActive(false);
-            go.AddComponent<Animator>();
-            go.AddComponent<MalbersAnimations.Animal>();
-            go.AddComponent<MalbersPlayerInput>();
-            go.AddComponent<Stats>();
-            go.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            go.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300 };
-            go.AddComponent<PlayerLiveSystem>();
-            go.AddComponent<PlayerSkinChanger>();
-            go.AddComponent<RpgPlayerController>();
-            go.SetActive(true);
-        }
-
         /// <summary>The home island's family bar, cub purchase window with its sex toggles, love effect and notices.</summary>
         private BuyCubParentController BuildHome(out Toggle girl)
         {
-            BuildPlayer();
+            SpawnPlayer();
             new GameObject("FamilyBar").AddComponent<FamilyBarUIController>();
             new GameObject("HomeTutorial").AddComponent<HomeTutorialUIController>();
             Window<FindMateFirstUIController>("FindMateFirst");
@@ -126,7 +61,7 @@ namespace Velnotia.Tests
                 if (sex == Sex.Girl) girl = toggle;
             }
             EngineLoop.Run(0.5f);
-            _errors.Clear(); // the player's own setup is PlayerTests' part
+            Log.Clear(); // the player's own setup is PlayerTests' part
             return buy;
         }
 
@@ -178,7 +113,7 @@ namespace Velnotia.Tests
             Assert.Equal(0.6f, cub.transform.localScale.x, 3);
             Assert.False(CubSystem.GetCubeById(int.Parse(cub.Id)).isBoy);
             Assert.Equal(12f, GameObject.Find("Mate(Clone)").transform.position.x);
-            Assert.Empty(_errors);
+            NoErrors();
         }
 
         /// <summary>The parts of a cub's row (FamilyItemView or a subclass): name, sex sign, bars, release button.</summary>
@@ -275,7 +210,7 @@ namespace Velnotia.Tests
             Assert.Equal(new[] { "Rex", "Tia" }, Rows().Select(r => r.memberName.text));
             Assert.Equal(new[] { "1", "2" }, SceneCubs().Select(c => c.Id));
             Assert.Equal(1, RpgData.TotalCubsReleased);
-            Assert.Empty(_errors);
+            NoErrors();
             Relaunch();
             Assert.Equal(new[] { 1, 2 }, CubSystem.GetCubIds());
         }
@@ -370,7 +305,7 @@ namespace Velnotia.Tests
             EngineLoop.Run(1f);
             Assert.Equal(0.075f, cub.progress, 3);
             Input.SetTouches();
-            Assert.Empty(_errors);
+            NoErrors();
 
             Relaunch();
             Assert.Equal(0.075f, CubSystem.GetCubeById(0).progress, 3);

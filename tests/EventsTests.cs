@@ -8,22 +8,8 @@ using Xunit;
 
 namespace Velnotia.Tests
 {
-    public class EventsTests : GameTest, IDisposable
+    public class EventsTests : GameTest
     {
-        private readonly List<string> _log = new List<string>();
-
-        public EventsTests() { Application.logMessageReceived += OnLog; }
-
-        private void OnLog(string message, string stack, LogType type) { _log.Add(type + ": " + message); }
-
-        void IDisposable.Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            Dispose();
-        }
-
-        private static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
-
         private static long NowMs() { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
 
         private static GameObject Window(string name)
@@ -37,46 +23,21 @@ namespace Velnotia.Tests
         {
             var go = Window("CoinsBar");
             var bar = go.AddComponent<CoinsUIController>();
-            bar.CoinsLabel = Add<Text>("Coins");
-            bar.MeatLabel = Add<Text>("Meat");
-            bar.CoinIcon = Add<Animator>("CoinIcon");
-            bar.MeatIcon = Add<Animator>("MeatIcon");
+            bar.CoinsLabel = Ui<Text>("Coins");
+            bar.MeatLabel = Ui<Text>("Meat");
+            bar.CoinIcon = Ui<Animator>("CoinIcon");
+            bar.MeatIcon = Ui<Animator>("MeatIcon");
             go.SetActive(true);
             return bar;
         }
 
         private static PerkController Perk(string id, PerkController.PerkType type, int secondsPerPerk)
         {
-            var perk = Add<PerkController>("Perk_" + id);
+            var perk = Ui<PerkController>("Perk_" + id);
             perk.Id = id;
             perk.Type = type;
             perk.SecondsPerPerk = secondsPerPerk;
             return perk;
-        }
-
-        private static RpgPlayerController Player()
-        {
-            if (GameController.Instance == null) Add<GameController>("GameController");
-            var go = new GameObject("Player");
-            go.SetActive(false);
-            go.AddComponent<ObjectId>().Id = "player";
-            go.AddComponent<Stats>();
-            go.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300 };
-            go.AddComponent<PlayerLiveSystem>();
-            go.AddComponent<Animator>();
-            go.AddComponent<BoxCollider>();
-            var player = go.AddComponent<RpgPlayerController>();
-            player.enabled = false; // only its RPG parts take rewards here
-            var bar = Add<PlayerBarUIController>("PlayerBar");
-            bar.playerLevelLabel = Add<Text>("Level");
-            bar.playerHpLabel = Add<Text>("Hp");
-            bar.playerManaLabel = Add<Text>("Mana");
-            bar.playerHpBar = Add<ProgressBar>("HpBar");
-            bar.playerManaBar = Add<ProgressBar>("ManaBar");
-            bar.Paw = new GameObject("Paw");
-            bar.OuterGlow = new GameObject("Glow");
-            go.SetActive(true);
-            return player;
         }
 
         private static GameObject BossPrefab(string name)
@@ -96,14 +57,13 @@ namespace Velnotia.Tests
             ev.FirstTimeWindow = Window("FirstTime");
             ev.snowmenPrefabs = new[] { BossPrefab("SnowmanA"), BossPrefab("SnowmanB") };
             Resources.Load<GameObject>("Prefabs/DamageLabel").AddComponent<TMPro.TextMeshPro>();
-            Add<Camera>("PlayerCamera").tag = "MainCamera";
             ev.spawnPoints = new[] { new GameObject("SpawnA").transform, new GameObject("SpawnB").transform };
             ev.spawnPoints[1].position = new Vector3(10, 0, 0);
-            ev.chest = Add<DailyChestController>("Chest");
+            ev.chest = Ui<DailyChestController>("Chest");
             ev.chest.animator = ev.chest.gameObject.AddComponent<Animator>();
             ev.timeLeftWindow = Window("TimeLeft");
-            ev.hoursLabel = Add<Text>("Hours");
-            ev.minutesLabel = Add<Text>("Minutes");
+            ev.hoursLabel = Ui<Text>("Hours");
+            ev.minutesLabel = Ui<Text>("Minutes");
             ev.questInProgresWindow = Window("InProgress");
             ev.rewardWindow = Window("Reward");
             go.SetActive(true);
@@ -118,7 +78,7 @@ namespace Velnotia.Tests
         [Fact]
         public void SnowBossesKilledCompleteTheEventAndTheChestOpensOnce()
         {
-            var player = Player();
+            var player = SpawnPlayer();
             var ev = SnowEvent();
             EngineLoop.Run(0.1f);
             Assert.True(ev.FirstTimeWindow.activeSelf);
@@ -147,13 +107,13 @@ namespace Velnotia.Tests
         {
             var money = Window("ReceiveMoney").AddComponent<InfoAboutReceiveMoney>();
             money.Root = Window("MoneyRoot");
-            money.text = Add<Text>("MoneyText");
+            money.text = Ui<Text>("MoneyText");
             money.text.gameObject.AddComponent<I2.Loc.Localize>();
             money.Gold = Window("Gold");
             money.Meat = Window("Meat");
             money.gameObject.SetActive(true);
 
-            var window = Add<ExtraCoinsUIController>("ExtraCoins");
+            var window = Ui<ExtraCoinsUIController>("ExtraCoins");
             window.Root = new GameObject("ExtraCoinsRoot");
             fb = Window("FB").AddComponent<ExtraCoinsItem>();
             vk = Window("VK").AddComponent<ExtraCoinsItem>();
@@ -163,7 +123,7 @@ namespace Velnotia.Tests
             vk.CoinsAmount = 30;
             foreach (var item in new[] { fb, vk })
             {
-                item.CoinsLable = Add<Text>("Label");
+                item.CoinsLable = Ui<Text>("Label");
                 item.gameObject.SetActive(true);
             }
             typeof(ExtraCoinsUIController).GetField("_extraCoinsItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
@@ -181,7 +141,7 @@ namespace Velnotia.Tests
             Assert.Equal("50", fb.CoinsLable.text);
 
             fb.OnClick();
-            Assert.Contains("Log: OpenURL: https://www.facebook.com/SampleStudioOfficial", _log);
+            Assert.Contains("Log: OpenURL: https://www.facebook.com/SampleStudioOfficial", Log);
             Assert.Equal(0, RpgData.CoinsAmount);
             EngineLoop.Run(1.3f);
             Assert.Equal(50, RpgData.CoinsAmount);
@@ -196,7 +156,7 @@ namespace Velnotia.Tests
         [Fact]
         public void RateUsOpensTheStorePageAndRemembersTheGameWasRated()
         {
-            var rate = Add<RateUsUIController>("RateUs");
+            var rate = Ui<RateUsUIController>("RateUs");
             rate.Root = Window("RateRoot");
             rate.windowElements = new[] { Window("Stars"), Window("Text") };
             EngineLoop.Frame();
@@ -206,7 +166,7 @@ namespace Velnotia.Tests
             Assert.True(rate.windowElements[1].activeSelf);
             rate.OpenPlayMarketLink();
 
-            Assert.Contains("Log: OpenURL: market://details?id=com.velnotia.game", _log);
+            Assert.Contains("Log: OpenURL: market://details?id=com.velnotia.game", Log);
             Restart();
             Assert.True(RpgData.IsRated);
         }
@@ -219,13 +179,13 @@ namespace Velnotia.Tests
             var stage = Window("Stage");
             cs.animator = new GameObject("Actors").AddComponent<Animator>();
             cs.animator.transform.SetParent(stage.transform);
-            cs.masterAnimator = Add<Animator>("Master");
+            cs.masterAnimator = Ui<Animator>("Master");
             cs.master = cs.masterAnimator.gameObject;
-            cs.mainCanvas = Add<Canvas>("MainCanvas");
+            cs.mainCanvas = Ui<Canvas>("MainCanvas");
             cs.textBoxObj = Window("TextBox");
-            cs.boxText = Add<Text>("BoxText");
-            cs.nextBtn = Add<Button>("Next");
-            cs.RenderCamera = Add<Camera>("RenderCamera");
+            cs.boxText = Ui<Text>("BoxText");
+            cs.nextBtn = Ui<Button>("Next");
+            cs.RenderCamera = Ui<Camera>("RenderCamera");
             cs.data = ScriptableObject.CreateInstance<CutsceneData>();
             cs.data.data = Array.ConvertAll(phraseKeys, k => new PhraseData { phraseKey = k, audioLength = 0.5f });
             go.SetActive(true);
@@ -237,8 +197,8 @@ namespace Velnotia.Tests
             var quests = Window("QuestWindow").AddComponent<QuestWindowUIController>();
             quests.Root = new GameObject("QuestRoot");
             quests.Root.AddComponent<ShowableWindow>();
-            quests.ShowBtn = Add<Button>("ShowQuests");
-            quests.CloseBtn = Add<Button>("CloseQuests");
+            quests.ShowBtn = Ui<Button>("ShowQuests");
+            quests.CloseBtn = Ui<Button>("CloseQuests");
             quests.gameObject.SetActive(true);
 
             var go = Window("TutorialCanvas");
@@ -247,8 +207,8 @@ namespace Velnotia.Tests
             ui.RootDescriptionWindow = Window("Hint");
             ui.TakeToDesertButton = Window("ToDesert");
             ui.ShowQuestsBtn = new GameObject("QuestsBtn");
-            ui.Joystick = Add<CnControls.SimpleJoystick>("Joystick");
-            ui.Description = Add<Text>("HintText").gameObject.AddComponent<I2.Loc.Localize>();
+            ui.Joystick = Ui<CnControls.SimpleJoystick>("Joystick");
+            ui.Description = Ui<Text>("HintText").gameObject.AddComponent<I2.Loc.Localize>();
             ui.tutorialElements = elements;
             go.SetActive(true);
             return ui;
@@ -263,7 +223,7 @@ namespace Velnotia.Tests
         [Fact]
         public void TutorialPlaysItsBlocksInOrderAndEndsTheTutorial()
         {
-            Add<GeneralActions>("GeneralActions");
+            Ui<GeneralActions>("GeneralActions");
             var quests = Window("Quests").AddComponent<SimpleQuestSystem>();
             quests.questDb = new SimpleQuestSystem.SimpleQuest[0];
             quests.gameObject.SetActive(true);
@@ -310,8 +270,8 @@ namespace Velnotia.Tests
             for (int run = 0; run < 3; run++)
             {
                 if (run > 0) Restart();
-                var tips = Add<TipsController>("Tips");
-                tips.TipText = Add<Text>("TipText").gameObject.AddComponent<I2.Loc.Localize>();
+                var tips = Ui<TipsController>("Tips");
+                tips.TipText = Ui<Text>("TipText").gameObject.AddComponent<I2.Loc.Localize>();
                 tips.Tips = new[]
                 {
                     new TipsController.Tip { TipTextKey = "TipEat", TipObject = Window("EatPic") },
@@ -341,7 +301,7 @@ namespace Velnotia.Tests
         public void HomeDialogsAreQueuedOnceEachAndBuyingChickensTellsAboutThem()
         {
             RpgData.FindMate = true;
-            Player();
+            SpawnPlayer();
             var cs = CutScenes("HomeIntro_1", "BreedIntro_1", "Chickens_1");
             HomeCutScenes();
             EngineLoop.Run(3f);
@@ -354,7 +314,7 @@ namespace Velnotia.Tests
             Assert.False(cs.textBoxObj.activeSelf);
 
             Restart();
-            Player();
+            SpawnPlayer();
             cs = CutScenes("HomeIntro_1", "BreedIntro_1", "Chickens_1");
             HomeCutScenes();
             EngineLoop.Run(4f);
@@ -368,15 +328,14 @@ namespace Velnotia.Tests
         [Fact]
         public void PhotoBoothTakesAPictureFromThePlacedTripodAndResumesTheGame()
         {
-            var player = Player();
-            player.transform.position = new Vector3(5, 0, 5);
+            var player = SpawnPlayer();
             bool paused = false;
             GameController.Instance.OnPaused += () => paused = true;
             GameController.Instance.OnResumed += () => paused = false;
-            var booth = Add<PhotoBoothController>("PhotoBooth");
-            booth.mainCanvas = Add<Canvas>("MainCanvas");
+            var booth = Ui<PhotoBoothController>("PhotoBooth");
+            booth.mainCanvas = Ui<Canvas>("MainCanvas");
             booth.boothCanvas = Window("BoothCanvas").AddComponent<Canvas>();
-            booth.mainCam = Add<Camera>("MainCamera");
+            booth.mainCam = Ui<Camera>("MainCamera");
             booth.orbitalCamera = Window("OrbitCamera").AddComponent<Camera>();
             booth.orbitalCamera.gameObject.AddComponent<GE_OrbitCamera>();
             booth.tripod = Window("Tripod");
@@ -385,12 +344,13 @@ namespace Velnotia.Tests
             tc.tripodCam = Window("TripodCam").AddComponent<Camera>();
             tc.tripodBody = new GameObject("TripodBody");
             booth.placeBtn = Window("Place").AddComponent<Button>();
-            booth.camFocus = Add<Image>("Focus");
+            booth.camFocus = Ui<Image>("Focus");
             booth.orbitModBtn = Window("OrbitMode");
             booth.tripodModBtn = new GameObject("TripodMode");
             booth.picsPanel = Window("Pics");
-            booth.picData = Add<Image>("Pic");
+            booth.picData = Ui<Image>("Pic");
             EngineLoop.Frame();
+            player.transform.position = new Vector3(5, 0, 5);
 
             booth.EnterBooth();
             Assert.True(paused);
@@ -427,7 +387,7 @@ namespace Velnotia.Tests
             cycle.fogDayColor = Color.white;
             cycle.fogNightColor = Color.blue;
             cycle.skyMat = new Material();
-            cycle.dayLight = Add<Light>("Sun");
+            cycle.dayLight = Ui<Light>("Sun");
             cycle.dayCycleMinutes = 1;
             cycle.IsRealTime = realTime;
             cycle.progress = progress;
@@ -451,14 +411,14 @@ namespace Velnotia.Tests
         [Fact]
         public void WeatherIsChosenOnStartAndFollowsTheCameraMode()
         {
-            var weather = Add<WeatherMakerScript>("WeatherMaker");
-            weather.RainScript = Add<WeatherMakerFallingParticleScript>("Rain");
-            weather.HailScript = Add<WeatherMakerFallingParticleScript>("Hail");
-            weather.LightningScript = Add<WeatherMakerThunderAndLightningScript>("Lightning");
-            Add<GameController>("GameController");
-            var cam = Add<Camera>("PlayerCamera");
+            var weather = Ui<WeatherMakerScript>("WeatherMaker");
+            weather.RainScript = Ui<WeatherMakerFallingParticleScript>("Rain");
+            weather.HailScript = Ui<WeatherMakerFallingParticleScript>("Hail");
+            weather.LightningScript = Ui<WeatherMakerThunderAndLightningScript>("Lightning");
+            Ui<GameController>("GameController");
+            var cam = Ui<Camera>("PlayerCamera");
             cam.tag = "MainCamera";
-            Add<WeatherController>("Weather");
+            Ui<WeatherController>("Weather");
             EngineLoop.Frame();
 
             Assert.Equal(6f, weather.PrecipitationChangeDuration);
@@ -480,8 +440,8 @@ namespace Velnotia.Tests
                 e.homeItemType = f.Name == "chickens" ? HomeItemType.ISLAND_CHICKENS : types.Dequeue();
                 if (f.Name == "chickens")
                 {
-                    var timer = Add<HomeElementTimer>("ChickensTimer");
-                    timer.timer = Add<TMPro.TextMeshPro>("ChickensTime");
+                    var timer = Ui<HomeElementTimer>("ChickensTimer");
+                    timer.timer = Ui<TMPro.TextMeshPro>("ChickensTime");
                     e.constructionTimer = timer.gameObject;
                 }
                 f.SetValue(home, e);
@@ -498,17 +458,17 @@ namespace Velnotia.Tests
             CubSystem.AddCub("Leo", true);
             RpgData.BuildHomeElement(HomeItemType.ISLAND_CHICKENS, 90);
             HomeElements();
-            Add<LocalNotificationController>("Reminder");
-            var cubs = Add<CubNotificatior>("CubNotifications");
-            var buildings = Add<BuyableNotificatior>("BuildNotifications");
+            Ui<LocalNotificationController>("Reminder");
+            var cubs = Ui<CubNotificatior>("CubNotifications");
+            var buildings = Ui<BuyableNotificatior>("BuildNotifications");
             EngineLoop.Frame();
-            Assert.Contains(_log, l => l.EndsWith("\"ReminderNotifTitleKey\" scheduled in 3.00:00:00, then every 3.00:00:00"));
+            Assert.Contains(Log, l => l.EndsWith("\"ReminderNotifTitleKey\" scheduled in 3.00:00:00, then every 3.00:00:00"));
 
             EngineLoop.Send(cubs.gameObject, "OnApplicationPause", true);
             EngineLoop.Send(buildings.gameObject, "OnApplicationPause", true);
-            Assert.Contains(_log, l => l.EndsWith("\"GeneralCubNameNotifKey GeneralCubHungryNotifKey\" scheduled in 1.00:00:00, then every 1.00:00:00"));
-            Assert.Contains(_log, l => l.EndsWith("\"GeneralCubNameNotifKey GeneralCubPlayNotifKey\" scheduled in 12:00:00, then every 1.00:00:00"));
-            Assert.Contains(_log, l => l.Contains("\"HomeElementUnlockedTitle\" scheduled in 01:29:5"));
+            Assert.Contains(Log, l => l.EndsWith("\"GeneralCubNameNotifKey GeneralCubHungryNotifKey\" scheduled in 1.00:00:00, then every 1.00:00:00"));
+            Assert.Contains(Log, l => l.EndsWith("\"GeneralCubNameNotifKey GeneralCubPlayNotifKey\" scheduled in 12:00:00, then every 1.00:00:00"));
+            Assert.Contains(Log, l => l.Contains("\"HomeElementUnlockedTitle\" scheduled in 01:29:5"));
             var built = Assert.Single(buildings.GetNotifications());
             Assert.Equal("HomeElementUnlockedDesc: chickensName", built.Body);
             Assert.False(built.Repeating);
@@ -519,7 +479,7 @@ namespace Velnotia.Tests
         public void CoinPerkPaysThePeriodsPassedSinceItsSavedTime()
         {
             var bar = CoinsBar();
-            Add<PerksManager>("Perks");
+            Ui<PerksManager>("Perks");
             PlayerPrefs.SetString("perk_last_time_coins", (NowMs() - 150000).ToString());
             Perk("coins", PerkController.PerkType.COINS, 60);
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using Assets.Scripts.Input;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,83 +9,11 @@ using Xunit;
 
 namespace Velnotia.Tests
 {
-    /// <summary>The host's part shared by this area's tests: UI objects, prefab parts, the player's prefab and a game scene's hubs.</summary>
-    internal static class Host
-    {
-        public static T Ui<T>(string name, Transform parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent);
-            return go.AddComponent<T>();
-        }
-
-        // A child object of a prefab (an asset too, so nothing of it runs until the prefab is instantiated).
-        public static T Part<T>(GameObject prefab, string name) where T : Component
-        {
-            var go = Resources.Load<GameObject>("Test/" + prefab.name + "/" + name);
-            go.transform.SetParent(prefab.transform);
-            return go.AddComponent<T>();
-        }
-
-        public static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-        }
-
-        // The "AnimalPlayer" prefab, which serves offline and online.
-        public static GameObject Player()
-        {
-            var go = Resources.Load<GameObject>("Prefabs/AnimalPlayer");
-            go.AddComponent<PhotonView>();
-            go.AddComponent<PhotonTransformView>();
-            go.AddComponent<NetworkPlayerAnimator>();
-            go.AddComponent<MalbersPlayerInput>();
-            go.AddComponent<MalbersAnimations.Animal>();
-            go.AddComponent<Stats>();
-            go.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            go.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300 };
-            go.AddComponent<PlayerLiveSystem>();
-            go.AddComponent<PlayerSkinChanger>().MeshRenderer = go.AddComponent<SkinnedMeshRenderer>();
-            go.AddComponent<CapsuleCollider>();
-            go.AddComponent<RpgPlayerController>();
-            go.AddComponent<MultiplayerConfigurator>();
-            Part<Camera>(go, "Camera");
-            return go;
-        }
-
-        // What a game scene holds around the player: hubs, spawn point, follow camera, map, player bar.
-        public static void Hubs()
-        {
-            new GameObject("GameController").AddComponent<GameController>();
-            Ui<GeneralActions>("GeneralActions").Joystick = Ui<CnControls.SimpleJoystick>("Joystick");
-            GeneralActions.Instance.Camera2Animals = Ui<OverlayStoreButtonsController>("Camera2Animals");
-            GeneralActions.Instance.Camera2Animals.overlays = new GameObject[0];
-            Ui<PlayerPosMarker>("PlayerPos");
-            var camera = Ui<Camera>("Camera");
-            camera.tag = "MainCamera";
-            camera.gameObject.AddComponent<SmoothFollow>();
-            Ui<MapCanvasController>("Map");
-            var bar = new GameObject("PlayerBar");
-            bar.SetActive(false);
-            var barUi = bar.AddComponent<PlayerBarUIController>();
-            barUi.Root = bar;
-            barUi.playerLevelLabel = Ui<Text>("Level", bar.transform);
-            barUi.playerHpLabel = Ui<Text>("Hp", bar.transform);
-            barUi.playerHpBar = Ui<ProgressBar>("HpBar", bar.transform);
-            barUi.playerManaLabel = Ui<Text>("Mana", bar.transform);
-            barUi.playerManaBar = Ui<ProgressBar>("ManaBar", bar.transform);
-            barUi.Paw = new GameObject("Paw");
-            barUi.OuterGlow = new GameObject("Glow");
-            bar.SetActive(true);
-        }
-    }
-
     /// <summary>Jobs 23 and 24: online play and chat through the Photon stand-ins.</summary>
     public class OnlineTests : GameTest, System.IDisposable
     {
         private const string Island = "GameSceneIsland-Multiplayer";
         private readonly LocalCdn _cdn;
-        private readonly List<string> _errors = new List<string>();
         private I2.Loc.Localize _status;
         private ChatController _chat;
         private Transform _mobs;
@@ -100,37 +26,34 @@ namespace Velnotia.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(list));
             File.WriteAllText(list, "{\"bundles\":[],\"version\":1}");
             _cdn = new LocalCdn(Path.Combine(DataPath, "cdn"));
-            Application.logMessageReceived += OnLog;
         }
 
         void System.IDisposable.Dispose()
         {
-            Application.logMessageReceived -= OnLog;
             _cdn.Dispose();
             Dispose();
         }
 
-        private void OnLog(string message, string trace, LogType type)
-        {
-            if (type != LogType.Log && type != LogType.Warning) _errors.Add(message + " " + trace);
-        }
-
-        private static T Ui<T>(string name, Transform parent = null) where T : Component { return Host.Ui<T>(name, parent); }
-
-        private static void Set(object target, string field, object value) { Host.Set(target, field, value); }
-
-        // The "MultiplayerUi" prefab (name, level and chat bubble over another player) and the "wolf" mob prefab.
+        // The "AnimalPlayer" prefab, which serves offline and online, the "MultiplayerUi" prefab (name, level and
+        // chat bubble over another player) and the "wolf" mob prefab.
         private static void BuildPrefabs()
         {
+            var player = Resources.Load<GameObject>("Prefabs/AnimalPlayer");
+            player.AddComponent<PhotonView>();
+            player.AddComponent<PhotonTransformView>();
+            player.AddComponent<NetworkPlayerAnimator>();
+            AnimalPlayer(player).AddComponent<MultiplayerConfigurator>();
+            Part<Camera>(player, "Camera");
+
             var worldUi = Resources.Load<GameObject>("Prefabs/MultiplayerUi");
             var labels = worldUi.AddComponent<NetworkPlayerWorldUi>();
-            Set(labels, "_playerNameLabel", Host.Part<Text>(worldUi, "Name"));
-            Set(labels, "_levelLabel", Host.Part<Text>(worldUi, "Level"));
-            Host.Part<PositionMarker>(worldUi, "HealthBar").gameObject.AddComponent<Image>();
-            var bubble = Host.Part<Text>(worldUi, "Bubble").gameObject;
+            Set(labels, "_playerNameLabel", Part<Text>(worldUi, "Name"));
+            Set(labels, "_levelLabel", Part<Text>(worldUi, "Level"));
+            Part<PositionMarker>(worldUi, "HealthBar").gameObject.AddComponent<Image>();
+            var bubble = Part<Text>(worldUi, "Bubble").gameObject;
             bubble.AddComponent<CanvasRendererFadeOut>();
             bubble.AddComponent<TextSizeLimit>();
-            Host.Part<Image>(bubble, "Arrow").gameObject.AddComponent<CanvasRendererFadeOut>();
+            Part<Image>(bubble, "Arrow").gameObject.AddComponent<CanvasRendererFadeOut>();
             bubble.AddComponent<ChatMessageOverPlayer>();
 
             var mob = Resources.Load<GameObject>("wolf");
@@ -189,7 +112,7 @@ namespace Velnotia.Tests
                 }
                 else if (scene == "LogicScene")
                 {
-                    Host.Hubs();
+                    Hubs();
                 }
             };
         }
@@ -199,9 +122,9 @@ namespace Velnotia.Tests
             var row = Resources.Load<GameObject>("Test/ChatRow");
             row.AddComponent<RectTransform>();
             var msg = row.AddComponent<ChatMsg>();
-            msg.authorName = Host.Part<Text>(row, "Author");
-            msg.msgText = Host.Part<Text>(row, "Text");
-            msg.icon = Host.Part<Image>(row, "Icon");
+            msg.authorName = Part<Text>(row, "Author");
+            msg.msgText = Part<Text>(row, "Text");
+            msg.icon = Part<Image>(row, "Icon");
             var preview = Resources.Load<GameObject>("Test/ChatPreviewRow");
             preview.AddComponent<Text>();
             preview.AddComponent<CanvasRendererFadeOut>();
@@ -228,7 +151,6 @@ namespace Velnotia.Tests
         {
             RpgData.IsGameTutorialEnded = true;
             RpgData.PlayerName = "Lynx";
-            Host.Player();
             BuildPrefabs();
             BuildScenes();
             SceneManager.LoadScene("LoadScene");
@@ -264,7 +186,7 @@ namespace Velnotia.Tests
             EngineLoop.Run(3f);
             Assert.Equal(2, _mobs.childCount);
             Assert.False(MultiplayerGameController.RetardDetected);
-            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+            NoErrors();
 
             Velnotia.LoadingSceneController.LoadScene("StartSceneIsland");
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "StartSceneIsland"));
@@ -314,7 +236,7 @@ namespace Velnotia.Tests
             _chat.SendMessageBtn();
             EngineLoop.Run(0.2f);
             Assert.Equal("2", Unread());
-            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+            NoErrors();
 
             // What a second player's clients send: its animal's instantiation (view 2001), handled in a frame's
             // message dispatch as Photon does, then a chat message.

@@ -2,7 +2,6 @@ using System.Linq;
 using Assets.Scripts.Input;
 using UnityEngine;
 using UnityEngine.UI;
-using Velnotia;
 using Velnotia.SimEngine;
 using Xunit;
 
@@ -12,9 +11,6 @@ namespace Velnotia.Tests
     public class PlayerTests : GameTest
     {
         private PlayerBarUIController _bar;
-        private Camera _camera;
-
-        private readonly System.Collections.Generic.List<string> _errors = new System.Collections.Generic.List<string>();
 
         public PlayerTests()
         {
@@ -27,64 +23,31 @@ namespace Velnotia.Tests
                 PrefabManager.EatPreyTrigger.AddComponent<BoxCollider>().isTrigger = true;
                 PrefabManager.EatPreyTrigger.AddComponent<EatPreyTrigger>();
             }
-            Application.logMessageReceived += (msg, trace, type) => { if (type != LogType.Log) _errors.Add(msg + " " + trace); };
         }
 
-        private static T Ui<T>(string name, Transform parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent);
-            return go.AddComponent<T>();
-        }
-
-        /// <summary>What a game scene holds around the player: hubs, follow camera, spawn point, player bar.</summary>
+        /// <summary>A game scene with its spawn point at (5, 0, 5).</summary>
         private void BuildScene()
         {
-            new GameObject("GameController").AddComponent<GameController>();
-            new GameObject("GeneralActions").AddComponent<GeneralActions>().Joystick = Ui<CnControls.SimpleJoystick>("Joystick");
-            new GameObject("PlayerPos").AddComponent<PlayerPosMarker>().transform.position = new Vector3(5, 0, 5);
-            _camera = Ui<Camera>("Camera");
-            _camera.tag = "MainCamera";
-            _camera.gameObject.AddComponent<SmoothFollow>();
-            new GameObject("Map").AddComponent<MapCanvasController>();
-            var root = new GameObject("PlayerBar");
-            root.SetActive(false);
-            _bar = root.AddComponent<PlayerBarUIController>();
-            _bar.Root = root;
-            _bar.playerLevelLabel = Ui<Text>("Level", root.transform);
-            _bar.playerHpLabel = Ui<Text>("Hp", root.transform);
-            _bar.playerHpBar = Ui<ProgressBar>("HpBar", root.transform);
-            _bar.playerManaLabel = Ui<Text>("Mana", root.transform);
-            _bar.playerManaBar = Ui<ProgressBar>("ManaBar", root.transform);
-            _bar.Paw = new GameObject("Paw");
-            _bar.OuterGlow = new GameObject("Glow");
-            root.SetActive(true);
+            _bar = Hubs();
+            GameObject.Find("PlayerPos").transform.position = new Vector3(5, 0, 5);
         }
 
-        /// <summary>The player's animal as the "AnimalPlayer" prefab holds it.</summary>
-        private static void BuildPlayer(GameObject go)
+        /// <summary>The player's animal with the stats that these tests count on.</summary>
+        private static GameObject BuildPlayer(GameObject go = null)
         {
-            go.AddComponent<MalbersPlayerInput>();
-            go.AddComponent<MalbersAnimations.Animal>();
-            var stats = go.AddComponent<Stats>();
+            go = AnimalPlayer(go);
+            var stats = go.GetComponent<Stats>();
             stats.attack = 20;
             stats.rewardXp = 30;
             stats.rewardMana = 10;
             stats.rewardHealth = 10;
-            go.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            go.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300 };
-            go.AddComponent<PlayerLiveSystem>();
-            go.AddComponent<PlayerSkinChanger>().MeshRenderer = go.AddComponent<SkinnedMeshRenderer>();
-            go.AddComponent<CapsuleCollider>();
-            go.AddComponent<RpgPlayerController>();
+            return go;
         }
 
-        private RpgPlayerController SpawnPlayer()
+        private new RpgPlayerController SpawnPlayer()
         {
             BuildScene();
-            var go = new GameObject("AnimalPlayer");
-            go.SetActive(false);
-            BuildPlayer(go);
+            var go = BuildPlayer();
             go.SetActive(true);
             go.GetComponent<RpgPlayerController>().MouthParent = new GameObject("Mouth").transform;
             EngineLoop.Frame();
@@ -98,16 +61,6 @@ namespace Velnotia.Tests
             EngineLoop.Frame();
             button.OnPointerDown(null);
             button.OnPointerUp(null);
-        }
-
-        /// <summary>A window: its controller on the canvas, its panel (Root) hidden.</summary>
-        private static T Window<T>(string name) where T : AbstractUIConroller
-        {
-            var window = Ui<T>(name);
-            window.Root = new GameObject(name + "Panel");
-            window.Root.transform.SetParent(window.transform);
-            window.Root.SetActive(false);
-            return window;
         }
 
         /// <summary>A wild animal as a mob prefab holds it, standing at the given place and heading.</summary>
@@ -165,9 +118,9 @@ namespace Velnotia.Tests
             EngineLoop.Run(1f);
             Assert.Equal("96/100", _bar.playerManaLabel.text); // running costs energy
 
-            Assert.Same(player.transform, _camera.GetComponent<SmoothFollow>().target);
-            Assert.True(Vector3.Distance(_camera.transform.position, player.transform.position) > 5);
-            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+            Assert.Same(player.transform, Camera.main.GetComponent<SmoothFollow>().target);
+            Assert.True(Vector3.Distance(Camera.main.transform.position, player.transform.position) > 5);
+            NoErrors();
         }
     
         // Job 5: the attack button's bite hits the mob in reach; a kill pays the player and counts.
@@ -196,7 +149,7 @@ namespace Velnotia.Tests
             Assert.Equal(3, player.RPGSYS.CurrentXp);
             EngineLoop.Frame();
             Assert.False(enemyBar.Root.activeSelf);
-            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+            NoErrors();
         }
 
         // Job 5: a skill button spends its mana (none spent when short) and a potion button its potion.
@@ -269,7 +222,7 @@ namespace Velnotia.Tests
             healthButton.onClick.Invoke();
             Assert.Equal(0, player.RPGSYS.FreePts);
             Assert.Equal("120/140", _bar.playerHpLabel.text);
-            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+            NoErrors();
         }
 
         // Job 7: at no health the animal dies, and after the game-over wait it is back at the spawn.
@@ -298,7 +251,7 @@ namespace Velnotia.Tests
             Assert.True(player.GetComponent<Collider>().enabled);
             Assert.Equal(new Vector3(5, 0, 5), player.transform.position);
             Assert.Equal("60/120", _bar.playerHpLabel.text);
-            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+            NoErrors();
         }
 
         // Job 7: the revive window brings the player back with full health; closing it restarts as usual.
@@ -337,7 +290,7 @@ namespace Velnotia.Tests
             Assert.Equal(1, RpgData.MeatCount);
             Assert.Equal(xp + 30, player.RPGSYS.CurrentXp);
             Assert.False(eat.Root.activeSelf);
-            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+            NoErrors();
         }
 
         // Job 8: the grab button carries the prey in the mouth and drops it.
@@ -387,7 +340,7 @@ namespace Velnotia.Tests
             Assert.Equal(30, player.RPGSYS.CurrentXp);
             EngineLoop.Send(lake.gameObject, "OnTriggerExit", collider);
             Assert.False(drink.Root.activeSelf);
-            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+            NoErrors();
         }
 
         // Job 1: LogicScene loads on top of the island; the player, portal, animals and spawners appear.
@@ -402,8 +355,6 @@ namespace Velnotia.Tests
                 if (scene == "LogicScene")
                 {
                     BuildScene();
-                    GeneralActions.Instance.Camera2Animals = Ui<OverlayStoreButtonsController>("Camera2Animals");
-                    GeneralActions.Instance.Camera2Animals.overlays = new GameObject[0];
                     return;
                 }
                 new GameObject("Loader").AddComponent<LogicSceneLoader>();
@@ -429,7 +380,7 @@ namespace Velnotia.Tests
             Assert.Contains(animal, GeneralActions.Instance.Camera2Animals.overlays);
             Assert.False(database.gameObject.activeSelf);
             Assert.True(spawner.activeSelf);
-            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+            NoErrors();
         }
     }
 }

@@ -3,55 +3,20 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Velnotia;
-using Velnotia.SimEngine;
 using Xunit;
 
 namespace Velnotia.Tests
 {
     /// <summary>Jobs 9-11: kill-count quests, story quests with NPC dialogs, badges.</summary>
-    public class QuestTests : GameTest, IDisposable
+    public class QuestTests : GameTest
     {
-        private readonly List<string> _errors = new List<string>();
-
-        public QuestTests()
-        {
-            Application.logMessageReceived += OnLog;
-        }
-
-        void IDisposable.Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            Dispose();
-        }
-
-        private void OnLog(string message, string stack, LogType type)
-        {
-            if (type == LogType.Error || type == LogType.Exception) _errors.Add(message);
-        }
-
-        private static T Ui<T>(string name, Transform parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent);
-            return go.AddComponent<T>();
-        }
-
-        /// <summary>The scene's GameController and the player prefab's parts that rewards reach.</summary>
+        /// <summary>A game scene with the player's animal, whose first level needs 1000 XP.</summary>
         private static RpgSystem MakePlayer()
         {
-            new GameObject("GameController").AddComponent<GameController>();
-            var go = new GameObject("Player");
-            go.SetActive(false);
-            go.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            go.AddComponent<Stats>();
-            go.AddComponent<PlayerLiveSystem>();
-            var rpg = go.AddComponent<RpgSystem>();
+            Hubs();
+            var rpg = AnimalPlayer().GetComponent<RpgSystem>();
             rpg.xpPerLevel = new[] { 1000, 2000 };
-            var controller = go.AddComponent<RpgPlayerController>();
-            go.SetActive(true);
-            // Awake has set Instance and RPGSYS; its HUD (another job's) is not built here.
-            controller.enabled = false;
+            rpg.gameObject.SetActive(true);
             return rpg;
         }
 
@@ -144,7 +109,7 @@ namespace Velnotia.Tests
             Assert.True(_list.lockScreen.activeSelf);
             Assert.False(_list.scrollView.activeSelf);
             Assert.Matches("^(2m [0-9]+s|3m 0s)$", _list.lockTimer.text);
-            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+            NoErrors();
         }
 
         [Fact]
@@ -183,7 +148,7 @@ namespace Velnotia.Tests
             Assert.False(dbl.Root.activeSelf);
             Assert.Equal(180, RpgData.CoinsAmount);
             Assert.Equal(40, player.CurrentXp);
-            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+            NoErrors();
         }
 
         // ---- Job 10: story quests and NPC dialogs ----
@@ -233,7 +198,7 @@ namespace Velnotia.Tests
         private List<string> Talk(GameObject who)
         {
             var phrases = new List<string>();
-            EngineLoop.Send(who, "OnTriggerEnter", RpgPlayerController.Instance.gameObject.AddComponent<BoxCollider>());
+            EngineLoop.Send(who, "OnTriggerEnter", RpgPlayerController.Instance.GetComponent<Collider>());
             while (_dialogView.Root.activeSelf && phrases.Count < 10)
             {
                 phrases.Add(_dialogView.PhraseText.text);
@@ -291,7 +256,7 @@ namespace Velnotia.Tests
             Assert.Null(qc.CurrentQuest);
             KillMob("zebra");
             Assert.False(elder.sign.activeSelf);
-            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+            NoErrors();
         }
 
         [Fact]
@@ -324,7 +289,7 @@ namespace Velnotia.Tests
             Assert.Equal(1, over);
             Assert.False(errand.sign.activeSelf);
             Assert.Empty(Talk(errand.gameObject));
-            Assert.Empty(_errors);
+            NoErrors();
         }
 
         // ---- Job 11: badges and achievements ----
@@ -336,10 +301,6 @@ namespace Velnotia.Tests
             return c;
         }
 
-        private static void SetField(object target, string field, object value)
-        {
-            target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
-        }
 
         private BadgeUIController _notice;
         private AchivmentController _details;
@@ -381,8 +342,8 @@ namespace Velnotia.Tests
             var manager = new GameObject("AchievementsList");
             manager.SetActive(false);
             var m = manager.AddComponent<AchievementsUIManager>();
-            SetField(m, "_container", _achievements);
-            SetField(m, "_badgePrefab", badge.gameObject);
+            Set(m, "_container", _achievements);
+            Set(m, "_badgePrefab", badge.gameObject);
             manager.SetActive(true);
         }
 
@@ -418,7 +379,7 @@ namespace Velnotia.Tests
             _achievements.SetActive(true);
             BadgeView(MissionType.KILLED_20).Btn.onClick.Invoke();
             Assert.False(_details.DoneOrNotRoot.activeSelf);
-            Assert.True(_errors.Count == 0, string.Join("\n----\n", _errors));
+            NoErrors();
         }
     }
 }

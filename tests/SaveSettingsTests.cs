@@ -14,16 +14,6 @@ namespace Velnotia.Tests
     {
         public class Den { public int cubs; public string name; }
 
-        private static List<string> Logged(Action action)
-        {
-            var logs = new List<string>();
-            Action<string, string, LogType> add = (m, s, t) => logs.Add(m);
-            Application.logMessageReceived += add;
-            try { action(); }
-            finally { Application.logMessageReceived -= add; }
-            return logs;
-        }
-
         [Fact]
         public void ProgressSurvivesARestart()
         {
@@ -113,8 +103,9 @@ namespace Velnotia.Tests
             Assert.False(data.getSeenVictim("LION"));
             Assert.Equal(0, data.getPlayerDamage());
 
-            var logs = Logged(() => new GameObject("Migration").AddComponent<PlayerPrefsMigration>());
-            Assert.Equal(new[] { "[PlayerPrefsMigration] Awake" }, logs);
+            Log.Clear();
+            new GameObject("Migration").AddComponent<PlayerPrefsMigration>();
+            Assert.Equal(new[] { "Log: [PlayerPrefsMigration] Awake" }, Log);
         }
 
         private SettingsWindowTabController SettingsTab()

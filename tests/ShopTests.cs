@@ -1,33 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
-using Velnotia;
 using Xunit;
 
 namespace Velnotia.Tests
 {
     // Jobs 17-21: fortune wheel, real-money shop and offers, coin store, ads, analytics.
-    public class ShopTests : GameTest, IDisposable
+    public class ShopTests : GameTest
     {
-        private readonly List<string> _log = new List<string>();
-
-        public ShopTests()
+        private void NoExceptions()
         {
-            Application.logMessageReceived += OnLog;
-        }
-
-        private void OnLog(string message, string stack, LogType type)
-        {
-            _log.Add(type + ": " + message);
-        }
-
-        public new void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            base.Dispose();
+            Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
         }
 
         private static GameObject Go(string name, GameObject parent = null, bool active = true)
@@ -43,10 +28,6 @@ namespace Velnotia.Tests
             return Go(name, parent).AddComponent<T>();
         }
 
-        private static void SetField(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-        }
 
         private static Button ButtonTo(string name, UnityEngine.Events.UnityAction action, GameObject parent = null)
         {
@@ -66,11 +47,6 @@ namespace Velnotia.Tests
             info.Meat = Go("Meat", info.Root, false);
             go.SetActive(true);
             return info;
-        }
-
-        private void NoExceptions()
-        {
-            Assert.DoesNotContain(_log, l => l.StartsWith("Exception"));
         }
 
         // ---- fortune wheel (job 17) ----
@@ -136,7 +112,7 @@ namespace Velnotia.Tests
             Assert.Equal(prize, RpgData.CoinsAmount);
             Assert.Equal(prize.ToString(), wheel.balanceLabel.text);
             Assert.Equal("2", wheel.freeSpinCounterLabel.text);
-            Assert.Contains(_log, l => l.Contains("Tapjoy event: JOYCASINO / free_spin = 1"));
+            Assert.Contains(Log, l => l.Contains("Tapjoy event: JOYCASINO / free_spin = 1"));
             NoExceptions();
         }
 
@@ -157,7 +133,7 @@ namespace Velnotia.Tests
             int coins = RpgData.CoinsAmount;
             Assert.Equal(1000, SpinAndWait(wheel));
             Assert.Equal(coins - 100 + 1000, RpgData.CoinsAmount);
-            Assert.Contains(_log, l => l.Contains("JOYCASINO / paid_spin"));
+            Assert.Contains(Log, l => l.Contains("JOYCASINO / paid_spin"));
 
             // The last free spin opened the streak; the 5th spin of it starts the cooldown.
             for (int i = 0; i < 3; i++) SpinAndWait(wheel);
@@ -200,7 +176,7 @@ namespace Velnotia.Tests
             shop.ScrollViewAnimator.enabled = false;
             price = Add<Text>("Price3000", shop.Root);
             price.text = "0.99 $";
-            SetField(shop, "_pricesToLocalize", new List<PriceToLocalize>
+            Set(shop, "_pricesToLocalize", new List<PriceToLocalize>
             {
                 new PriceToLocalize { ProductKey = Config.IAP.IAPKeys.three_thousand_coins, PriceLabel = price },
             });
@@ -226,8 +202,8 @@ namespace Velnotia.Tests
             Assert.Equal(0, RpgData.CoinsAmount);
             Assert.Equal(1, RpgData.MultyplierCoinsAndExperience);
             Assert.False(RpgData.IsBuyForRealMoney);
-            Assert.Equal(2, _log.Count(l => l.Contains("OnPurchaseFailed: FAIL")));
-            Assert.Equal(2, _log.Count(l => l.Contains("Tapjoy event: Shop / Failed = 1")));
+            Assert.Equal(2, Log.Count(l => l.Contains("OnPurchaseFailed: FAIL")));
+            Assert.Equal(2, Log.Count(l => l.Contains("Tapjoy event: Shop / Failed = 1")));
             NoExceptions();
         }
 
@@ -244,7 +220,7 @@ namespace Velnotia.Tests
                 shop.ThreeThousand();
                 Assert.Equal("0.99 $", price.text);
                 Assert.Equal(0, RpgData.CoinsAmount);
-                Assert.Contains(_log, l => l.Contains("Can't buy product three_thousand_coins. Store not inited"));
+                Assert.Contains(Log, l => l.Contains("Can't buy product three_thousand_coins. Store not inited"));
 
                 EngineLoop.Frame();
                 shop.Open();
@@ -286,16 +262,16 @@ namespace Velnotia.Tests
             _sale.Root = Go("SaleWindow", saleGo, false);
             _sale.SideView = Go("SaleTimer", saleGo, false);
             _sale.ReceivedRewardWindow = Go("RewardReceived", saleGo, false);
-            SetField(_sale, "_newPriceLabel", _saleNew = Add<Text>("New", _sale.Root));
-            SetField(_sale, "_oldPriceLabel", _saleOld = Add<Text>("Old", _sale.Root));
-            SetField(_sale, "_coinsLabel", _saleCoins = Add<Text>("Coins", _sale.Root));
+            Set(_sale, "_newPriceLabel", _saleNew = Add<Text>("New", _sale.Root));
+            Set(_sale, "_oldPriceLabel", _saleOld = Add<Text>("Old", _sale.Root));
+            Set(_sale, "_coinsLabel", _saleCoins = Add<Text>("Coins", _sale.Root));
             var bundleGo = Go("StarterBundle", null, false);
             _bundle = bundleGo.AddComponent<StarterBundleUIController>();
             _bundle.Root = Go("BundleWindow", bundleGo, false);
             _bundle.SideView = Go("BundleTimer", bundleGo, false);
             _bundle.SideView.AddComponent<StarterBundleTimer>()._timer = Add<TMPro.TextMeshProUGUI>("Time", _bundle.SideView);
-            SetField(_bundle, "_priceLabel", _bundlePrice = Add<Text>("Price", _bundle.Root));
-            SetField(_bundle, "_coinsLabel", _bundleCoins = Add<Text>("Coins", _bundle.Root));
+            Set(_bundle, "_priceLabel", _bundlePrice = Add<Text>("Price", _bundle.Root));
+            Set(_bundle, "_coinsLabel", _bundleCoins = Add<Text>("Coins", _bundle.Root));
             saleGo.SetActive(true);
             bundleGo.SetActive(true);
             EngineLoop.Frame();
@@ -322,13 +298,13 @@ namespace Velnotia.Tests
             Assert.Equal("--", _bundlePrice.text);
             Assert.Equal("30 000", _bundleCoins.text);
             Assert.False(SpinningWheelButtonController.Instance.gameObject.activeSelf);
-            Assert.Contains(_log, l => l.Contains("Tapjoy event: Starter_bundle / starter_bundle_offered"));
+            Assert.Contains(Log, l => l.Contains("Tapjoy event: Starter_bundle / starter_bundle_offered"));
 
             _bundle.Buy();
             Assert.Equal(0, RpgData.CoinsAmount);
             Assert.True(_bundle.Root.activeSelf);
             Assert.True(_bundle.IsStarterBundleAvailable());
-            Assert.Contains(_log, l => l.Contains("OnPurchaseFailed: FAIL. Product: 'starter_bundle_new_sku'"));
+            Assert.Contains(Log, l => l.Contains("OnPurchaseFailed: FAIL. Product: 'starter_bundle_new_sku'"));
 
             // Relaunched, the running offer shows only its side timer.
             Restart();
@@ -487,7 +463,7 @@ namespace Velnotia.Tests
             Add<ShowAdsOnStart>("AdsOnStart");
             Add<StartAdsController>("StartAds");
             EngineLoop.Run(2.1f);
-            Assert.Contains(_log, l => l.Contains("Must reach level 3 to see ads"));
+            Assert.Contains(Log, l => l.Contains("Must reach level 3 to see ads"));
             Assert.True(RpgData.IsFirstTimeLoadedGame);
 
             RpgData.IsAllowedToShowAds = true;
@@ -495,11 +471,11 @@ namespace Velnotia.Tests
             Add<ShowAdsOnStart>("AdsOnStart");
             Add<StartAdsController>("StartAds");
             EngineLoop.Run(2.1f);
-            Assert.DoesNotContain(_log, l => l.Contains("no ad ready"));
+            Assert.DoesNotContain(Log, l => l.Contains("no ad ready"));
             Assert.False(RpgData.IsFirstTimeLoadedGame);
             Add<ShowAdsOnStart>("AdsOnStart");
             EngineLoop.Frame();
-            Assert.Contains(_log, l => l.Contains("Unity Ads: no ad ready for placement video"));
+            Assert.Contains(Log, l => l.Contains("Unity Ads: no ad ready for placement video"));
             NoExceptions();
         }
 
@@ -512,10 +488,10 @@ namespace Velnotia.Tests
             AnalyticsController.PurchaseSkins(3);
             AnalyticsController.AverageSceneFps("StartSceneIsland", QualityController.LevelOfQuality.HIGH, 42);
             AnalyticsController.SetUserLevel(4);
-            Assert.Contains("Log: Tapjoy event: Desert / kill_Hyena = 1", _log);
-            Assert.Contains("Log: Tapjoy event: Skins / Skins : 3", _log);
-            Assert.Contains("Log: Tapjoy event: Game_perfomance / StartSceneIsland:HIGH quality : 42", _log);
-            Assert.Contains("Log: Tapjoy user level: 4", _log);
+            Assert.Contains("Log: Tapjoy event: Desert / kill_Hyena = 1", Log);
+            Assert.Contains("Log: Tapjoy event: Skins / Skins : 3", Log);
+            Assert.Contains("Log: Tapjoy event: Game_perfomance / StartSceneIsland:HIGH quality : 42", Log);
+            Assert.Contains("Log: Tapjoy user level: 4", Log);
         }
     }
 }

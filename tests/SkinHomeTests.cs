@@ -1,8 +1,6 @@
 using System.Linq;
-using Assets.Scripts.Input;
 using UnityEngine;
 using UnityEngine.UI;
-using Velnotia.SimEngine;
 using Velnotia.Skins;
 using Xunit;
 
@@ -25,36 +23,12 @@ namespace Velnotia.Tests
             return ui.Root;
         }
 
-        /// <summary>The player prefab and the scene objects its Start reaches.</summary>
+        /// <summary>A game scene with the player's animal, the skin manager and the out-of-money window.</summary>
         private static GameObject BuildPlayer()
         {
-            new GameObject("Spawn").AddComponent<PlayerPosMarker>();
-            var bar = new GameObject("PlayerBar");
-            bar.SetActive(false);
-            var pb = bar.AddComponent<PlayerBarUIController>();
-            pb.Root = bar;
-            pb.playerLevelLabel = pb.playerHpLabel = pb.playerManaLabel = Ui<Text>("Labels");
-            pb.playerHpBar = pb.playerManaBar = Ui<ProgressBar>("Bars");
-            pb.Paw = pb.OuterGlow = new GameObject("LevelUp");
-            bar.SetActive(true);
-            new GameObject("GameController").AddComponent<GameController>();
-            Ui<GeneralActions>("GeneralActions");
             Ui<SkinManager>("SkinManager");
             Window(Ui<OutOfMoneyUIController>("OutOfMoney"));
-
-            var player = new GameObject("MyPlayer");
-            player.SetActive(false);
-            player.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            player.AddComponent<Stats>();
-            player.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200 };
-            player.AddComponent<PlayerLiveSystem>();
-            player.AddComponent<MalbersAnimations.Animal>();
-            player.AddComponent<MalbersPlayerInput>();
-            player.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("Body", player);
-            player.AddComponent<RpgPlayerController>();
-            player.AddComponent<BoxCollider>();
-            player.SetActive(true);
-            return player;
+            return SpawnPlayer().gameObject;
         }
 
         /// <summary>A skin window's grid (tab and button prefabs, scroll area, name label) under the window's root.</summary>
@@ -154,8 +128,6 @@ namespace Velnotia.Tests
             cub.AddComponent<CubController>().LodGroups = lods;
             cub.AddComponent<CubSkinChanger>().MeshRenderer = lods[0].Model.GetComponentInChildren<SkinnedMeshRenderer>();
             cub.SetActive(true);
-            var cam = Ui<Camera>("Camera");
-            cam.tag = "MainCamera";
 
             // The cub's row in the family list opens its skin window.
             var row = new GameObject("Row");
@@ -181,7 +153,7 @@ namespace Velnotia.Tests
             Assert.Same(skins[2].materialReal, SkinManager.GetLastSkinById(data.id.ToString()).materialReal);
 
             // Moving away switches the cub to its far model, which wears the saved skin too.
-            cam.transform.position = new Vector3(0, 0, 100);
+            cub.transform.position = new Vector3(0, 0, 100);
             EngineLoop.Frame();
             Assert.False(lods[0].Model.activeSelf);
             Assert.Same(skins[2].materialReal, lods[1].Model.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial);
@@ -197,7 +169,6 @@ namespace Velnotia.Tests
         private static BuyableObjectsController BuildHome()
         {
             BuildPlayer();
-            Ui<Camera>("PlayerCamera").tag = "MainCamera";
             Ui<BadgesController>("Badges");
 
             var info = Ui<InfoAboutBuyaleController>("InfoAboutBuyable");

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Input;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -10,33 +9,13 @@ namespace Velnotia.Tests
 {
     public class WorldTests : GameTest
     {
-        /// <summary>The objects of a game scene that the player prefab and the triggers rest on.</summary>
-        private GameObject Player()
+        /// <summary>A game scene with the player's animal, whose family point the cubs follow.</summary>
+        private static GameObject Player()
         {
-            new GameObject("GameController").AddComponent<GameController>();
-            new GameObject("PlayerPos").AddComponent<PlayerPosMarker>();
-            var bar = new GameObject("PlayerBar").AddComponent<PlayerBarUIController>();
-            bar.Root = bar.gameObject;
-            bar.playerLevelLabel = new GameObject("Level").AddComponent<Text>();
-            bar.playerHpLabel = new GameObject("Hp").AddComponent<Text>();
-            bar.playerManaLabel = new GameObject("Mana").AddComponent<Text>();
-            bar.playerHpBar = new GameObject("HpBar").AddComponent<ProgressBar>();
-            bar.playerManaBar = new GameObject("ManaBar").AddComponent<ProgressBar>();
-            var p = new GameObject("Player");
-            p.SetActive(false);
-            p.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            p.AddComponent<Stats>();
-            p.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200, 300, 400, 500, 600, 700, 800, 900, 1000, 1100 };
-            p.AddComponent<PlayerLiveSystem>();
-            p.AddComponent<MalbersPlayerInput>();
-            p.AddComponent<MalbersAnimations.Animal>();
-            p.AddComponent<CapsuleCollider>();
-            p.AddComponent<PlayerSkinChanger>().MeshRenderer = p.AddComponent<SkinnedMeshRenderer>();
-            new GameObject("Map").AddComponent<MapCanvasController>();
-            new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" }.AddComponent<SmoothFollow>();
-            var family = new GameObject("FamilyPoint").AddComponent<FamilyPointStats>();
-            family.transform.SetParent(p.transform);
-            p.AddComponent<RpgPlayerController>().FamilyPoint = family;
+            Hubs();
+            var p = AnimalPlayer();
+            var family = Ui<FamilyPointStats>("FamilyPoint", p.transform);
+            p.GetComponent<RpgPlayerController>().FamilyPoint = family;
             p.SetActive(true);
             return p;
         }
@@ -325,7 +304,7 @@ namespace Velnotia.Tests
 
         private PauseMenuUIController PauseMenu(out PauseBtnController pauseButton)
         {
-            new GameObject("GeneralActions").AddComponent<GeneralActions>();
+            if (GeneralActions.Instance == null) new GameObject("GeneralActions").AddComponent<GeneralActions>();
             var menu = Make<PauseMenuUIController>("PauseMenu", false);
             menu.Root = new GameObject("PauseMenuRoot");
             menu.Root.SetActive(false);

@@ -171,27 +171,6 @@ namespace Velnotia.Tests
             Assert.True(RpgData.IsRated);
         }
 
-        private static CutSceneController CutScenes(params string[] phraseKeys)
-        {
-            var go = Window("CutScene");
-            go.AddComponent<AudioSource>();
-            var cs = go.AddComponent<CutSceneController>();
-            var stage = Window("Stage");
-            cs.animator = new GameObject("Actors").AddComponent<Animator>();
-            cs.animator.transform.SetParent(stage.transform);
-            cs.masterAnimator = Ui<Animator>("Master");
-            cs.master = cs.masterAnimator.gameObject;
-            cs.mainCanvas = Ui<Canvas>("MainCanvas");
-            cs.textBoxObj = Window("TextBox");
-            cs.boxText = Ui<Text>("BoxText");
-            cs.nextBtn = Ui<Button>("Next");
-            cs.RenderCamera = Ui<Camera>("RenderCamera");
-            cs.data = ScriptableObject.CreateInstance<CutsceneData>();
-            cs.data.data = Array.ConvertAll(phraseKeys, k => new PhraseData { phraseKey = k, audioLength = 0.5f });
-            go.SetActive(true);
-            return cs;
-        }
-
         private static GameTutorialUIController TutorialUI(params TutorialElement[] elements)
         {
             var quests = Window("QuestWindow").AddComponent<QuestWindowUIController>();

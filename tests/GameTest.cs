@@ -106,6 +106,37 @@ namespace Velnotia.Tests
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
 
+        /// <summary>The loading scene's objects: the bundle manager and the loader with its progress bar.</summary>
+        protected static void LoadingScene()
+        {
+            new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+            Ui<LoadingSceneController>("Loader").progressBar = Ui<ProgressBar>("ProgressBar");
+        }
+
+        /// <summary>The cut-scene player (stage, master, text box, next button) with the given phrases.</summary>
+        protected static CutSceneController CutScenes(params string[] phraseKeys)
+        {
+            var go = new GameObject("CutScene");
+            go.SetActive(false);
+            go.AddComponent<AudioSource>();
+            var cs = go.AddComponent<CutSceneController>();
+            var stage = new GameObject("Stage");
+            stage.SetActive(false);
+            cs.animator = Ui<Animator>("Actors", stage.transform);
+            cs.masterAnimator = Ui<Animator>("Master");
+            cs.master = cs.masterAnimator.gameObject;
+            cs.mainCanvas = Ui<Canvas>("MainCanvas");
+            cs.textBoxObj = new GameObject("TextBox");
+            cs.textBoxObj.SetActive(false);
+            cs.boxText = Ui<Text>("BoxText");
+            cs.nextBtn = Ui<Button>("Next");
+            cs.RenderCamera = Ui<Camera>("RenderCamera");
+            cs.data = ScriptableObject.CreateInstance<CutsceneData>();
+            cs.data.data = Array.ConvertAll(phraseKeys, k => new PhraseData { phraseKey = k, audioLength = 0.5f });
+            go.SetActive(true);
+            return cs;
+        }
+
         /// <summary>The player's animal as the "AnimalPlayer" prefab holds it, on the given prefab or on a new inactive object.</summary>
         protected static GameObject AnimalPlayer(GameObject go = null)
         {

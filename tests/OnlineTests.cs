@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -75,8 +74,7 @@ namespace Velnotia.Tests
             {
                 if (scene == "LoadScene")
                 {
-                    new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-                    Ui<LoadingSceneController>("Loader").progressBar = Ui<ProgressBar>("Bar");
+                    LoadingScene();
                 }
                 else if (scene == "StartSceneIsland")
                 {

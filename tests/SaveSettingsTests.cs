@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Storage.Bindings.UGUI;
 using Assets.Scripts.Storage.Properties;
@@ -153,12 +151,7 @@ namespace Velnotia.Tests
             Assert.Equal(2, QualitySettings.GetQualityLevel());
 
             Restart();                                              // the loading scene applies it too
-            EngineLoop.SceneBuilder = scene =>
-            {
-                if (scene != "LoadScene") return;
-                new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-                new GameObject("Loader").AddComponent<LoadingSceneController>().progressBar = new GameObject("Bar").AddComponent<ProgressBar>();
-            };
+            EngineLoop.SceneBuilder = scene => { if (scene == "LoadScene") LoadingScene(); };
             QualitySettings.SetQualityLevel(0);
             UnityEngine.SceneManagement.SceneManager.LoadScene("LoadScene");
             EngineLoop.Run(1);

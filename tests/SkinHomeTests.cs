@@ -9,13 +9,6 @@ namespace Velnotia.Tests
     /// <summary>Jobs 15 (skins: preview, buy, apply) and 16 (building home-island elements).</summary>
     public class SkinHomeTests : GameTest
     {
-        private static T Ui<T>(string name, GameObject parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent.transform, false);
-            return go.AddComponent<T>();
-        }
-
         private static GameObject Window(AbstractUIConroller ui)
         {
             ui.Root = new GameObject(ui.name + "Root");
@@ -34,14 +27,14 @@ namespace Velnotia.Tests
         /// <summary>A skin window's grid (tab and button prefabs, scroll area, name label) under the window's root.</summary>
         private static TGrid Grid<TGrid, TButton>(GameObject root) where TGrid : AbstractChangeColorController where TButton : AbstractChangeSkinButtonController
         {
-            var grid = Ui<TGrid>("Colors", root);
+            var grid = Ui<TGrid>("Colors", root.transform);
             grid.TabPrefab = new GameObject("TabPrefab");
             grid.ButtonPrefab = Ui<TButton>("ButtonPrefab");
-            grid.ButtonPrefab.BtnImage = Ui<Image>("Icon", grid.ButtonPrefab.gameObject);
-            grid.ButtonPrefab.SelectedGlow = Ui<Image>("Glow", grid.ButtonPrefab.gameObject);
+            grid.ButtonPrefab.BtnImage = Ui<Image>("Icon", grid.ButtonPrefab.transform);
+            grid.ButtonPrefab.SelectedGlow = Ui<Image>("Glow", grid.ButtonPrefab.transform);
             grid.ScrollArea = new GameObject("ScrollArea");
             grid.ScrollArea.transform.SetParent(root.transform);
-            grid.SkinNameLocalize = Ui<I2.Loc.Localize>("SkinName", root);
+            grid.SkinNameLocalize = Ui<I2.Loc.Localize>("SkinName", root.transform);
             grid.SkinNameLocalize.gameObject.AddComponent<Text>();
             return grid;
         }
@@ -56,7 +49,7 @@ namespace Velnotia.Tests
             var player = BuildPlayer();
             var menu = new GameObject("PlayerMenu");
             menu.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            menu.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menu);
+            menu.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menu.transform);
             menu.GetComponent<PlayerSkinChanger>().IsUnlited = true;
             GeneralActions.Instance.PlayerMenuGO = menu;
             var window = Ui<CharacterWindowUIController>("CharacterWindow");
@@ -112,7 +105,7 @@ namespace Velnotia.Tests
             var data = CubSystem.AddCub("Kit", true);
             var menuCub = new GameObject("CubMenu");
             menuCub.SetActive(false);
-            menuCub.AddComponent<CubSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menuCub);
+            menuCub.AddComponent<CubSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menuCub.transform);
             GeneralActions.Instance.SharedCubMenuGO = menuCub;
             var window = Ui<CubSkinChangerUIController>("CubSkinWindow");
             var grid = Grid<CubChangeColorUIController, CubChangeSkinButtonController>(Window(window));
@@ -124,7 +117,7 @@ namespace Velnotia.Tests
             cub.SetActive(false);
             cub.AddComponent<CubIdHolder>().Id = data.id.ToString();
             var lods = new[] { 10f, 1000f }.Select(d => new CubController.LodGroup { Model = new GameObject("Lod" + d), MaxDistance = d }).ToArray();
-            foreach (var lod in lods) Ui<SkinnedMeshRenderer>("Body", lod.Model).transform.parent.SetParent(cub.transform);
+            foreach (var lod in lods) Ui<SkinnedMeshRenderer>("Body", lod.Model.transform).transform.parent.SetParent(cub.transform);
             cub.AddComponent<CubController>().LodGroups = lods;
             cub.AddComponent<CubSkinChanger>().MeshRenderer = lods[0].Model.GetComponentInChildren<SkinnedMeshRenderer>();
             cub.SetActive(true);
@@ -183,20 +176,7 @@ namespace Velnotia.Tests
             info.BuyButton = new GameObject("BuyBtn");
             info.SkipButton = new GameObject("SkipBtn");
 
-            var cut = new GameObject("CutScene");
-            cut.SetActive(false);
-            var cs = cut.AddComponent<CutSceneController>();
-            cut.AddComponent<AudioSource>();
-            cs.animator = cs.masterAnimator = Ui<Animator>("Master", new GameObject("MasterRoot"));
-            cs.mainCanvas = Ui<Canvas>("MainCanvas");
-            cs.boxText = Ui<Text>("BoxText");
-            cs.textBoxObj = cs.boxText.gameObject;
-            cs.nextBtn = Ui<Button>("Next");
-            cs.RenderCamera = Ui<Camera>("RenderCamera");
-            cs.master = new GameObject("Master");
-            cs.data = ScriptableObject.CreateInstance<CutsceneData>();
-            cs.data.data = new[] { new PhraseData { phraseKey = "HomeIntroPhrase" }, new PhraseData { phraseKey = "StatueInfoPhrase" } };
-            cut.SetActive(true);
+            CutScenes("HomeIntroPhrase", "StatueInfoPhrase");
             Ui<HomeCutSceneController>("HomeCutScene").dialogs = new[]
             {
                 new CutSceneDialog { dialogName = "HomeIntro", phraseKeys = new[] { "HomeIntroPhrase" } },
@@ -223,7 +203,7 @@ namespace Velnotia.Tests
                 trigger.elementIcon = new GameObject(pair[0] + "Icon");
                 e.constructionTimer = new GameObject(pair[0] + "Timer");
                 e.constructionTimer.transform.SetParent(e.trigger.transform);
-                e.constructionTimer.AddComponent<HomeElementTimer>().timer = Ui<TMPro.TextMeshPro>("TimerLabel", e.constructionTimer);
+                e.constructionTimer.AddComponent<HomeElementTimer>().timer = Ui<TMPro.TextMeshPro>("TimerLabel", e.constructionTimer.transform);
                 typeof(BuyableObjectsController).GetField(pair[0]).SetValue(buyable, e);
             }
             buyable.statueOfMasterChee.price = 1000;

@@ -8,13 +8,7 @@ namespace Velnotia.Tests
     {
         private string RunLoadingScene()
         {
-            EngineLoop.SceneBuilder = scene =>
-            {
-                if (scene != "LoadScene") return;
-                new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-                var loader = new GameObject("Loader").AddComponent<LoadingSceneController>();
-                loader.progressBar = new GameObject("ProgressBar").AddComponent<ProgressBar>();
-            };
+            EngineLoop.SceneBuilder = scene => { if (scene == "LoadScene") LoadingScene(); };
             SceneManager.LoadScene("LoadScene");
             EngineLoop.Frame();
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name != "LoadScene"));

@@ -101,6 +101,16 @@ namespace Velnotia.Tests
             EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
             Assert.True(ev.timeLeftWindow.activeSelf);
             Assert.Equal("23", ev.hoursLabel.text);
+
+            // A day later the bosses are back.
+            long dayAgo = DateTime.Now.AddHours(-24.5).Ticks / TimeSpan.TicksPerMillisecond;
+            RpgDataUtils.SetString("velnotia_snowevent_lasttime", dayAgo.ToString());
+            Restart();
+            SpawnPlayer();
+            ev = SnowEvent();
+            EngineLoop.Run(0.1f);
+            Assert.Equal(2, Bosses().Length);
+            Assert.False(ev.EventCompleted());
         }
 
         private static ExtraCoinsUIController ExtraCoinsWindow(out ExtraCoinsItem fb, out ExtraCoinsItem vk)
@@ -384,6 +394,17 @@ namespace Velnotia.Tests
             Assert.Equal(0.45f, RenderSettings.fogColor.r, 3);
             Assert.Equal(0.54f, cycle.dayLight.intensity, 3);
             Assert.Equal(0.5f, cycle.skyMat.GetFloat("_Blend"));
+        }
+
+        [Fact]
+        public void RealTimeDayTurnsBackToNightAfterItsCycle()
+        {
+            var cycle = Sky(true, 0f);
+            EngineLoop.Frame();
+            Assert.True(EngineLoop.RunUntil(() => cycle.progress > 1f, 2000));
+            float top = cycle.progress;
+            EngineLoop.Run(1f);
+            Assert.True(cycle.progress < top);
         }
 
         // Job 30: the weather is set when the scene starts and follows the player's camera.

@@ -178,6 +178,20 @@ namespace Velnotia.Tests
         }
 
         [Fact]
+        public void BuyingNeedsTheMinimumLevel()
+        {
+            Publish("primary-cdn.example", 300);
+            SaveLevel(GameConfig.MinDlcLevel - 1);
+            RpgData.AddCoins(500);
+            var list = BuildScene();
+            var row = Row();
+            row.buyButton.onClick.Invoke();
+            Assert.Equal("NeedHigherLevelKey", list.infoWidnowtext.mTerm);
+            Assert.Equal(500, RpgData.CoinsAmount);
+            Assert.True(row.buyButton.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void SecondCdnServesWhenFirstIsDownAndBundleNotMatchingItsMd5IsRefused()
         {
             Publish("backup-cdn.example", 0, md5: "0123456789abcdef0123456789abcdef");

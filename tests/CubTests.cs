@@ -116,6 +116,42 @@ namespace Velnotia.Tests
             NoErrors();
         }
 
+        [Fact]
+        public void BuyingACubNeedsAMateANameTheCoinsAndForASecondCubTheLevel()
+        {
+            var buy = BuildHome(out _);
+            var notice = buy.NotEnoughMoney.GetComponent<Text>();
+            FamilyBarUIController.Instance.OnBreedBtnAction();
+            Assert.True(FindMateFirstUIController.I.Root.activeSelf);
+            Assert.False(buy.Root.activeSelf);
+
+            RpgData.FindMate = true;
+            RpgData.AddCoins(400);
+            FamilyBarUIController.Instance.OnBreedBtnAction();
+            EngineLoop.Frame();
+            buy.name.text = "Kira";
+            buy.BuyCub();
+            Assert.Equal(BuyCubParentController.NoMoneyKey, notice.text);
+            Assert.Equal(400, RpgData.CoinsAmount);
+            RpgData.AddCoins(100);
+            buy.name.text = "";
+            buy.BuyCub();
+            Assert.Equal(BuyCubParentController.NoNameKey, notice.text);
+            Assert.Empty(CubSystem.GetCubIds());
+
+            buy.name.text = "Kira";
+            buy.BuyCub();
+            Assert.Equal(0, RpgData.CoinsAmount);
+            Assert.Single(CubSystem.GetCubIds());
+
+            // A second cub waits for the player's level.
+            FamilyBarUIController.Instance.OnBreedBtnAction();
+            Assert.True(ChildrenCountUIController.I.Root.activeSelf);
+            Assert.Equal("15", ChildrenCountUIController.I.RequiredLevelLabel.text);
+            Assert.False(buy.Root.activeSelf);
+            NoErrors();
+        }
+
         /// <summary>The parts of a cub's row (FamilyItemView or a subclass): name, sex sign, bars, release button.</summary>
         private static T CubView<T>(GameObject row, System.Func<string, GameObject, GameObject> part) where T : FamilyItemView
         {
@@ -310,6 +346,32 @@ namespace Velnotia.Tests
             Relaunch();
             Assert.Equal(0.075f, CubSystem.GetCubeById(0).progress, 3);
             Assert.Equal(0.75f, CubSystem.GetCubeById(0).hungerLevel, 2);
+        }
+
+        [Fact]
+        public void AMissedHamComesBackAndNoMeatOpensTheFoodOffer()
+        {
+            CubSystem.AddCub("Kira", false);
+            RpgData.AddMeat(1);
+            BuildCare();
+            _feedCamera.SetActive(true);
+            EngineLoop.Frame();
+            var ham = Ham();
+            var start = ham.transform.position;
+            DropHam(ham, false);
+            Assert.NotEqual(start, ham.transform.position);
+            EngineLoop.Run(1.5f);
+            Assert.Equal(start, ham.transform.position);
+            Assert.Equal(1, RpgData.MeatCount);
+            Assert.Equal(0.5f, CubSystem.GetCubeById(0).hungerLevel, 2);
+
+            DropHam(ham, true);
+            EngineLoop.Frame();
+            Assert.Null(Ham());
+            Assert.Equal("0", FeedController.Instance.counter.text);
+            FeedController.Instance.ShowHint("NoMeat"); // the empty meat slot's button
+            Assert.True(OutOfFoodUIController.I.Root.activeSelf);
+            NoErrors();
         }
     }
 }

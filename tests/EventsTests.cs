@@ -273,6 +273,17 @@ namespace Velnotia.Tests
             Assert.Equal(new[] { "TipEat", "TipDrink", "TipEat" }, shown);
         }
 
+        [Fact]
+        public void TutorialStepWithAnUnknownKeyIsReportedAndShowsNothing()
+        {
+            var ui = TutorialUI(Step("Move", "MoveHint"));
+            EngineLoop.Frame();
+            ui.ShowElement("Mvoe");
+            EngineLoop.Run(1f);
+            Assert.Contains("Error: Tutorial element with key [Mvoe] not found", Log);
+            Assert.False(ui.tutorialElements[0].overlay.activeSelf || ui.RootDescriptionWindow.activeSelf);
+        }
+
         private static HomeCutSceneController HomeCutScenes()
         {
             var home = Window("HomeCutScenes").AddComponent<HomeCutSceneController>();
@@ -401,10 +412,16 @@ namespace Velnotia.Tests
         {
             var cycle = Sky(true, 0f);
             EngineLoop.Frame();
+            Assert.InRange(cycle.progress, 0f, 1f);
             Assert.True(EngineLoop.RunUntil(() => cycle.progress > 1f, 2000));
             float top = cycle.progress;
             EngineLoop.Run(1f);
             Assert.True(cycle.progress < top);
+
+            Restart();
+            Sky(true, 0f).dayCycleMinutes = 0;
+            EngineLoop.Frame();
+            Assert.Contains("Error: [DayNightCycle] : can't delete by 0", Log);
         }
 
         // Job 30: the weather is set when the scene starts and follows the player's camera.
@@ -474,6 +491,19 @@ namespace Velnotia.Tests
             Assert.False(built.Repeating);
         }
 
+        [Fact]
+        public void CubRemindersNeedACubAndSpeakOfManyCubs()
+        {
+            CubSystem.Init();
+            var cubs = Ui<CubNotificatior>("CubNotifications");
+            Assert.Empty(cubs.GetNotifications());
+            CubSystem.AddCub("Leo", true);
+            CubSystem.AddCub("Mia", false);
+            var list = cubs.GetNotifications();
+            Assert.Equal(new[] { "GeneralCubsNameNotifKey GeneralCubsHungryNotifKey", "GeneralCubsNameNotifKey GeneralCubsPlayNotifKey" }, list.ConvertAll(n => n.Title));
+            Assert.Equal("ManyPlayNotifDescKey", list[1].Body);
+        }
+
         // Job 25: the manager's 10 s check pays the periods that passed in real time since the saved check.
         [Fact]
         public void CoinPerkPaysThePeriodsPassedSinceItsSavedTime()
@@ -491,6 +521,25 @@ namespace Velnotia.Tests
             Assert.Equal("2", bar.CoinsLabel.text);
             Assert.True(bar.CoinIcon.IsTriggerSet("Highlight"));
             Assert.InRange(long.Parse(PlayerPrefs.GetString("perk_last_time_coins")), NowMs() - 5000, NowMs());
+        }
+
+        [Fact]
+        public void MeatPerkAtTheCapPaysNothingAndANewPerkStartsCountingNow()
+        {
+            var bar = CoinsBar();
+            Ui<PerksManager>("Perks");
+            RpgData.AddMeat(RpgData.MeatCountMax);
+            long longAgo = NowMs() - 600000;
+            PlayerPrefs.SetString("perk_last_time_meat", longAgo.ToString());
+            Perk("meat", PerkController.PerkType.MEAT, 60);
+            Perk("coins", PerkController.PerkType.COINS, 60);
+            EngineLoop.Run(11f);
+
+            Assert.Equal(15, RpgData.MeatCount);
+            Assert.False(bar.MeatIcon.IsTriggerSet("Highlight"));
+            Assert.True(long.Parse(PlayerPrefs.GetString("perk_last_time_meat")) > longAgo);
+            Assert.Equal(0, RpgData.CoinsAmount);
+            Assert.InRange(long.Parse(PlayerPrefs.GetString("perk_last_time_coins")), NowMs() - 15000, NowMs());
         }
     }
 }

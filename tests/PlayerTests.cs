@@ -152,6 +152,37 @@ namespace Velnotia.Tests
             NoErrors();
         }
 
+        // Job 5 rules: the bite turns to the mob; a wandering mob bitten from behind takes double,
+        // a crit adds a quarter, and a pounce stuns the mob for half damage.
+        [Fact]
+        public void BiteTurnsToTheMobStealthDoublesCritAddsAQuarterPounceStuns()
+        {
+            Random.InitState(7);
+            var player = SpawnPlayer();
+            var beside = SpawnMob(player.transform.position + new Vector3(1.5f, 0, 0), 270, 100);
+            EngineLoop.Frame();
+            EngineLoop.Send(player.gameObject, "OnAttack", 1f);
+            Assert.Equal(100, (int)beside.LS.CurrentHealth);
+            Press(VButtonType.Attack);
+            EngineLoop.Frame();
+            EngineLoop.Send(player.gameObject, "OnAttack", 1f);
+            Assert.Equal(80, (int)beside.LS.CurrentHealth);
+
+            beside.transform.rotation = Quaternion.Euler(0, 90, 0); // now walking away from the player
+            EngineLoop.Send(player.gameObject, "OnAttack", 1f);
+            Assert.Equal(40, (int)beside.LS.CurrentHealth);
+
+            beside.transform.rotation = Quaternion.Euler(0, 270, 0);
+            player.STATS.critPercents = 100;
+            EngineLoop.Send(player.gameObject, "OnPounce");
+            Assert.Equal(28, (int)beside.LS.CurrentHealth);
+            Assert.True(beside.IsPounced);
+            Assert.False(beside.GetComponent<Collider>().enabled);
+            EngineLoop.Run(3.1f);
+            Assert.False(beside.IsPounced);
+            Assert.True(beside.GetComponent<Collider>().enabled);
+        }
+
         // Job 5: a skill button spends its mana (none spent when short) and a potion button its potion.
         [Fact]
         public void SkillButtonsSpendTheirManaOrPotion()
@@ -293,13 +324,14 @@ namespace Velnotia.Tests
             NoErrors();
         }
 
-        // Job 8: the grab button carries the prey in the mouth and drops it.
+        // Job 8: the grab button carries the prey in the mouth and drops it; meat stops at its max.
         [Fact]
-        public void PreyIsCarriedInTheMouthAndDropped()
+        public void PreyIsCarriedInTheMouthAndMeatStopsAtItsMax()
         {
             var player = SpawnPlayer();
             var eat = Window<EatUIController>("EatPanel");
             eat.EatGroup = Ui<Transform>("EatGroup", eat.Root.transform).gameObject;
+            var eatButton = HoldButton(eat.EatGroup, false);
             var mob = SpawnMob(player.transform.position + Vector3.forward, 180);
             mob.GetDamage(100, 1);
             var trigger = mob.GetComponentInChildren<EatPreyTrigger>().gameObject;
@@ -316,6 +348,13 @@ namespace Velnotia.Tests
             EngineLoop.Run(0.7f);
             Assert.Null(mob.transform.parent);
             Assert.True(eat.EatGroup.activeSelf);
+
+            RpgData.AddMeat(RpgData.MeatCountMax);
+            EngineLoop.Send(trigger, "OnTriggerEnter", collider);
+            eatButton.OnPointerDown(null);
+            EngineLoop.Run(2.1f);
+            Assert.True(mob.IsEaten);
+            Assert.Equal(RpgData.MeatCountMax, RpgData.MeatCount);
         }
 
         // Job 8: water offers drinking (at home only once the laguna is built); a full drink pays.

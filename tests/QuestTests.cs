@@ -150,6 +150,39 @@ namespace Velnotia.Tests
             NoErrors();
         }
 
+        [Fact]
+        public void LockedQuestsStayLockedOverARestartAndRefillAfterThePause()
+        {
+            MakePlayer();
+            MakeKillQuests();
+            EngineLoop.Frame();
+            Views()[0].Claim();
+            Assert.Equal(0, RpgData.CoinsAmount);
+            Assert.Contains("Error: Trying to claim incompleted quest", Log);
+
+            foreach (var mob in new[] { "rabbit", "zebra", "rabbit", "rabbit" }) KillMob(mob);
+            foreach (var view in Views()) view.Claim();
+            KillMob("boar");
+            Assert.Equal(0, _sqs.GetItemCount("boar"));
+
+            Restart();
+            MakePlayer();
+            MakeKillQuests();
+            EngineLoop.Frame();
+            Assert.True(_list.lockScreen.activeSelf);
+            Assert.Empty(Views());
+
+            // Three minutes later the player comes back.
+            PlayerPrefs.SetString("qp_qTimeAv", (TimelineUtils.CurrentTimeMilis() - 1).ToString());
+            Restart();
+            MakePlayer();
+            MakeKillQuests();
+            EngineLoop.Frame();
+            Assert.False(_list.lockScreen.activeSelf);
+            Assert.Equal(new[] { 0, 1, 2 }, Views().Select(v => v.questId));
+            Assert.Equal("0/2", Views()[0].itemCounter.text);
+        }
+
         // ---- Job 10: story quests and NPC dialogs ----
 
         private BasicDialogView _dialogView;
@@ -262,15 +295,20 @@ namespace Velnotia.Tests
         public void DialogErrandStartsAndEndsWithItsDialogs()
         {
             MakeStoryScene();
-            var go = new GameObject("Errand");
-            go.SetActive(false);
-            var errand = go.AddComponent<DialogAction>();
-            errand.sign = new GameObject("Sign");
-            errand.startDialog = new DialogName { name = "Errand" };
-            errand.endDialog = new DialogName { name = "ErrandDone" };
-            errand.onActionStarted = new UnityEngine.Events.UnityEvent();
-            errand.onActionOver = new UnityEngine.Events.UnityEvent();
-            go.SetActive(true);
+            DialogAction errand = null, broken = null;
+            foreach (var start in new[] { "Errand", "Nowhere" })
+            {
+                var go = new GameObject(start);
+                go.SetActive(false);
+                var a = go.AddComponent<DialogAction>();
+                a.sign = new GameObject("Sign");
+                a.startDialog = new DialogName { name = start };
+                a.endDialog = new DialogName { name = start + "Done" };
+                a.onActionStarted = new UnityEngine.Events.UnityEvent();
+                a.onActionOver = new UnityEngine.Events.UnityEvent();
+                go.SetActive(true);
+                if (errand == null) errand = a; else broken = a;
+            }
             int started = 0, over = 0;
             errand.onActionStarted.AddListener(() => started++);
             errand.onActionOver.AddListener(() => over++);
@@ -289,6 +327,11 @@ namespace Velnotia.Tests
             Assert.False(errand.sign.activeSelf);
             Assert.Empty(Talk(errand.gameObject));
             NoErrors();
+
+            // A dialog the scene lacks opens nothing and the errand stays unstarted.
+            Assert.Empty(Talk(broken.gameObject));
+            Assert.Contains("Error: Dialog [Nowhere] not found", Log);
+            Assert.True(broken.sign.activeSelf);
         }
 
         // ---- Job 11: badges and achievements ----
@@ -379,6 +422,21 @@ namespace Velnotia.Tests
             BadgeView(MissionType.KILLED_20).Btn.onClick.Invoke();
             Assert.False(_details.DoneOrNotRoot.activeSelf);
             NoErrors();
+        }
+
+        [Fact]
+        public void KillBadgesPayOnceOnTheFirstAndTwentiethKill()
+        {
+            MakePlayer();
+            MakeBadgeScene();
+            EngineLoop.Frame();
+            KillMob("rabbit");
+            int first = BadgeConfig.Data.Single(b => b.type == MissionType.KILLED_FIRST).coins;
+            Assert.Equal(first, RpgData.CoinsAmount);
+            for (int i = 0; i < 19; i++) KillMob("rabbit");
+            Assert.Equal(first + BadgeConfig.Data.Single(b => b.type == MissionType.KILLED_20).coins, RpgData.CoinsAmount);
+            KillMob("rabbit");
+            Assert.Equal(first + BadgeConfig.Data.Single(b => b.type == MissionType.KILLED_20).coins, RpgData.CoinsAmount);
         }
     }
 }

@@ -61,10 +61,16 @@ namespace Velnotia.Tests
             nameGo.SetActive(true);
             Assert.Equal("Kiara", nameText.text);
 
-            // A disabled binding no longer follows.
+            // A disabled binding no longer follows; a wrong path is reported and shows nothing.
             coins.gameObject.SetActive(false);
             RpgDataExperimental.CoinsAmount.Value = 20;
             Assert.Equal("12", label.text);
+            var bad = new GameObject("Bad");
+            bad.SetActive(false);
+            bad.AddComponent<IntBinding>().Path = "RpgDataExperimental.Gems";
+            bad.SetActive(true);
+            Assert.Contains(Log, l => l.Contains("Field not found: Gems"));
+            Assert.Equal("", bad.GetComponent<Text>().text);
 
             Restart();
             Assert.Equal(20, new IntStorageProperty("velnotia_playercoins").Value);
@@ -75,12 +81,17 @@ namespace Velnotia.Tests
         {
             new ObjectStorageProperty<Den>("den").Value = new Den { cubs = 2, name = "Rock" };
             new LongStorageProperty("last_visit").Value = 1234567890123L;
+            PlayerPrefs.SetString("broken", "{not json");
 
             Restart();
             var den = new ObjectStorageProperty<Den>("den").Value;
             Assert.Equal(2, den.cubs);
             Assert.Equal("Rock", den.name);
             Assert.Equal(1234567890123L, new LongStorageProperty("last_visit").Value);
+            Assert.Equal(9L, new LongStorageProperty("never_saved", 9).Value);
+            Log.Clear();
+            Assert.Null(LocalStorage.GetObject<Den>("broken"));
+            Assert.NotEmpty(Log);
         }
 
         [Fact]
@@ -156,6 +167,18 @@ namespace Velnotia.Tests
             UnityEngine.SceneManagement.SceneManager.LoadScene("LoadScene");
             EngineLoop.Run(1);
             Assert.Equal(2, QualitySettings.GetQualityLevel());
+        }
+
+        [Fact]
+        public void UnknownSavedQualityIsReportedAndLeavesTheLevel()
+        {
+            RpgData.QualityLevel = (QualityController.LevelOfQuality)7;
+            QualitySettings.SetQualityLevel(1);
+            new GameObject("Quality").AddComponent<QualityController>();
+            Log.Clear();
+            EngineLoop.Frame();
+            Assert.Contains("Error: No such LeveOfQuality", Log);
+            Assert.Equal(1, QualitySettings.GetQualityLevel());
         }
     }
 }

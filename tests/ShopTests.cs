@@ -163,6 +163,30 @@ namespace Velnotia.Tests
             NoExceptions();
         }
 
+        [Fact]
+        public void WithoutFreeSpinsOrCoinsTheMoreCoinsOfferOpensOncePerRun()
+        {
+            PlayerPrefs.SetString("velnotia_spin_last_time", TimelineUtils.CurrentTimeMilis().ToString());
+            var wheel = BuildWheel(new int[8]);
+            wheel.OpenWheelWindow();
+            Assert.Equal("100", wheel.priceLabel.text);
+            Assert.Equal(wheel.lackingFundsColor, wheel.priceLabel.color);
+            wheel.spinButton.onClick.Invoke();
+            Assert.True(wheel.moreCoinsOfferWindow.activeSelf);
+
+            wheel.moreCoinsOfferWindow.SetActive(false);
+            wheel.spinButton.onClick.Invoke();
+            Assert.False(wheel.moreCoinsOfferWindow.activeSelf);
+
+            // A sector label missing in the scene is reported; the wheel still spins.
+            Restart();
+            wheel = BuildWheel(new int[8], 7);
+            Assert.Contains("Error: Label length and sectors must be equal", Log);
+            wheel.spinButton.onClick.Invoke();
+            Assert.True(wheel.moreCoinsOfferWindow.activeSelf);
+            NoExceptions();
+        }
+
         // ---- real-money shop (job 18) ----
 
         private ShopUIController BuildShop(out Text price, bool start = true)
@@ -434,6 +458,37 @@ namespace Velnotia.Tests
             store.BuyBtn.onClick.Invoke();
             Assert.Equal(4, RpgData.HealthPotionAmount);
             Assert.Equal(30, RpgData.CoinsAmount);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void ASingleUseItemStaysBoughtAfterARelaunchAndMoneyTabPricesReadAsDollars()
+        {
+            RpgData.AddCoins(500);
+            var store = BuildStore();
+            var item = StoreItemButton<StoreItemCollectible>("mana", 200, Collectible.CollectibleType.MANA_POTION);
+            EngineLoop.Frame();
+            item.Btn.onClick.Invoke();
+            store.BuyBtn.onClick.Invoke();
+            Assert.False(store.BuyBtn.gameObject.activeSelf);
+            Assert.True(store.UseBtb.gameObject.activeSelf);
+            Assert.Equal(1, RpgData.ManaPotionAmount);
+
+            Restart();
+            store = BuildStore();
+            item = StoreItemButton<StoreItemCollectible>("mana", 200, Collectible.CollectibleType.MANA_POTION);
+            EngineLoop.Frame();
+            item.Btn.onClick.Invoke();
+            Assert.False(store.BuyBtn.gameObject.activeSelf);
+            Assert.True(store.UseBtb.gameObject.activeSelf);
+            Assert.False(item.item.Purchase());
+            Assert.Equal(300, RpgData.CoinsAmount);
+
+            store.ActivateTab(2);
+            Assert.True(store.tabs[2].tabCanvasContent.activeSelf);
+            Assert.False(store.tabs[0].tabCanvasContent.activeSelf);
+            StoreItemButton<StoreItemCollectible>("coins", 1905, Collectible.CollectibleType.COINS).Btn.onClick.Invoke();
+            Assert.Equal("$ 19.05", store.priceLabel.text);
             NoExceptions();
         }
 

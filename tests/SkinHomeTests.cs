@@ -158,11 +158,16 @@ namespace Velnotia.Tests
             + "decoration5:DECOR_5 goldenFish:GOLDEN_FISH LockWallToTheIsland:LOCK_WALL_ISLAND Totem1:TOTEM_1 "
             + "Totem2:TOTEM_2 Totem3:TOTEM_3 rockIsland:ROCK_ISLAND fishNet:FISH_NET BridgeSecondFloor:BRIDGE_SECOND_FLOOR";
 
-        /// <summary>The home island: player, info window, cut scenes, and every buyable element with its trigger and timer.</summary>
+        /// <summary>The home island: player, ads and money notice, info window, cut scenes, and every buyable element with its trigger and timer.</summary>
         private static BuyableObjectsController BuildHome()
         {
             BuildPlayer();
             Ui<BadgesController>("Badges");
+            Ui<AdsController>("Ads");
+            var money = Ui<InfoAboutReceiveMoney>("ReceiveMoney");
+            Window(money);
+            money.text = Ui<I2.Loc.Localize>("MoneyText").gameObject.AddComponent<Text>();
+            money.Gold = money.Meat = new GameObject("Icons");
 
             var info = Ui<InfoAboutBuyaleController>("InfoAboutBuyable");
             Window(info);
@@ -286,6 +291,30 @@ namespace Velnotia.Tests
             Assert.False(home.laguna.trigger.activeSelf);
             Assert.False(home.statueOfMasterChee.model.activeSelf);
             Assert.StartsWith("01:29:5", TimerLabel(home.statueOfMasterChee));
+        }
+
+        [Fact]
+        public void TooFewCoinsOrNoVideoLeaveTheBuildAsItWas()
+        {
+            RpgData.AddCoins(600);
+            var statue = BuildHome().statueOfMasterChee;
+            EngineLoop.Frame();
+            var info = Offer(statue);
+            info.Buy();
+            Assert.True(OutOfMoneyUIController.I.Root.activeSelf);
+            Assert.Equal(600, RpgData.CoinsAmount);
+            Assert.False(RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_STATUE_OF_MASTER_CHEE));
+            Assert.True(info.BuyButton.activeSelf);
+
+            // No video to watch off-device: the skip is refused with a notice and the build goes on.
+            RpgData.AddCoins(1000);
+            info.Buy();
+            info.SkipElementConstruction();
+            Assert.True(InfoAboutReceiveMoney.Instance.Root.activeSelf);
+            Assert.Equal(AdsController.VIDEO_FAILED_KEY, InfoAboutReceiveMoney.Instance.text.text);
+            EngineLoop.Run(1);
+            Assert.True(RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_STATUE_OF_MASTER_CHEE));
+            Assert.StartsWith("01:29:5", TimerLabel(statue));
         }
     }
 }

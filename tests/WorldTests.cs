@@ -364,5 +364,13 @@ namespace Velnotia.Tests
             Assert.True(EngineLoop.RunUntil(() => !PhotonNetwork.inRoom, 10));
             Assert.Equal("LoadScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
+
+        [Fact]
+        public void PauseButtonWithoutAMenuDoesNotPause()
+        {
+            Player();
+            new GameObject("PauseButton").AddComponent<PauseBtnController>().OnCkickAction();
+            Assert.Equal(1f, Time.timeScale);
+        }
     }
 }

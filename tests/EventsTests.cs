@@ -89,7 +89,15 @@ namespace Velnotia.Tests
             EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
             Assert.True(ev.questInProgresWindow.activeSelf);
 
-            Kill(bosses[1]);
+            // A restart keeps the kill: only the other boss comes back, without the first-time window.
+            Restart();
+            player = SpawnPlayer();
+            ev = SnowEvent();
+            EngineLoop.Run(0.1f);
+            Assert.False(ev.FirstTimeWindow.activeSelf);
+            Assert.Equal("SnowmanB", Assert.Single(Bosses()).GetComponent<Stats>().name);
+
+            Kill(Bosses()[0]);
             Assert.True(ev.EventCompleted());
             EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
             EngineLoop.Run(2.1f);
@@ -101,6 +109,13 @@ namespace Velnotia.Tests
             EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
             Assert.True(ev.timeLeftWindow.activeSelf);
             Assert.Equal("23", ev.hoursLabel.text);
+
+            Restart();
+            SpawnPlayer();
+            ev = SnowEvent();
+            EngineLoop.Run(0.1f);
+            Assert.Empty(Bosses());
+            Assert.True(ev.chest.animator.IsTriggerSet("HasOpened"));
 
             // A day later the bosses are back.
             long dayAgo = DateTime.Now.AddHours(-24.5).Ticks / TimeSpan.TicksPerMillisecond;

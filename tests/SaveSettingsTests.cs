@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Storage.Bindings.UGUI;
 using Assets.Scripts.Storage.Properties;
@@ -13,16 +11,6 @@ namespace Velnotia.Tests
     public class SaveSettingsTests : GameTest
     {
         public class Den { public int cubs; public string name; }
-
-        private static List<string> Logged(Action action)
-        {
-            var logs = new List<string>();
-            Action<string, string, LogType> add = (m, s, t) => logs.Add(m);
-            Application.logMessageReceived += add;
-            try { action(); }
-            finally { Application.logMessageReceived -= add; }
-            return logs;
-        }
 
         [Fact]
         public void ProgressSurvivesARestart()
@@ -80,8 +68,8 @@ namespace Velnotia.Tests
             var bad = new GameObject("Bad");
             bad.SetActive(false);
             bad.AddComponent<IntBinding>().Path = "RpgDataExperimental.Gems";
-            var logs = Logged(() => bad.SetActive(true));
-            Assert.Contains(logs, l => l.Contains("Field not found: Gems"));
+            bad.SetActive(true);
+            Assert.Contains(Log, l => l.Contains("Field not found: Gems"));
             Assert.Equal("", bad.GetComponent<Text>().text);
 
             Restart();
@@ -101,10 +89,9 @@ namespace Velnotia.Tests
             Assert.Equal("Rock", den.name);
             Assert.Equal(1234567890123L, new LongStorageProperty("last_visit").Value);
             Assert.Equal(9L, new LongStorageProperty("never_saved", 9).Value);
-            Den broken = null;
-            var logs = Logged(() => broken = LocalStorage.GetObject<Den>("broken"));
-            Assert.Null(broken);
-            Assert.NotEmpty(logs);
+            Log.Clear();
+            Assert.Null(LocalStorage.GetObject<Den>("broken"));
+            Assert.NotEmpty(Log);
         }
 
         [Fact]
@@ -125,8 +112,9 @@ namespace Velnotia.Tests
             Assert.False(data.getSeenVictim("LION"));
             Assert.Equal(0, data.getPlayerDamage());
 
-            var logs = Logged(() => new GameObject("Migration").AddComponent<PlayerPrefsMigration>());
-            Assert.Equal(new[] { "[PlayerPrefsMigration] Awake" }, logs);
+            Log.Clear();
+            new GameObject("Migration").AddComponent<PlayerPrefsMigration>();
+            Assert.Equal(new[] { "Log: [PlayerPrefsMigration] Awake" }, Log);
         }
 
         private SettingsWindowTabController SettingsTab()
@@ -174,12 +162,7 @@ namespace Velnotia.Tests
             Assert.Equal(2, QualitySettings.GetQualityLevel());
 
             Restart();                                              // the loading scene applies it too
-            EngineLoop.SceneBuilder = scene =>
-            {
-                if (scene != "LoadScene") return;
-                new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-                new GameObject("Loader").AddComponent<LoadingSceneController>().progressBar = new GameObject("Bar").AddComponent<ProgressBar>();
-            };
+            EngineLoop.SceneBuilder = scene => { if (scene == "LoadScene") LoadingScene(); };
             QualitySettings.SetQualityLevel(0);
             UnityEngine.SceneManagement.SceneManager.LoadScene("LoadScene");
             EngineLoop.Run(1);
@@ -192,8 +175,9 @@ namespace Velnotia.Tests
             RpgData.QualityLevel = (QualityController.LevelOfQuality)7;
             QualitySettings.SetQualityLevel(1);
             new GameObject("Quality").AddComponent<QualityController>();
-            var logs = Logged(EngineLoop.Frame);
-            Assert.Contains("No such LeveOfQuality", logs);
+            Log.Clear();
+            EngineLoop.Frame();
+            Assert.Contains("Error: No such LeveOfQuality", Log);
             Assert.Equal(1, QualitySettings.GetQualityLevel());
         }
     }

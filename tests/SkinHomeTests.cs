@@ -1,8 +1,6 @@
 using System.Linq;
-using Assets.Scripts.Input;
 using UnityEngine;
 using UnityEngine.UI;
-using Velnotia.SimEngine;
 using Velnotia.Skins;
 using Xunit;
 
@@ -11,13 +9,6 @@ namespace Velnotia.Tests
     /// <summary>Jobs 15 (skins: preview, buy, apply) and 16 (building home-island elements).</summary>
     public class SkinHomeTests : GameTest
     {
-        private static T Ui<T>(string name, GameObject parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent.transform, false);
-            return go.AddComponent<T>();
-        }
-
         private static GameObject Window(AbstractUIConroller ui)
         {
             ui.Root = new GameObject(ui.name + "Root");
@@ -25,49 +16,25 @@ namespace Velnotia.Tests
             return ui.Root;
         }
 
-        /// <summary>The player prefab and the scene objects its Start reaches.</summary>
+        /// <summary>A game scene with the player's animal, the skin manager and the out-of-money window.</summary>
         private static GameObject BuildPlayer()
         {
-            new GameObject("Spawn").AddComponent<PlayerPosMarker>();
-            var bar = new GameObject("PlayerBar");
-            bar.SetActive(false);
-            var pb = bar.AddComponent<PlayerBarUIController>();
-            pb.Root = bar;
-            pb.playerLevelLabel = pb.playerHpLabel = pb.playerManaLabel = Ui<Text>("Labels");
-            pb.playerHpBar = pb.playerManaBar = Ui<ProgressBar>("Bars");
-            pb.Paw = pb.OuterGlow = new GameObject("LevelUp");
-            bar.SetActive(true);
-            new GameObject("GameController").AddComponent<GameController>();
-            Ui<GeneralActions>("GeneralActions");
             Ui<SkinManager>("SkinManager");
             Window(Ui<OutOfMoneyUIController>("OutOfMoney"));
-
-            var player = new GameObject("MyPlayer");
-            player.SetActive(false);
-            player.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            player.AddComponent<Stats>();
-            player.AddComponent<RpgSystem>().xpPerLevel = new[] { 100, 200 };
-            player.AddComponent<PlayerLiveSystem>();
-            player.AddComponent<MalbersAnimations.Animal>();
-            player.AddComponent<MalbersPlayerInput>();
-            player.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("Body", player);
-            player.AddComponent<RpgPlayerController>();
-            player.AddComponent<BoxCollider>();
-            player.SetActive(true);
-            return player;
+            return SpawnPlayer().gameObject;
         }
 
         /// <summary>A skin window's grid (tab and button prefabs, scroll area, name label) under the window's root.</summary>
         private static TGrid Grid<TGrid, TButton>(GameObject root) where TGrid : AbstractChangeColorController where TButton : AbstractChangeSkinButtonController
         {
-            var grid = Ui<TGrid>("Colors", root);
+            var grid = Ui<TGrid>("Colors", root.transform);
             grid.TabPrefab = new GameObject("TabPrefab");
             grid.ButtonPrefab = Ui<TButton>("ButtonPrefab");
-            grid.ButtonPrefab.BtnImage = Ui<Image>("Icon", grid.ButtonPrefab.gameObject);
-            grid.ButtonPrefab.SelectedGlow = Ui<Image>("Glow", grid.ButtonPrefab.gameObject);
+            grid.ButtonPrefab.BtnImage = Ui<Image>("Icon", grid.ButtonPrefab.transform);
+            grid.ButtonPrefab.SelectedGlow = Ui<Image>("Glow", grid.ButtonPrefab.transform);
             grid.ScrollArea = new GameObject("ScrollArea");
             grid.ScrollArea.transform.SetParent(root.transform);
-            grid.SkinNameLocalize = Ui<I2.Loc.Localize>("SkinName", root);
+            grid.SkinNameLocalize = Ui<I2.Loc.Localize>("SkinName", root.transform);
             grid.SkinNameLocalize.gameObject.AddComponent<Text>();
             return grid;
         }
@@ -82,7 +49,7 @@ namespace Velnotia.Tests
             var player = BuildPlayer();
             var menu = new GameObject("PlayerMenu");
             menu.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            menu.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menu);
+            menu.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menu.transform);
             menu.GetComponent<PlayerSkinChanger>().IsUnlited = true;
             GeneralActions.Instance.PlayerMenuGO = menu;
             var window = Ui<CharacterWindowUIController>("CharacterWindow");
@@ -138,7 +105,7 @@ namespace Velnotia.Tests
             var data = CubSystem.AddCub("Kit", true);
             var menuCub = new GameObject("CubMenu");
             menuCub.SetActive(false);
-            menuCub.AddComponent<CubSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menuCub);
+            menuCub.AddComponent<CubSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menuCub.transform);
             GeneralActions.Instance.SharedCubMenuGO = menuCub;
             var window = Ui<CubSkinChangerUIController>("CubSkinWindow");
             var grid = Grid<CubChangeColorUIController, CubChangeSkinButtonController>(Window(window));
@@ -150,12 +117,10 @@ namespace Velnotia.Tests
             cub.SetActive(false);
             cub.AddComponent<CubIdHolder>().Id = data.id.ToString();
             var lods = new[] { 10f, 1000f }.Select(d => new CubController.LodGroup { Model = new GameObject("Lod" + d), MaxDistance = d }).ToArray();
-            foreach (var lod in lods) Ui<SkinnedMeshRenderer>("Body", lod.Model).transform.parent.SetParent(cub.transform);
+            foreach (var lod in lods) Ui<SkinnedMeshRenderer>("Body", lod.Model.transform).transform.parent.SetParent(cub.transform);
             cub.AddComponent<CubController>().LodGroups = lods;
             cub.AddComponent<CubSkinChanger>().MeshRenderer = lods[0].Model.GetComponentInChildren<SkinnedMeshRenderer>();
             cub.SetActive(true);
-            var cam = Ui<Camera>("Camera");
-            cam.tag = "MainCamera";
 
             // The cub's row in the family list opens its skin window.
             var row = new GameObject("Row");
@@ -181,7 +146,7 @@ namespace Velnotia.Tests
             Assert.Same(skins[2].materialReal, SkinManager.GetLastSkinById(data.id.ToString()).materialReal);
 
             // Moving away switches the cub to its far model, which wears the saved skin too.
-            cam.transform.position = new Vector3(0, 0, 100);
+            cub.transform.position = new Vector3(0, 0, 100);
             EngineLoop.Frame();
             Assert.False(lods[0].Model.activeSelf);
             Assert.Same(skins[2].materialReal, lods[1].Model.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial);
@@ -193,11 +158,10 @@ namespace Velnotia.Tests
             + "decoration5:DECOR_5 goldenFish:GOLDEN_FISH LockWallToTheIsland:LOCK_WALL_ISLAND Totem1:TOTEM_1 "
             + "Totem2:TOTEM_2 Totem3:TOTEM_3 rockIsland:ROCK_ISLAND fishNet:FISH_NET BridgeSecondFloor:BRIDGE_SECOND_FLOOR";
 
-        /// <summary>The home island: player, info window, cut scenes, and every buyable element with its trigger and timer.</summary>
+        /// <summary>The home island: player, ads and money notice, info window, cut scenes, and every buyable element with its trigger and timer.</summary>
         private static BuyableObjectsController BuildHome()
         {
             BuildPlayer();
-            Ui<Camera>("PlayerCamera").tag = "MainCamera";
             Ui<BadgesController>("Badges");
             Ui<AdsController>("Ads");
             var money = Ui<InfoAboutReceiveMoney>("ReceiveMoney");
@@ -217,20 +181,7 @@ namespace Velnotia.Tests
             info.BuyButton = new GameObject("BuyBtn");
             info.SkipButton = new GameObject("SkipBtn");
 
-            var cut = new GameObject("CutScene");
-            cut.SetActive(false);
-            var cs = cut.AddComponent<CutSceneController>();
-            cut.AddComponent<AudioSource>();
-            cs.animator = cs.masterAnimator = Ui<Animator>("Master", new GameObject("MasterRoot"));
-            cs.mainCanvas = Ui<Canvas>("MainCanvas");
-            cs.boxText = Ui<Text>("BoxText");
-            cs.textBoxObj = cs.boxText.gameObject;
-            cs.nextBtn = Ui<Button>("Next");
-            cs.RenderCamera = Ui<Camera>("RenderCamera");
-            cs.master = new GameObject("Master");
-            cs.data = ScriptableObject.CreateInstance<CutsceneData>();
-            cs.data.data = new[] { new PhraseData { phraseKey = "HomeIntroPhrase" }, new PhraseData { phraseKey = "StatueInfoPhrase" } };
-            cut.SetActive(true);
+            CutScenes("HomeIntroPhrase", "StatueInfoPhrase");
             Ui<HomeCutSceneController>("HomeCutScene").dialogs = new[]
             {
                 new CutSceneDialog { dialogName = "HomeIntro", phraseKeys = new[] { "HomeIntroPhrase" } },
@@ -257,7 +208,7 @@ namespace Velnotia.Tests
                 trigger.elementIcon = new GameObject(pair[0] + "Icon");
                 e.constructionTimer = new GameObject(pair[0] + "Timer");
                 e.constructionTimer.transform.SetParent(e.trigger.transform);
-                e.constructionTimer.AddComponent<HomeElementTimer>().timer = Ui<TMPro.TextMeshPro>("TimerLabel", e.constructionTimer);
+                e.constructionTimer.AddComponent<HomeElementTimer>().timer = Ui<TMPro.TextMeshPro>("TimerLabel", e.constructionTimer.transform);
                 typeof(BuyableObjectsController).GetField(pair[0]).SetValue(buyable, e);
             }
             buyable.statueOfMasterChee.price = 1000;
@@ -300,6 +251,17 @@ namespace Velnotia.Tests
             Assert.Equal("1000", info.Price.text);
             Assert.Equal("01:30:00", info.ConstructionTimerText.text);
 
+            // The preview shows the element through its own camera, until it is closed.
+            info.Preview();
+            Assert.True(statue.model.activeSelf);
+            Assert.True(statue.previewCamera.activeSelf);
+            Assert.False(GameController.Instance.PlayerCamera.gameObject.activeSelf);
+            Assert.False(info.Root.activeSelf);
+            info.ClosePreview();
+            Assert.False(statue.model.activeSelf);
+            Assert.True(GameController.Instance.PlayerCamera.gameObject.activeSelf);
+            Assert.True(info.Root.activeSelf);
+
             // Bought: coins taken, the build counts down, the statue's dialog is told.
             info.Buy();
             Assert.Equal(1000, RpgData.CoinsAmount);
@@ -332,25 +294,12 @@ namespace Velnotia.Tests
         }
 
         [Fact]
-        public void PreviewShowsTheElementAndTooFewCoinsOrNoVideoLeaveTheBuildAsItWas()
+        public void TooFewCoinsOrNoVideoLeaveTheBuildAsItWas()
         {
             RpgData.AddCoins(600);
-            var home = BuildHome();
+            var statue = BuildHome().statueOfMasterChee;
             EngineLoop.Frame();
-            var statue = home.statueOfMasterChee;
             var info = Offer(statue);
-
-            // The preview shows the element through its own camera, until it is closed.
-            info.Preview();
-            Assert.True(statue.model.activeSelf);
-            Assert.True(statue.previewCamera.activeSelf);
-            Assert.False(GameController.Instance.PlayerCamera.gameObject.activeSelf);
-            Assert.False(info.Root.activeSelf);
-            info.ClosePreview();
-            Assert.False(statue.model.activeSelf);
-            Assert.True(GameController.Instance.PlayerCamera.gameObject.activeSelf);
-            Assert.True(info.Root.activeSelf);
-
             info.Buy();
             Assert.True(OutOfMoneyUIController.I.Root.activeSelf);
             Assert.Equal(600, RpgData.CoinsAmount);

@@ -143,6 +143,7 @@ namespace Velnotia.Tests
             buy.BuyCub();
             Assert.Equal(0, RpgData.CoinsAmount);
             Assert.Single(CubSystem.GetCubIds());
+            Assert.True(CubSystem.GetCubeById(0).isBoy); // the Boy toggle, on as the window opened
 
             // A second cub waits for the player's level.
             FamilyBarUIController.Instance.OnBreedBtnAction();

@@ -33,9 +33,8 @@ namespace Velnotia
             // A toggle that is off shrinks to 90% and takes the inactive colour.
             gameObject.transform.localScale = !state ? new Vector3(0.9f, 0.9f, 0.9f) : Vector3.one;
             _image.color = !state ? InActive : Active;
-            // Only an active Boy toggle sets IsBoy to true, and any toggle turning off sets it to
-            // false. Whichever toggle changes last decides the value.
-            BuyCubParentController.I.IsBoy = state && sex == Sex.Boy;
+            // Only the toggle that is on sets IsBoy: the Boy toggle to true, the Girl toggle to false.
+            if (state) BuyCubParentController.I.IsBoy = sex == Sex.Boy;
         }
     }
 }

@@ -65,6 +65,24 @@ namespace Velnotia.Tests
             return buy;
         }
 
+        /// <summary>A game scene's family spawner, its markers (x = the tag's length) and its mate and cub prefabs.</summary>
+        private static void FamilySpawner()
+        {
+            foreach (var tag in new[] { "CubsPos", "MateFoundPos", "MateNotFoundPos" })
+            {
+                var marker = new GameObject(tag).AddComponent<PositionMarker>();
+                marker.Tag = tag;
+                marker.transform.position = new Vector3(tag.Length, 0, 0);
+            }
+            var spawner = new GameObject("FamilySpawner").AddComponent<GameFamilySpawner>();
+            spawner.MatePrefab = Prefab("Mate");
+            spawner.MatePrefab.AddComponent<FindMateTrigger>();
+            spawner.CubPrefab = Prefab("Cub");
+            spawner.CubPrefab.AddComponent<CubIdHolder>();
+            Prefab("CubName", spawner.CubPrefab).AddComponent<TextMesh>();
+            EngineLoop.Frame();
+        }
+
         [Fact]
         public void BreedButtonBuysANamedCubWithLoveAndTheFamilyJoinsTheHunt()
         {
@@ -94,18 +112,7 @@ namespace Velnotia.Tests
 
             // The next launch, on the start island: the mate and the girl cub hunt with the player.
             Relaunch();
-            foreach (var tag in new[] { "CubsPos", "MateFoundPos", "MateNotFoundPos" })
-            {
-                var marker = new GameObject(tag).AddComponent<PositionMarker>();
-                marker.Tag = tag;
-                marker.transform.position = new Vector3(tag.Length, 0, 0);
-            }
-            var spawner = new GameObject("FamilySpawner").AddComponent<GameFamilySpawner>();
-            spawner.MatePrefab = Prefab("Mate");
-            spawner.CubPrefab = Prefab("Cub");
-            spawner.CubPrefab.AddComponent<CubIdHolder>();
-            Prefab("CubName", spawner.CubPrefab).AddComponent<TextMesh>();
-            EngineLoop.Frame();
+            FamilySpawner();
 
             var cub = Object.FindObjectOfType<CubIdHolder>();
             Assert.Equal(new Vector3(7.5f, 0, 0.5f), cub.transform.position);
@@ -125,7 +132,15 @@ namespace Velnotia.Tests
             Assert.True(FindMateFirstUIController.I.Root.activeSelf);
             Assert.False(buy.Root.activeSelf);
 
-            RpgData.FindMate = true;
+            // The player walks to the mate waiting at its marker: found, it comes back there with the family.
+            FamilySpawner();
+            var mate = GameObject.Find("Mate(Clone)");
+            EngineLoop.Send(mate, "OnTriggerEnter", RpgPlayerController.Instance.GetComponent<Collider>());
+            EngineLoop.Frame();
+            Assert.True(RpgData.FindMate);
+            Assert.Contains(Log, l => l.Contains("Tapjoy event: Desert / find_mate = 1"));
+            Assert.False(mate);
+            Assert.Equal(15f, GameObject.Find("Mate(Clone)").transform.position.x);
             RpgData.AddCoins(400);
             FamilyBarUIController.Instance.OnBreedBtnAction();
             EngineLoop.Frame();

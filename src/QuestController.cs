@@ -69,9 +69,16 @@ public class QuestController : MonoBehaviour
         }
 
         _instance = this;
-        // Runs on every load, so the current quest is set back to ACTIVE even if it was saved as
-        // COMPLETED.
-        SetCurrentQuestState(QuestState.QUEST_ACTIVE);
+        // A new save's first quest has no saved state and becomes ACTIVE; a saved state comes back
+        // as it was saved, with the current quest's model shown as on every load.
+        if (CurrentQuest != null && GetCurrentQuestState() != QuestState.QUEST_NOT_OPENED)
+        {
+            ActivateQuestByIndex(CurerntQuestIndex);
+        }
+        else
+        {
+            SetCurrentQuestState(QuestState.QUEST_ACTIVE);
+        }
     }
 
     public Quest CurrentQuest

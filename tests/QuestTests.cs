@@ -90,8 +90,12 @@ namespace Velnotia.Tests
             KillMob("zebra");
             Assert.True(views[0].claimBtn.activeSelf);
             Assert.True(views[1].claimBtn.activeSelf);
+            Assert.True(views[2].claimBtn.activeSelf);
 
             views[0].Claim();
+            // The claim spent both rabbits: the other rabbit quest shows its count again.
+            Assert.False(views[2].claimBtn.activeSelf);
+            Assert.True(views[2].itemCounter.gameObject.activeSelf);
             Assert.Equal(50, RpgData.CoinsAmount);
             Assert.Equal(10, player.CurrentXp);
             EngineLoop.Frame();
@@ -246,6 +250,7 @@ namespace Velnotia.Tests
             var qc = MakeStoryScene();
             var elder = MakeNpc("Elder");
             EngineLoop.Frame();
+            void Reload() { Restart(); qc = MakeStoryScene(); elder = MakeNpc("Elder"); EngineLoop.Frame(); }
 
             Assert.Equal("QuestElderName", QuestController.CurrentQuestName);
             Assert.True(elder.sign.activeSelf);
@@ -269,18 +274,17 @@ namespace Velnotia.Tests
             KillMob("rabbit");
             Assert.Equal(QuestController.QuestState.QUEST_ACTIVE, qc.GetCurrentQuestState());
 
-            Restart();
-            qc = MakeStoryScene();
-            elder = MakeNpc("Elder");
-            EngineLoop.Frame();
+            Reload();
             KillMob("rabbit");
             Assert.Equal(QuestController.QuestState.QUEST_COMPLETED, qc.GetCurrentQuestState());
+            Reload();
             Assert.True(elder.sign.activeSelf);
-            Talk(elder.gameObject);
+            Assert.Equal(new[] { "ElderRabbitsDone_1", "ElderRabbitsDone_2" }, Talk(elder.gameObject));
             Assert.Equal(400, RpgData.CoinsAmount);
             Assert.Equal("quest_zebras", qc.CurrentQuest.questId);
 
-            Talk(elder.gameObject);
+            Reload();
+            Assert.Equal(new[] { "ElderZebras_1", "ElderZebras_2" }, Talk(elder.gameObject));
             KillMob("zebra");
             KillMob("zebra");
             Talk(elder.gameObject);

@@ -235,6 +235,7 @@ namespace Velnotia
 				RewardUser(q);
 				// The id is removed before OnQuestCompletedAction, which may start the lock.
 				RemoveId(id);
+				Updatall();
 				OnQuestCompletedAction(id);
 				if (OnQuestClaimend != null) {
 					OnQuestClaimend(q.coinsReward, q.xpReward);

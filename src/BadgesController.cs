@@ -58,6 +58,10 @@ public class BadgesController : MonoBehaviour
             var data = GetBadgetData(MissionType.KILLED_FIRST);
             RewardForCompletion(data);
             Velnotia.BadgeUIController.Instance.ShowBadgeNotification(data);
+            if (AchievementsUIManager.Instance != null)
+            {
+                AchievementsUIManager.Instance.UpdateBadgeData(data);
+            }
         }
 
         if (missionType == MissionType.KILLED_20 && RpgData.TotalKilled == 20)
@@ -65,6 +69,10 @@ public class BadgesController : MonoBehaviour
             var data = GetBadgetData(MissionType.KILLED_20);
             RewardForCompletion(data);
             Velnotia.BadgeUIController.Instance.ShowBadgeNotification(data);
+            if (AchievementsUIManager.Instance != null)
+            {
+                AchievementsUIManager.Instance.UpdateBadgeData(data);
+            }
         }
     }
 
@@ -113,13 +121,13 @@ public class BadgesController : MonoBehaviour
             case MissionType.RELEASE_CUB:
                 return RpgData.TotalCubsReleased == 1;
             case MissionType.OPEN_ROCK:
-                return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_ROCK_ISLAND);
+                return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_ROCK_ISLAND) || RpgData.IsHomeElementUnlocked(HomeItemType.ISLAND_ROCK_ISLAND);
             case MissionType.OPEN_LAGUNA:
-                return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_DECOR_LAGUNA);
+                return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_DECOR_LAGUNA) || RpgData.IsHomeElementUnlocked(HomeItemType.ISLAND_DECOR_LAGUNA);
             case MissionType.SECOND_FLOOR:
-                return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_BRIDGE_SECOND_FLOOR);
+                return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_BRIDGE_SECOND_FLOOR) || RpgData.IsHomeElementUnlocked(HomeItemType.ISLAND_BRIDGE_SECOND_FLOOR);
             case MissionType.OPEN_SKELETON:
-                return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_DECOR_SKELETON);
+                return RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_DECOR_SKELETON) || RpgData.IsHomeElementUnlocked(HomeItemType.ISLAND_DECOR_SKELETON);
             case MissionType.TUTORIAL:
                 return RpgData.IsGameTutorialEnded;
             case MissionType.FIND_MATE:

@@ -426,6 +426,14 @@ namespace Velnotia.Tests
             BadgeView(MissionType.KILLED_20).Btn.onClick.Invoke();
             Assert.False(_details.DoneOrNotRoot.activeSelf);
             NoErrors();
+
+            // A 0-minute build is over at once; its badge still shows earned after a restart.
+            RpgData.BuildHomeElement(HomeItemType.ISLAND_ROCK_ISLAND, 0);
+            Restart();
+            MakePlayer();
+            MakeBadgeScene();
+            EngineLoop.Frame();
+            Assert.Equal(1f, BadgeView(MissionType.OPEN_ROCK).GetComponent<Image>().color.a);
         }
 
         [Fact]
@@ -437,8 +445,10 @@ namespace Velnotia.Tests
             KillMob("rabbit");
             int first = BadgeConfig.Data.Single(b => b.type == MissionType.KILLED_FIRST).coins;
             Assert.Equal(first, RpgData.CoinsAmount);
+            Assert.Equal(1f, BadgeView(MissionType.KILLED_FIRST).GetComponent<Image>().color.a);
             for (int i = 0; i < 19; i++) KillMob("rabbit");
             Assert.Equal(first + BadgeConfig.Data.Single(b => b.type == MissionType.KILLED_20).coins, RpgData.CoinsAmount);
+            Assert.Equal(1f, BadgeView(MissionType.KILLED_20).GetComponent<Image>().color.a);
             KillMob("rabbit");
             Assert.Equal(first + BadgeConfig.Data.Single(b => b.type == MissionType.KILLED_20).coins, RpgData.CoinsAmount);
         }

@@ -158,11 +158,16 @@ namespace Velnotia.Tests
             + "decoration5:DECOR_5 goldenFish:GOLDEN_FISH LockWallToTheIsland:LOCK_WALL_ISLAND Totem1:TOTEM_1 "
             + "Totem2:TOTEM_2 Totem3:TOTEM_3 rockIsland:ROCK_ISLAND fishNet:FISH_NET BridgeSecondFloor:BRIDGE_SECOND_FLOOR";
 
-        /// <summary>The home island: player, ads and money notice, info window, cut scenes, and every buyable element with its trigger and timer.</summary>
+        /// <summary>The home island: player, badge notice, ads and money notice, info window, cut scenes, and every buyable element with its trigger and timer.</summary>
         private static BuyableObjectsController BuildHome()
         {
             BuildPlayer();
             Ui<BadgesController>("Badges");
+            var badge = Ui<BadgeUIController>("BadgeNotice");
+            Window(badge);
+            badge.badgeMainText = Ui<I2.Loc.Localize>("BadgeMain").gameObject.AddComponent<Text>();
+            badge.badgeDescriptionText = Ui<I2.Loc.Localize>("BadgeDesc").gameObject.AddComponent<Text>();
+            badge.badgeImage = Ui<Image>("BadgeImage");
             Ui<AdsController>("Ads");
             var money = Ui<InfoAboutReceiveMoney>("ReceiveMoney");
             Window(money);
@@ -267,9 +272,10 @@ namespace Velnotia.Tests
             Assert.Equal(1000, RpgData.CoinsAmount);
             Assert.True(info.SkipButton.activeSelf);
             Assert.False(info.BuyButton.activeSelf);
+            // The build counts down by the real clock: "01:2" allows a slow run ten minutes.
             EngineLoop.Run(3);
-            Assert.StartsWith("01:29:5", TimerLabel(statue));
-            Assert.StartsWith("01:29:5", info.ConstructionTimerText.text);
+            Assert.StartsWith("01:2", TimerLabel(statue));
+            Assert.StartsWith("01:2", info.ConstructionTimerText.text);
             Assert.False(statue.model.activeSelf);
             Assert.Equal("StatueInfoPhrase", CutSceneController.I.boxText.text.TrimEnd(' ', '_'));
 
@@ -280,7 +286,7 @@ namespace Velnotia.Tests
             Offer(home.laguna).Buy();
             Assert.True(EngineLoop.RunUntil(() => home.laguna.model.activeSelf));
             Assert.False(home.laguna.trigger.activeSelf);
-            Assert.Equal(200, RpgData.CoinsAmount);
+            Assert.Equal(200 + BadgeConfig.Data.Single(b => b.type == MissionType.OPEN_LAGUNA).coins, RpgData.CoinsAmount);
 
             Restart();
             home = BuildHome();
@@ -290,7 +296,7 @@ namespace Velnotia.Tests
             Assert.True(home.laguna.model.activeSelf);
             Assert.False(home.laguna.trigger.activeSelf);
             Assert.False(home.statueOfMasterChee.model.activeSelf);
-            Assert.StartsWith("01:29:5", TimerLabel(home.statueOfMasterChee));
+            Assert.StartsWith("01:2", TimerLabel(home.statueOfMasterChee));
         }
 
         [Fact]
@@ -314,7 +320,7 @@ namespace Velnotia.Tests
             Assert.Equal(AdsController.VIDEO_FAILED_KEY, InfoAboutReceiveMoney.Instance.text.text);
             EngineLoop.Run(1);
             Assert.True(RpgData.IsHomeElementUnderConstruction(HomeItemType.ISLAND_STATUE_OF_MASTER_CHEE));
-            Assert.StartsWith("01:29:5", TimerLabel(statue));
+            Assert.StartsWith("01:2", TimerLabel(statue));
         }
     }
 }

@@ -1,5 +1,5 @@
 // Game's own sound player: plays the AudioConfig clips by name, one source per clip, at the saved
-// sound level.
+// sound level, and keeps the scene's music at the saved music level.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,6 +8,8 @@ using Velnotia.SimEngine;
 public class AudioManager : MonoBehaviour
 {
     private static AudioManager _instance;
+
+    public AudioSource music;
 
     private readonly Dictionary<string, AudioSource> _sources = new Dictionary<string, AudioSource>();
     private readonly Dictionary<AudioSource, float> _clipVolumes = new Dictionary<AudioSource, float>();
@@ -34,12 +36,15 @@ public class AudioManager : MonoBehaviour
     private void OnEnable()
     {
         RpgData.OnSoundChanged += ApplyVolume;
+        RpgData.OnMusicChanged += ApplyMusicVolume;
         SceneManager.sceneLoaded += OnSceneLoaded;
+        ApplyMusicVolume();
     }
 
     private void OnDisable()
     {
         RpgData.OnSoundChanged -= ApplyVolume;
+        RpgData.OnMusicChanged -= ApplyMusicVolume;
         SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 
@@ -127,6 +132,17 @@ public class AudioManager : MonoBehaviour
             {
                 pair.Key.volume = pair.Value * _volume * RpgData.SoundLevel;
             }
+        }
+    }
+
+    /// <summary>
+    /// A manager made at run time by GetInstance has no music.
+    /// </summary>
+    private void ApplyMusicVolume()
+    {
+        if (music != null)
+        {
+            music.volume = RpgData.MusicLevel;
         }
     }
 }

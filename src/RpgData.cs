@@ -247,7 +247,7 @@ public class RpgData
         {
             _musicLvlCache = value;
             Velnotia.RpgDataUtils.SetFloat("velnotia_music_level", value);
-            if (OnMusicChanged != null) OnMusicChanged();
+            OnMusicChanged();
         }
     }
 

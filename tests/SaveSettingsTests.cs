@@ -132,18 +132,36 @@ namespace Velnotia.Tests
             return tab;
         }
 
+        /// <summary>The scene's sound player with its music source.</summary>
+        private static AudioSource Music()
+        {
+            var go = new GameObject("AudioManager");
+            go.SetActive(false);
+            var music = go.AddComponent<AudioManager>().music = go.AddComponent<AudioSource>();
+            go.SetActive(true);
+            return music;
+        }
+
         [Fact]
         public void SettingsSlidersShowAndSaveLevelsAndQualityAppliesAfterRestart()
         {
-            new GameObject("AudioManager").AddComponent<AudioManager>();
+            var music = Music();
+            Assert.Equal(0.3f, music.volume);
             var tab = SettingsTab();
             Assert.Equal(0.3f, tab.musicSlider.value);
             Assert.Equal(0.5f, tab.soundSlider.value);
             Assert.Equal(0.5f, tab.sensitivitySlider.value);
+            var animator = SpawnPlayer().GetComponent<Animator>();
+            Input.SetAxis("Horizontal", 0.5f);
+            EngineLoop.Frame();
+            Assert.Equal(0.5f, animator.GetFloat("Horizontal"));
 
             tab.musicSlider.value = 0.8f;
+            Assert.Equal(0.8f, music.volume);
             tab.soundSlider.value = 0.1f;
             tab.sensitivitySlider.value = 0.9f;
+            EngineLoop.Frame();
+            Assert.Equal(0.9f, animator.GetFloat("Horizontal")); // the same stick turns more
             tab.SetQualityLevel((int)RpgData.QualityLevel);
             Assert.False(tab.restartWindow.activeSelf);
             tab.SetQualityLevel(2);
@@ -151,7 +169,7 @@ namespace Velnotia.Tests
             tab.SetSelectedQualityLevel();
 
             Restart();
-            new GameObject("AudioManager").AddComponent<AudioManager>();
+            Assert.Equal(0.8f, Music().volume);
             tab = SettingsTab();
             Assert.Equal(0.8f, tab.musicSlider.value);
             Assert.Equal(0.1f, tab.soundSlider.value);

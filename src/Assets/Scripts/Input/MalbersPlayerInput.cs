@@ -50,9 +50,27 @@ namespace Assets.Scripts.Input
 
         Vector3 _moveAxis = Vector3.zero;
 
+        float _turnSensitivity;
+
         protected override void Init()
         {
             _animal = GetComponent<MalbersAnimations.Animal>();
+            OnTurnSensitivityChanged();
+        }
+
+        void OnEnable()
+        {
+            RpgData.OnChangeSensitivity += OnTurnSensitivityChanged;
+        }
+
+        void OnDisable()
+        {
+            RpgData.OnChangeSensitivity -= OnTurnSensitivityChanged;
+        }
+
+        void OnTurnSensitivityChanged()
+        {
+            _turnSensitivity = RpgData.TurnSensitivity;
         }
 
         protected override void SetInput()
@@ -69,7 +87,8 @@ namespace Assets.Scripts.Input
                 _vertical = CorrectVertialToRessurect;
             }
 
-            _moveAxis.x = _horizontal;
+            // The saved turn sensitivity scales the stick's turn; its default 0.5 leaves it as it is.
+            _moveAxis.x = _horizontal * _turnSensitivity * 2;
             _moveAxis.z = _vertical;
 
             _animal.Attack1 = InputController.IsAction(InputAction.Attack);

@@ -246,13 +246,24 @@ namespace Velnotia.Tests
             Assert.True(notice.Root.activeSelf);
             Assert.Equal("JumpLevelOpenDescriptionKey", notice.Description.GetComponent<Text>().text);
 
-            var healthButton = Ui<Button>("HealthPlus");
-            healthButton.onClick.AddListener(player.RPGSYS.IncHealthPts); // the character window's button
-            healthButton.onClick.Invoke();
-            healthButton.onClick.Invoke();
-            healthButton.onClick.Invoke();
-            Assert.Equal(0, player.RPGSYS.FreePts);
-            Assert.Equal("120/140", _bar.playerHpLabel.text);
+            var window = Window<CharacterWindowUIController>("CharacterWindow");
+            window.FreePointsLabel = Ui<Text>("FreePoints", window.Root.transform);
+            var health = Ui<Button>("HealthPlus", window.Root.transform);
+            health.onClick.AddListener(window.IncHealthPts); // the window's "+" buttons
+            var energy = Ui<Button>("EnergyPlus", window.Root.transform);
+            energy.onClick.AddListener(window.IncManaPts);
+            var attack = Ui<Button>("AttackPlus", window.Root.transform);
+            attack.onClick.AddListener(window.IncAttackPts);
+            GeneralActions.Instance.Camera2Animals.overlays = new[] { new GameObject("PlayerCamera") };
+            _bar.OpenCharacterWindow(); // the lit paw
+            Assert.Equal("2", window.FreePointsLabel.text);
+            health.onClick.Invoke();
+            energy.onClick.Invoke();
+            attack.onClick.Invoke();                          // no points left
+            Assert.Equal("0", window.FreePointsLabel.text);
+            Assert.Equal("120/130", _bar.playerHpLabel.text);
+            Assert.Equal("100/110", _bar.playerManaLabel.text);
+            Assert.Equal(0, player.RPGSYS.AttackPts);
             NoErrors();
         }
 

@@ -56,6 +56,7 @@ namespace Velnotia.Tests
             var grid = Grid<PlayerChangeColorUIController, PlayerChangeSkinButtonController>(Window(window));
             window.SkinPrice = new GameObject("SkinPrice");
             window.SkinPriceLabel = Ui<Text>("SkinPriceLabel");
+            window.FreePointsLabel = Ui<Text>("FreePoints");
             EngineLoop.Frame();
             Assert.Same(skins[0].materialReal, Worn(player));
 

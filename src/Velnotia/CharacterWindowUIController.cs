@@ -1,6 +1,7 @@
-// Game's own character window: the player's skins, worn in game as soon as owned, and the
-// achievements tab.
+// Game's own character window: the player's skins, worn in game as soon as owned, the
+// achievements tab, and the free stat points that its "+" buttons spend.
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Velnotia
 {
@@ -10,6 +11,7 @@ namespace Velnotia
 
         public GameObject AchievementsWindow;
         public GameObject AchievementDetails;
+        public Text FreePointsLabel;
 
         protected override bool WornInGame
         {
@@ -19,6 +21,34 @@ namespace Velnotia
         private void Awake()
         {
             Instance = this;
+        }
+
+        public override void OnOpened()
+        {
+            ShowFreePoints();
+        }
+
+        public void IncHealthPts()
+        {
+            RpgPlayerController.Instance.RPGSYS.IncHealthPts();
+            ShowFreePoints();
+        }
+
+        public void IncManaPts()
+        {
+            RpgPlayerController.Instance.RPGSYS.IncManaPts();
+            ShowFreePoints();
+        }
+
+        public void IncAttackPts()
+        {
+            RpgPlayerController.Instance.RPGSYS.IncAttackPts();
+            ShowFreePoints();
+        }
+
+        private void ShowFreePoints()
+        {
+            FreePointsLabel.text = RpgPlayerController.Instance.RPGSYS.FreePts.ToString();
         }
 
         public override void Close()

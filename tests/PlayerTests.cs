@@ -287,7 +287,9 @@ namespace Velnotia.Tests
             GeneralActions.Instance.CompleteDrinkWater(); // the dead gain nothing
             Assert.Equal("0/120", _bar.playerHpLabel.text);
 
-            EngineLoop.Run(3.1f);
+            Press(VButtonType.Attack); // a tap while dead: no bite after the comeback either
+            var animator = player.GetComponent<Animator>();
+            Assert.False(EngineLoop.RunUntil(() => animator.GetBool("Attack1"), 92));
             Assert.False(player.GetComponent<MalbersAnimations.Animal>().Death);
             Assert.True(joystick.activeSelf);
             Assert.True(player.GetComponent<Collider>().enabled);

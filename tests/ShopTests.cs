@@ -494,19 +494,48 @@ namespace Velnotia.Tests
 
         // ---- ads (job 20) ----
 
+        // The ad SDK's callbacks as a device raises them for a video played to its end, its reward granted or not.
+        private static void ShowVideo(bool awarded)
+        {
+            KsyunAdSdk.onShowSuccess("slot");
+            KsyunAdSdk.onADComplete("slot");
+            (awarded ? KsyunAdSdk.onADAwardSuccess : KsyunAdSdk.onADAwardFailed)("slot");
+            KsyunAdSdk.onADClose("slot");
+        }
+
         [Fact]
-        public void FreeCoinsAsksForARewardedVideoAndThePlayerIsToldNoneIsAvailable()
+        public void FreeCoinsAndFreeFoodPayTheVideoWatchedToItsEndAndNothingWithoutAnAd()
         {
             var info = BuildInfo();
             Add<AdsController>("Ads");
             Add<GeneralActions>("GeneralActions");
             var shop = BuildShop(out _);
             shop.Open();
-            ButtonTo("FreeCoins", shop.FreeCoins, shop.Root).onClick.Invoke();
+            var freeCoins = ButtonTo("FreeCoins", shop.FreeCoins, shop.Root);
+            freeCoins.onClick.Invoke();
             Assert.True(info.Root.activeSelf);
             Assert.Equal(AdsController.VIDEO_FAILED_KEY, info.text.text);
             Assert.False(AdsController.Instance.IsVideoAdsAvailable());
             Assert.Equal(0, RpgData.CoinsAmount);
+
+            KsyunAdSdk.initSdkSuccess("{\"adSlots\":[]}");
+            KsyunAdSdk.onAdLoaded("slot1");
+            freeCoins.onClick.Invoke();
+            ShowVideo(true);
+            Assert.Equal(100, RpgData.CoinsAmount);
+            Assert.Equal("VideoCoinsResultSuccessKey", info.text.text);
+
+            var food = Window<OutOfFoodUIController>("OutOfFood");
+            var freeFood = ButtonTo("FreeFood", food.OnGetFreeFoodBtnAction, food.Root);
+            KsyunAdSdk.onAdLoaded("slot2");
+            freeFood.onClick.Invoke();
+            ShowVideo(false);
+            Assert.Equal(0, RpgData.MeatCount);
+            KsyunAdSdk.onAdLoaded("slot3");
+            freeFood.onClick.Invoke();
+            ShowVideo(true);
+            Assert.Equal(5, RpgData.MeatCount);
+            Assert.Equal(100, RpgData.CoinsAmount);
             NoExceptions();
         }
 

@@ -78,8 +78,9 @@ namespace Velnotia
 			{
 				Debug.Log("KsyunAdSdk onADAwardSuccess, param = " + param);
 					
-				// After a granted reward a new ad is requested, since the shown slot was taken off
-				// the queue in ShowVideoAds.
+				// A granted reward pays the kept one, then a new ad is requested, since the shown
+				// slot was taken off the queue in ShowVideoAds.
+				EndRewardVideo(_rewardType, _rewardAmount);
 				LoadAds();
 			};
 			KsyunAdSdk.onADAwardFailed = param =>
@@ -101,7 +102,7 @@ namespace Velnotia
 				}
 
 				// Showing counts as finished for listeners here; the coin or meat reward is
-				// granted only in HandleShowResult on ShowResult.Finished.
+				// granted only in onADAwardSuccess.
 				if (OnRewardedVideoFinished != null)
 				{
 					OnRewardedVideoFinished();

@@ -110,6 +110,17 @@ namespace Velnotia.Tests
             Assert.True(ev.timeLeftWindow.activeSelf);
             Assert.Equal("23", ev.hoursLabel.text);
 
+            // The event that comes back while the player stays pays its chest again.
+            string dayAgo = (DateTime.Now.AddHours(-24.5).Ticks / TimeSpan.TicksPerMillisecond).ToString();
+            RpgDataUtils.SetString("velnotia_snowevent_lasttime", dayAgo);
+            EngineLoop.Run(5.1f);
+            Assert.False(ev.EventCompleted());
+            ev.rewardWindow.SetActive(false);
+            foreach (var boss in Bosses()) Kill(boss);
+            EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
+            EngineLoop.Run(2.1f);
+            Assert.True(ev.rewardWindow.activeSelf);
+
             Restart();
             SpawnPlayer();
             ev = SnowEvent();
@@ -118,8 +129,7 @@ namespace Velnotia.Tests
             Assert.True(ev.chest.animator.IsTriggerSet("HasOpened"));
 
             // A day later the bosses are back.
-            long dayAgo = DateTime.Now.AddHours(-24.5).Ticks / TimeSpan.TicksPerMillisecond;
-            RpgDataUtils.SetString("velnotia_snowevent_lasttime", dayAgo.ToString());
+            RpgDataUtils.SetString("velnotia_snowevent_lasttime", dayAgo);
             Restart();
             SpawnPlayer();
             ev = SnowEvent();

@@ -66,6 +66,7 @@ namespace Velnotia
             ClearMobData();
             SpawnBosses();
             _eventCompleted = false;
+            chest._isOpened = false;
         }
         
         private void Awake()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using DigitalRuby.WeatherMaker;
 using UnityEngine;
 using UnityEngine.UI;
@@ -149,7 +150,7 @@ namespace Velnotia.Tests
             money.gameObject.SetActive(true);
 
             var window = Ui<ExtraCoinsUIController>("ExtraCoins");
-            window.Root = new GameObject("ExtraCoinsRoot");
+            window.Root = Window("ExtraCoinsRoot");
             fb = Window("FB").AddComponent<ExtraCoinsItem>();
             vk = Window("VK").AddComponent<ExtraCoinsItem>();
             fb.BonusType = ExtraCoinsUIController.BonusType.Facebook;
@@ -182,9 +183,20 @@ namespace Velnotia.Tests
             Assert.Equal(50, RpgData.CoinsAmount);
             Assert.True(InfoAboutReceiveMoney.Instance.Root.activeSelf);
 
+            // After a restart, closing a reward notice while online opens the window with the unclaimed link only.
             Restart();
-            Assert.True(RpgData.ReceivedExtraCoinsFB);
-            Assert.False(RpgData.ReceivedExtraCoinsVK);
+            window = ExtraCoinsWindow(out fb, out vk);
+            string page = Path.Combine(DataPath, "web/google.com/index.html");
+            Directory.CreateDirectory(Path.GetDirectoryName(page));
+            File.WriteAllText(page, "");
+            using (new LocalCdn(Path.Combine(DataPath, "web")))
+            {
+                InfoAboutReceiveMoney.Instance.ShowNotification(AdsController.Reward.COINS, "Key");
+                InfoAboutReceiveMoney.Instance.Close();
+                Assert.True(EngineLoop.RunUntil(() => window.IsOpen()));
+            }
+            Assert.False(fb.gameObject.activeSelf);
+            Assert.True(vk.gameObject.activeSelf);
         }
 
         // Job 27: the rate window sends the player to the store page and is not offered again.

@@ -45,10 +45,12 @@ namespace Velnotia
         }
 
         /// <summary>
-        /// Deliberately empty: the base root activation and click are skipped.
+        /// Shows only the bonuses not yet claimed, then opens the window as the base does.
         /// </summary>
         public override void Open()
         {
+            ShowExtraCoinsItems();
+            base.Open();
         }
 
         private void ShowExtraCoinsItems()

@@ -1,6 +1,7 @@
 // Stands in for the game's CDN servers: an HTTP proxy on the loopback address that serves a folder of
-// this machine, one subfolder per CDN host (root/<host>/<url path>). Point a client's proxy setting at
-// ProxyUrl. A host with no subfolder is down: the connection is closed without an answer.
+// this machine, one subfolder per CDN host (root/<host>/<url path>; a folder's path serves its
+// index.html). Point a client's proxy setting at ProxyUrl. A host with no subfolder is down: the
+// connection is closed without an answer.
 using System;
 using System.IO;
 using System.Net;
@@ -55,6 +56,7 @@ namespace CdnStandIn
                     string hostDir = Path.Combine(_root, uri.Host);
                     if (!Directory.Exists(hostDir)) return;
                     string file = Path.GetFullPath(Path.Combine(hostDir, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/')));
+                    if (Directory.Exists(file)) file = Path.Combine(file, "index.html");
                     bool found = file.StartsWith(hostDir + Path.DirectorySeparatorChar) && File.Exists(file);
                     byte[] body = found ? File.ReadAllBytes(file) : Encoding.ASCII.GetBytes("Not Found");
                     string head = (found ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found") + "\r\nContent-Type: application/octet-stream\r\nContent-Length: "

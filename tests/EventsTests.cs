@@ -526,6 +526,15 @@ namespace Velnotia.Tests
             var built = Assert.Single(buildings.GetNotifications());
             Assert.Equal("HomeElementUnlockedDesc: chickensName", built.Body);
             Assert.False(built.Repeating);
+
+            // A second scene start and trip to the background schedule the same four notifications again, under the same ids.
+            Ui<LocalNotificationController>("Reminder");
+            EngineLoop.Frame();
+            EngineLoop.Send(buildings.gameObject, "OnApplicationPause", true);
+            EngineLoop.Send(cubs.gameObject, "OnApplicationPause", true);
+            var ids = Log.FindAll(l => l.Contains(" scheduled in ")).ConvertAll(l => l.Split(' ')[3]);
+            Assert.Equal(8, ids.Count);
+            Assert.Equal(4, new HashSet<string>(ids).Count);
         }
 
         [Fact]

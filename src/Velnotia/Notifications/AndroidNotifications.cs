@@ -21,7 +21,7 @@ namespace Velnotia.Notifications
                 return null;
             }
 
-            var builder = new NotificationBuilder(Notificator.NextId++, I2.Loc.ScriptLocalization.Get("ReminderNotifTitleKey"),
+            var builder = new NotificationBuilder(Notificator.REMINDER_ID, I2.Loc.ScriptLocalization.Get("ReminderNotifTitleKey"),
                 I2.Loc.ScriptLocalization.Get("ReminderNotifDescKey"));
             builder.setDelay(TimeSpan.FromDays(3));
             builder.setRepeating(true);

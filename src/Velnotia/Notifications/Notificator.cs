@@ -16,9 +16,17 @@ namespace Velnotia.Notifications
         protected static readonly ILog Log = LogManager.GetLogger("Notificator");
 
         /// <summary>
-        /// Shared by every notificator, so no two notifications of a session share an id.
+        /// Id 1 is the "reminder"'s; the notificators' ids follow it.
         /// </summary>
-        public static int NextId = 1;
+        public const int REMINDER_ID = 1;
+
+        /// <summary>
+        /// Shared by every notificator, so no two notifications of a trip to the background share an
+        /// id; each trip numbers them again, so a notification scheduled again replaces the one it
+        /// repeats.
+        /// </summary>
+        public static int NextId = REMINDER_ID + 1;
+        private static int _scheduledFrame = -1;
 
         public abstract List<Notification> GetNotifications();
 
@@ -37,6 +45,13 @@ namespace Velnotia.Notifications
 
         private void ScheduleAll()
         {
+            // Every notificator hears of the trip in the same frame; the first of them starts the
+            // numbering again.
+            if (_scheduledFrame != Time.frameCount)
+            {
+                _scheduledFrame = Time.frameCount;
+                NextId = REMINDER_ID + 1;
+            }
             foreach (var notification in GetNotifications())
             {
                 AndroidNotifications.scheduleNotification(notification);

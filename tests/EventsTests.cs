@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using DigitalRuby.WeatherMaker;
 using UnityEngine;
 using UnityEngine.UI;
@@ -110,6 +111,17 @@ namespace Velnotia.Tests
             Assert.True(ev.timeLeftWindow.activeSelf);
             Assert.Equal("23", ev.hoursLabel.text);
 
+            // The event that comes back while the player stays pays its chest again.
+            string dayAgo = (DateTime.Now.AddHours(-24.5).Ticks / TimeSpan.TicksPerMillisecond).ToString();
+            RpgDataUtils.SetString("velnotia_snowevent_lasttime", dayAgo);
+            EngineLoop.Run(5.1f);
+            Assert.False(ev.EventCompleted());
+            ev.rewardWindow.SetActive(false);
+            foreach (var boss in Bosses()) Kill(boss);
+            EngineLoop.Send(ev.chest.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
+            EngineLoop.Run(2.1f);
+            Assert.True(ev.rewardWindow.activeSelf);
+
             Restart();
             SpawnPlayer();
             ev = SnowEvent();
@@ -118,8 +130,7 @@ namespace Velnotia.Tests
             Assert.True(ev.chest.animator.IsTriggerSet("HasOpened"));
 
             // A day later the bosses are back.
-            long dayAgo = DateTime.Now.AddHours(-24.5).Ticks / TimeSpan.TicksPerMillisecond;
-            RpgDataUtils.SetString("velnotia_snowevent_lasttime", dayAgo.ToString());
+            RpgDataUtils.SetString("velnotia_snowevent_lasttime", dayAgo);
             Restart();
             SpawnPlayer();
             ev = SnowEvent();
@@ -139,7 +150,7 @@ namespace Velnotia.Tests
             money.gameObject.SetActive(true);
 
             var window = Ui<ExtraCoinsUIController>("ExtraCoins");
-            window.Root = new GameObject("ExtraCoinsRoot");
+            window.Root = Window("ExtraCoinsRoot");
             fb = Window("FB").AddComponent<ExtraCoinsItem>();
             vk = Window("VK").AddComponent<ExtraCoinsItem>();
             fb.BonusType = ExtraCoinsUIController.BonusType.Facebook;
@@ -172,9 +183,20 @@ namespace Velnotia.Tests
             Assert.Equal(50, RpgData.CoinsAmount);
             Assert.True(InfoAboutReceiveMoney.Instance.Root.activeSelf);
 
+            // After a restart, closing a reward notice while online opens the window with the unclaimed link only.
             Restart();
-            Assert.True(RpgData.ReceivedExtraCoinsFB);
-            Assert.False(RpgData.ReceivedExtraCoinsVK);
+            window = ExtraCoinsWindow(out fb, out vk);
+            string page = Path.Combine(DataPath, "web/google.com/index.html");
+            Directory.CreateDirectory(Path.GetDirectoryName(page));
+            File.WriteAllText(page, "");
+            using (new LocalCdn(Path.Combine(DataPath, "web")))
+            {
+                InfoAboutReceiveMoney.Instance.ShowNotification(AdsController.Reward.COINS, "Key");
+                InfoAboutReceiveMoney.Instance.Close();
+                Assert.True(EngineLoop.RunUntil(() => window.IsOpen()));
+            }
+            Assert.False(fb.gameObject.activeSelf);
+            Assert.True(vk.gameObject.activeSelf);
         }
 
         // Job 27: the rate window sends the player to the store page and is not offered again.
@@ -504,6 +526,15 @@ namespace Velnotia.Tests
             var built = Assert.Single(buildings.GetNotifications());
             Assert.Equal("HomeElementUnlockedDesc: chickensName", built.Body);
             Assert.False(built.Repeating);
+
+            // A second scene start and trip to the background schedule the same four notifications again, under the same ids.
+            Ui<LocalNotificationController>("Reminder");
+            EngineLoop.Frame();
+            EngineLoop.Send(buildings.gameObject, "OnApplicationPause", true);
+            EngineLoop.Send(cubs.gameObject, "OnApplicationPause", true);
+            var ids = Log.FindAll(l => l.Contains(" scheduled in ")).ConvertAll(l => l.Split(' ')[3]);
+            Assert.Equal(8, ids.Count);
+            Assert.Equal(4, new HashSet<string>(ids).Count);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
-// Stands in for the Unity engine's asset classes (Texture, Texture2D, RenderTexture, Sprite, Material): they hold what is set.
+// Stands in for the Unity engine's asset classes (Texture, Texture2D, RenderTexture, Sprite, Material): they hold what is set;
+// Texture2D's PNG encoding and decoding hand on to BigGustave.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -49,20 +50,28 @@ namespace UnityEngine
 
         public byte[] EncodeToPNG()
         {
-            var px = new Color32[pixels.Length];
-            for (int i = 0; i < px.Length; i++) px[i] = pixels[i];
-            return PngCodec.Encode(px, width, height);
+            var png = BigGustave.PngBuilder.Create(width, height, true);
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    Color32 c = pixels[y * width + x];
+                    png.SetPixel(new BigGustave.Pixel(c.r, c.g, c.b, c.a, false), x, height - 1 - y);
+                }
+            return png.Save();
         }
 
-        // Decodes a PNG into this texture, resizing it to the image, as Unity's LoadImage.
+        // Decodes a PNG into this texture through BigGustave, resizing it to the image, as Unity's LoadImage.
         public bool LoadImage(byte[] data)
         {
-            int w, h;
-            Color32[] px;
-            try { px = PngCodec.Decode(data, out w, out h); } catch (System.Exception) { return false; }
-            if (px == null) return false;
-            Resize(w, h);
-            for (int i = 0; i < px.Length; i++) pixels[i] = px[i];
+            BigGustave.Png png;
+            try { png = BigGustave.Png.Open(data); } catch (System.Exception) { return false; }
+            Resize(png.Width, png.Height);
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    var p = png.GetPixel(x, height - 1 - y);
+                    pixels[y * width + x] = new Color32(p.R, p.G, p.B, p.A);
+                }
             return true;
         }
     }

@@ -61,13 +61,12 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>One frame: scene loads, FixedUpdate, Start, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>One frame: scene loads, Start, FixedUpdate, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
         public static void Frame()
         {
             Time.Advance(FrameTime);
             SceneManager.ProcessPending();
             foreach (var op in operations.ToList()) op.Tick();
-            ForEachOn(mb => Call(mb, "FixedUpdate"));
             ForEachOn(mb =>
             {
                 if (mb.started) return;
@@ -75,6 +74,7 @@ namespace UnityEngine
                 var r = Call(mb, "Start");
                 if (r is System.Collections.IEnumerator e) mb.StartCoroutine(e);
             });
+            ForEachOn(mb => { if (mb.started) Call(mb, "FixedUpdate"); });
             ForEachOn(mb => { if (mb.started) Call(mb, "Update"); });
             ForEachOn(mb => { foreach (var c in mb.coroutines.ToList()) c.Step(Coroutine.Phase.Update); });
             ForEachOn(mb => { if (mb.started) Call(mb, "LateUpdate"); });
@@ -107,7 +107,7 @@ namespace UnityEngine
             if (go != null)
             {
                 foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-                foreach (var c in go.components.ToList()) Teardown(c);
+                Teardown(go.components.ToList());
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 go.destroyed = true;
                 _objects.Remove(go);
@@ -116,27 +116,31 @@ namespace UnityEngine
             var comp = obj as Component;
             if (comp != null && comp.owner != null)
             {
-                Teardown(comp);
+                Teardown(new List<Component> { comp });
                 comp.owner.RemoveComponent(comp);
                 return;
             }
             obj.destroyed = true;
         }
 
-        private static void Teardown(Component c)
+        // As Unity: every OnDisable, then every OnDestroy, with all the components still reachable in them.
+        private static void Teardown(List<Component> components)
         {
-            var mb = c as MonoBehaviour;
-            if (mb != null)
+            var behaviours = components.OfType<MonoBehaviour>().ToList();
+            foreach (var mb in behaviours)
             {
                 if (mb.on)
                 {
                     mb.on = false;
                     Call(mb, "OnDisable");
                 }
+            }
+            foreach (var mb in behaviours)
+            {
                 mb.StopAllCoroutines();
                 if (mb.awoken) Call(mb, "OnDestroy");
             }
-            c.destroyed = true;
+            foreach (var c in components) c.destroyed = true;
         }
 
         /// <summary>Brings the life-cycle of the object (and, if asked, its children) in line with its state.</summary>

@@ -10,9 +10,14 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        // The game's CDN hosts are reached through the proxy setting (http_proxy, e.g. the CDN
-        // stand-in of stubs/Cdn); without one they point at a closed port of this machine.
-        if (Environment.GetEnvironmentVariable("http_proxy") == null)
+        // The game's CDN hosts are reached through the proxy setting: the CDN stand-in of stubs/Cdn
+        // on the folder after --cdn, else http_proxy; without either they point at a closed port of this machine.
+        int cdn = Array.IndexOf(args, "--cdn");
+        if (cdn >= 0)
+        {
+            HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy(new CdnStandIn.CdnServer(args[cdn + 1]).ProxyUrl);
+        }
+        else if (Environment.GetEnvironmentVariable("http_proxy") == null)
         {
             HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9/");
         }

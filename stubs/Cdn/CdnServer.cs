@@ -1,6 +1,7 @@
 // Stands in for the game's CDN servers: an HTTP proxy on the loopback address that serves a folder of
 // this machine, one subfolder per CDN host (root/<host>/<url path>). Point a client's proxy setting at
-// ProxyUrl. A host with no subfolder is down: the connection is closed without an answer.
+// ProxyUrl. A host with no subfolder is down: the connection is closed without an answer; a host with one
+// answers its root with 200.
 using System;
 using System.IO;
 using System.Net;
@@ -55,8 +56,8 @@ namespace CdnStandIn
                     string hostDir = Path.Combine(_root, uri.Host);
                     if (!Directory.Exists(hostDir)) return;
                     string file = Path.GetFullPath(Path.Combine(hostDir, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/')));
-                    bool found = file.StartsWith(hostDir + Path.DirectorySeparatorChar) && File.Exists(file);
-                    byte[] body = found ? File.ReadAllBytes(file) : Encoding.ASCII.GetBytes("Not Found");
+                    bool root = file == hostDir, found = root || file.StartsWith(hostDir + Path.DirectorySeparatorChar) && File.Exists(file);
+                    byte[] body = root ? new byte[0] : found ? File.ReadAllBytes(file) : Encoding.ASCII.GetBytes("Not Found");
                     string head = (found ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found") + "\r\nContent-Type: application/octet-stream\r\nContent-Length: "
                         + body.Length + "\r\nConnection: close\r\n\r\n";
                     stream.Write(Encoding.ASCII.GetBytes(head));

@@ -341,28 +341,33 @@ namespace Velnotia.Tests
         [Fact]
         public void PauseMenuGoesToTheMainMenuOrLeavesTheRoomOnline()
         {
+            RpgData.IsGameTutorialEnded = true;
+            EngineLoop.SceneBuilder = scene =>
+            {
+                if (scene == "LoadScene") LoadingScene();
+                else if (scene == "GameSceneIsland-Multiplayer") Ui<MultiplayerGameController>("MultiplayerGame");
+            };
             Player();
             var menu = PauseMenu(out var pauseButton);
             pauseButton.OnCkickAction();
             menu.MainMenuBtnAction();
             Assert.Equal(1f, Time.timeScale);
-            EngineLoop.Frame();
-            Assert.Equal("LoadScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal(GameController.MainSceneName, CoreConfig.NextScene);
+            Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == GameController.MainSceneName));
 
             PhotonNetwork.ConnectUsingSettings("1");
             Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.connected));
             PhotonNetwork.CreateRoom(null, new RoomOptions(), null);
             Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom));
             LoadingSceneController.LoadMultiplayerScene();
-            EngineLoop.Frame();
+            Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameSceneIsland-Multiplayer"));
             PhotonNetwork.isMessageQueueRunning = true;             // as LogicSceneLoader does
             new GameObject("GameController").AddComponent<GameController>();
             menu = PauseMenu(out pauseButton);
             pauseButton.OnCkickAction();
             menu.MainMenuBtnAction();
             Assert.True(EngineLoop.RunUntil(() => !PhotonNetwork.inRoom, 10));
-            Assert.Equal("LoadScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == GameController.MainSceneName));
         }
 
         [Fact]

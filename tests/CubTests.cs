@@ -94,6 +94,7 @@ namespace Velnotia.Tests
 
             // The next launch, on the start island: the mate and the girl cub hunt with the player.
             Relaunch();
+            SpawnPlayer();
             foreach (var tag in new[] { "CubsPos", "MateFoundPos", "MateNotFoundPos" })
             {
                 var marker = new GameObject(tag).AddComponent<PositionMarker>();
@@ -104,6 +105,9 @@ namespace Velnotia.Tests
             spawner.MatePrefab = Prefab("Mate");
             spawner.CubPrefab = Prefab("Cub");
             spawner.CubPrefab.AddComponent<CubIdHolder>();
+            foreach (var part in new[] { typeof(Stats), typeof(Animator), typeof(AnimalBehaviorTest), typeof(AnimalMotor), typeof(LiveSystem), typeof(CharacterController), typeof(CubSkinChanger), typeof(PetAi) })
+                spawner.CubPrefab.AddComponent(part);
+            spawner.CubPrefab.GetComponent<CubSkinChanger>().MeshRenderer = spawner.CubPrefab.AddComponent<SkinnedMeshRenderer>();
             Prefab("CubName", spawner.CubPrefab).AddComponent<TextMesh>();
             EngineLoop.Frame();
 
@@ -113,6 +117,7 @@ namespace Velnotia.Tests
             Assert.Equal(0.6f, cub.transform.localScale.x, 3);
             Assert.False(CubSystem.GetCubeById(int.Parse(cub.Id)).isBoy);
             Assert.Equal(12f, GameObject.Find("Mate(Clone)").transform.position.x);
+            EngineLoop.Frame();                                     // the cub's first FixedUpdate follows its Start
             NoErrors();
         }
 

@@ -189,6 +189,7 @@ namespace Velnotia.Tests
             Velnotia.LoadingSceneController.LoadScene("StartSceneIsland");
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "StartSceneIsland"));
             Assert.False(PhotonNetwork.inRoom);
+            NoErrors();
         }
     
         private sealed class Dispatch : MonoBehaviour

@@ -172,6 +172,14 @@ namespace Velnotia.Tests
             Assert.Equal(50, RpgData.CoinsAmount);
             Assert.True(InfoAboutReceiveMoney.Instance.Root.activeSelf);
 
+            // Closing the notice opens the window for the other link once the internet (google.com) answers.
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataPath, "cdn", "google.com"));
+            using (new LocalCdn(System.IO.Path.Combine(DataPath, "cdn")))
+            {
+                InfoAboutReceiveMoney.Instance.Close();
+                Assert.True(EngineLoop.RunUntil(() => Log.Contains("Log: Tapjoy event: Engagement / extra_coins_window_opened = 1"), 10));
+            }
+
             Restart();
             Assert.True(RpgData.ReceivedExtraCoinsFB);
             Assert.False(RpgData.ReceivedExtraCoinsVK);

@@ -186,9 +186,7 @@ namespace Velnotia.Tests
             // After a restart, closing a reward notice while online opens the window with the unclaimed link only.
             Restart();
             window = ExtraCoinsWindow(out fb, out vk);
-            string page = Path.Combine(DataPath, "web/google.com/index.html");
-            Directory.CreateDirectory(Path.GetDirectoryName(page));
-            File.WriteAllText(page, "");
+            Directory.CreateDirectory(Path.Combine(DataPath, "web/google.com"));
             using (new LocalCdn(Path.Combine(DataPath, "web")))
             {
                 InfoAboutReceiveMoney.Instance.ShowNotification(AdsController.Reward.COINS, "Key");

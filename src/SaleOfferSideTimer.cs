@@ -57,7 +57,7 @@ public class SaleOfferSideTimer : MonoBehaviour
     {
         long milisecsLeft = SaleExpireTimeMilis - TimelineUtils.CurrentTimeMilis();
 
-        if (milisecsLeft <= 60 * 1000)
+        if (milisecsLeft < 60 * 1000)
         {
             long secs = milisecsLeft / 1000;
             _timer.text = string.Format("00:{0:D2}", secs);

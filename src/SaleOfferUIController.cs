@@ -107,6 +107,11 @@ public class SaleOfferUIController : AbstractUIConroller
             {
                 SetSaleInfo();
             }
+            else if (!_isSubscribedPurchaserInit)
+            {
+                _isSubscribedPurchaserInit = true;
+                Purchaser.Instance.OnInitializedSuccessful += SetSaleInfo;
+            }
 
             ShowSaleOffer();
         }

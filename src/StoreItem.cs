@@ -41,6 +41,11 @@ public class StoreItem : MonoBehaviour
         {
             return true;
         }
+        // A video reward item is sold only while a video ad is ready to give it.
+        if (type == Collectible.CollectibleType.WATCH_VIDEO && !AdsController.Instance.IsVideoAdsAvailable())
+        {
+            return false;
+        }
         // Reused items also fail here once bought: only items never marked purchased pass.
         return !IsPurchased() && ! (RpgData.CoinsAmount < price );
     }

@@ -48,13 +48,11 @@ public class StoreItemCollectible : StoreItem
                 break;
             case Collectible.CollectibleType.WATCH_VIDEO:
                 {
-                    // The reward is added straight after ShowVideoAds is called, not after the
-                    // video ends.
+                    // The coins are given by AdsController once the video's reward is granted.
                     if (AdsController.Instance.IsVideoAdsAvailable())
                     {
-                        AdsController.Instance.ShowVideoAds();
+                        AdsController.Instance.ShowAdsAndReward(count);
                         Debug.Log("Show video ads and give coins");
-                        RpgData.AddCoins(count);
                     }
                     else
                     {

@@ -67,9 +67,10 @@ namespace Velnotia
 
         IEnumerator showNotification(float time)
         {
-            // Nothing here closes the window after LifeTime; the wait ends without hiding it.
+            // The window closes by itself after LifeTime, unless Close ran first and stopped this.
             Open();
             yield return new WaitForSeconds(time);
+            Close();
         }
 
         public override void Close()
@@ -113,15 +114,17 @@ namespace Velnotia
         /// </summary>
         private IEnumerator CheckInternetConnection(Action<bool> action)
         {
-            WWW www = new WWW("http://google.com");
-            yield return www;
-            if (www.error != null)
+            using (WWW www = new WWW("http://google.com"))
             {
-                action(false);
-            }
-            else
-            {
-                action(true);
+                yield return www;
+                if (www.error != null)
+                {
+                    action(false);
+                }
+                else
+                {
+                    action(true);
+                }
             }
         }
 

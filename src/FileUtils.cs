@@ -82,10 +82,10 @@ public class FileUtils
     {
         BinaryFormatter bFormatter = new BinaryFormatter();
 
-        FileStream file = File.Create(path);
-
-        bFormatter.Serialize(file, obj);
-        file.Close();
+        using (FileStream file = File.Create(path))
+        {
+            bFormatter.Serialize(file, obj);
+        }
     }
 
     public static T LoadFromBinary<T>(string path)
@@ -97,11 +97,10 @@ public class FileUtils
 
         BinaryFormatter bFormatter = new BinaryFormatter();
 
-        FileStream file = File.Open(path, FileMode.Open);
-        T obj = (T)bFormatter.Deserialize(file);
-        file.Close();
-
-        return obj;
+        using (FileStream file = File.Open(path, FileMode.Open))
+        {
+            return (T)bFormatter.Deserialize(file);
+        }
     }
 
     public static string EncryptData(string toEncrypt)

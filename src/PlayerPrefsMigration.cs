@@ -25,8 +25,8 @@ public class PlayerPrefsMigration : MonoBehaviour
     // Gets all of the player preferences keys
     private string[] GetAllKeys()
     {
-        // Android keeps preferences in shared_prefs under the app identifier. A missing file makes
-        // Load throw.
+        // Android keeps preferences in shared_prefs under the app identifier. A missing file (no
+        // preference saved yet) gives no keys.
         if(Application.platform == RuntimePlatform.Android)
         {
             Debug.Log("[PlayerPrefsMigration]: android " + Application.identifier);
@@ -39,6 +39,11 @@ public class PlayerPrefsMigration : MonoBehaviour
             var fileInfo = new FileInfo(filePath);
 
             Debug.Log("[PlayerPrefsMigration]: fileInfo " + fileInfo.ToString());
+
+            if (!fileInfo.Exists)
+            {
+                return keys;
+            }
 
             XmlDocument reader = new XmlDocument();
             // With a null resolver, external entities and DTDs are not fetched while the XML is

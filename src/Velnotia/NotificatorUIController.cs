@@ -32,9 +32,9 @@ namespace Velnotia
 
         void OnDisable()
         {
-            // OnDisable also runs for a component destroyed in Awake, and then it dereferences
-            // RpgPlayerController.Instance.
-            if (RpgPlayerController.Instance.RPGSYS.OnLevelUp != null)
+            // OnDisable also runs for a component destroyed in Awake, when the player controller may
+            // not exist yet, and at teardown after it is gone.
+            if (RpgPlayerController.Instance != null && RpgPlayerController.Instance.RPGSYS.OnLevelUp != null)
             {
                 RpgPlayerController.Instance.RPGSYS.OnLevelUp -= OnLevelUp;
             }

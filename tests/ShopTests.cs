@@ -272,9 +272,9 @@ namespace Velnotia.Tests
         private SaleOfferUIController _sale;
         private Text _bundlePrice, _bundleCoins, _saleNew, _saleOld, _saleCoins;
 
-        private void BuildOffers()
+        private void BuildOffers(bool purchaserLast = false)
         {
-            Add<Purchaser>("Purchaser");
+            if (!purchaserLast) Add<Purchaser>("Purchaser");
             Add<SpinningWheelButtonController>("OpenCasinoBtn");
             var player = Go("Player", null, false);
             player.AddComponent<ObjectId>().Id = "player";
@@ -297,6 +297,7 @@ namespace Velnotia.Tests
             Set(_bundle, "_coinsLabel", _bundleCoins = Add<Text>("Coins", _bundle.Root));
             saleGo.SetActive(true);
             bundleGo.SetActive(true);
+            if (purchaserLast) Add<Purchaser>("Purchaser");
             EngineLoop.Frame();
         }
 
@@ -373,6 +374,13 @@ namespace Velnotia.Tests
                 Assert.Equal("--", _saleOld.text);
                 Assert.Equal("200 000", _saleCoins.text);
                 Assert.True(_sale.IsSaleOfferAvailable());
+
+                // Started before the purchaser's Start, the offer's Start still fills the labels once the store is initialised.
+                RpgDataUtils.SetString("velnotia_sale_disapper_time_key", "0");
+                Restart();
+                BuildOffers(true);
+                Assert.Equal("--", _saleNew.text);
+                Assert.Equal("200 000", _saleCoins.text);
 
                 _sale.Buy();
                 Assert.Equal(230000, RpgData.CoinsAmount);
@@ -489,6 +497,15 @@ namespace Velnotia.Tests
             Assert.False(store.tabs[0].tabCanvasContent.activeSelf);
             StoreItemButton<StoreItemCollectible>("coins", 1905, Collectible.CollectibleType.COINS).Btn.onClick.Invoke();
             Assert.Equal("$ 19.05", store.priceLabel.text);
+
+            // A single-use video reward item while no video ad is ready takes no coins and stays for sale.
+            Add<AdsController>("Ads");
+            var video = StoreItemButton<StoreItemCollectible>("video", 100, Collectible.CollectibleType.WATCH_VIDEO);
+            store.ActivateTab(0);
+            video.Btn.onClick.Invoke();
+            store.BuyBtn.onClick.Invoke();
+            Assert.Equal(300, RpgData.CoinsAmount);
+            Assert.False(video.item.IsPurchased());
             NoExceptions();
         }
 
@@ -536,6 +553,9 @@ namespace Velnotia.Tests
             ShowVideo(true);
             Assert.Equal(5, RpgData.MeatCount);
             Assert.Equal(100, RpgData.CoinsAmount);
+            Assert.True(info.Root.activeSelf);
+            EngineLoop.Run(InfoAboutReceiveMoney.LifeTime + 0.1f);
+            Assert.False(info.Root.activeSelf);
             NoExceptions();
         }
 

@@ -61,9 +61,9 @@ public class CubNotificatior : Notificator {
 		string descriptionPlayKey = (cubIds.Length != 1) ? "ManyPlayNotifDescKey" : "OnePlayNotifDescKey";
 		string descriptionPlay = ScriptLocalization.Get(descriptionPlayKey);
 
-		// The parameter order is delay, then interval, so this reminder first fires after 12 h and
-		// then repeats every 24 h.
-		notifications.Add(ScheduleNotification(title1, descriptionPlay, playNoticeRepeatTime, playFirstDelay));
+		// The parameter order is delay, then interval, so this reminder first fires after 24 h and
+		// then repeats every 12 h.
+		notifications.Add(ScheduleNotification(title1, descriptionPlay, playFirstDelay, playNoticeRepeatTime));
 		return notifications;
 	}
 }

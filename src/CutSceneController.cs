@@ -332,7 +332,7 @@ public class CutSceneController : MonoBehaviour
 
         // Russian and Ukrainian language codes use the Russian clip. Every other language uses
         // English.
-        if (string.Equals(lang, "ru") || string.Equals(lang, "ua"))
+        if (string.Equals(lang, "ru") || string.Equals(lang, "uk"))
         {
             PlayPhrase(phrase.audioRu);
         }

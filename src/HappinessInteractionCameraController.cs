@@ -54,15 +54,15 @@ public class HappinessInteractionCameraController : FlyingCamera
         {
             particles.SetActive(true);
             CubesManager.Instance.CurrentCub.EndJoy(true);
-            // Guard ensures JoyCompleted fires once per session, while the event and EndJoy fire
-            // every frame the bar stays full.
+            // Guard ensures JoyCompleted and the event fire once per session, while EndJoy fires
+            // every frame the bar stays full, as Joy does every touched frame.
             if (!_isBarCompleted)
             {
                 JoyController.Instance.JoyCompleted();
+                OnProgressBarCompleted?.Invoke();
             }
 
             _isBarCompleted = true;
-            OnProgressBarCompleted?.Invoke();
         }
     }
 

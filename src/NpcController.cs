@@ -144,6 +144,9 @@ public class NpcController : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
+        if (!RpgUtils.IsPlayer(other.gameObject))
+            return;
+
         var currentQuest = _qc.CurrentQuest;
 
         // With no current quest, no dialog opens, not even an idle one.
@@ -154,7 +157,7 @@ public class NpcController : MonoBehaviour
         // Taken before the player is turned, from the NPC's own facing.
         Vector3 cameraRay = -transform.forward;
 
-        // Runs for any collider entering while a quest exists.
+        // Runs for the player entering while a quest exists.
         RpgPlayerController.Instance.transform.LookAt(transform);
 
         if (currentQuest != null)

@@ -180,9 +180,9 @@ public class QuestController : MonoBehaviour
     public void CheckInItem(ItemName itemName)
     {
         Debug.Log("Check in item: " + itemName);
-        // GetCurrentQuestState reads CurrentQuest.questId, so this throws once all quests are
-        // closed.
-        if (GetCurrentQuestState() == QuestState.QUEST_ACTIVE)
+        // GetCurrentQuestState reads CurrentQuest.questId, so it is asked only while a quest is
+        // left; once all quests are closed an item checks in nothing.
+        if (CurrentQuest != null && GetCurrentQuestState() == QuestState.QUEST_ACTIVE)
         {
             Debug.Log("Checking in item [" + itemName.name + "]. Current quest: [" + CurrentQuest.questId + "]");
             Quest quest = CurrentQuest;

@@ -126,7 +126,12 @@ public class TutorialController : MonoBehaviour
 
 	private void TrackAnalytics()
 	{
-		// Reads the current index, so it must run before ShowNextBlock moves it on.
+		// Reads the current index, so it must run before ShowNextBlock moves it on. Past the last
+		// block there is none to track.
+		if (_currentBlockIndex >= elements.Length)
+		{
+			return;
+		}
 		var block = elements[_currentBlockIndex];
 		AnalyticsController.TutorialFinishedBlock($"{_currentBlockIndex}_{block.Key}");
 	}

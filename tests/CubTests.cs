@@ -393,6 +393,16 @@ namespace Velnotia.Tests
             FeedController.Instance.ShowHint("NoMeat"); // the empty meat slot's button
             Assert.True(OutOfFoodUIController.I.Root.activeSelf);
             NoErrors();
+
+            // A ham in a scene without cubs comes back as well.
+            Restart();
+            ham = Ui<HamController>("Ham");
+            ham.timeToComeBack = 1f;
+            EngineLoop.Frame();
+            DropHam(ham, false);
+            EngineLoop.Run(1.5f);
+            Assert.Equal(Vector3.zero, ham.transform.position);
+            NoErrors();
         }
     }
 }

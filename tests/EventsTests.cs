@@ -519,7 +519,7 @@ namespace Velnotia.Tests
             EngineLoop.Send(cubs.gameObject, "OnApplicationPause", true);
             EngineLoop.Send(buildings.gameObject, "OnApplicationPause", true);
             Assert.Contains(Log, l => l.EndsWith("\"GeneralCubNameNotifKey GeneralCubHungryNotifKey\" scheduled in 1.00:00:00, then every 1.00:00:00"));
-            Assert.Contains(Log, l => l.EndsWith("\"GeneralCubNameNotifKey GeneralCubPlayNotifKey\" scheduled in 12:00:00, then every 1.00:00:00"));
+            Assert.Contains(Log, l => l.EndsWith("\"GeneralCubNameNotifKey GeneralCubPlayNotifKey\" scheduled in 1.00:00:00, then every 12:00:00"));
             Assert.Contains(Log, l => l.Contains("\"HomeElementUnlockedTitle\" scheduled in 01:29:5"));
             var built = Assert.Single(buildings.GetNotifications());
             Assert.Equal("HomeElementUnlockedDesc: chickensName", built.Body);

@@ -145,11 +145,15 @@ namespace Velnotia.Tests
             Assert.True(dbl.Root.activeSelf);
             Assert.Equal("50", dbl.Coins.text);
             Assert.Equal("10", dbl.XP.text);
+            // A second claim while the offer is open offers that quest's reward instead.
+            KillMob("rabbit");
+            Views().Single(v => v.questId == 2).Claim();
+            Assert.Equal("30", dbl.Coins.text);
 
             dbl.OnWatchBtn();
             KsyunAdSdk.onShowSuccess("slot1");
             Assert.False(dbl.Root.activeSelf);
-            Assert.Equal(180, RpgData.CoinsAmount);
+            Assert.Equal(190, RpgData.CoinsAmount);
             Assert.Equal(40, player.CurrentXp);
             NoErrors();
         }
@@ -183,8 +187,10 @@ namespace Velnotia.Tests
             MakeKillQuests();
             EngineLoop.Frame();
             Assert.False(_list.lockScreen.activeSelf);
-            Assert.Equal(new[] { 0, 1, 2 }, Views().Select(v => v.questId));
-            Assert.Equal("0/2", Views()[0].itemCounter.text);
+            // The refill goes on after the three default quests.
+            Assert.Equal(new[] { 3, 0, 1 }, Views().Select(v => v.questId));
+            Assert.Equal("0/1", Views()[0].itemCounter.text);
+            Assert.Equal("0/2", Views()[1].itemCounter.text);
         }
 
         // ---- Job 10: story quests and NPC dialogs ----
@@ -254,6 +260,9 @@ namespace Velnotia.Tests
 
             Assert.Equal("QuestElderName", QuestController.CurrentQuestName);
             Assert.True(elder.sign.activeSelf);
+            // Another animal walking into the elder opens no dialog.
+            EngineLoop.Send(elder.gameObject, "OnTriggerEnter", Ui<BoxCollider>("Boar"));
+            Assert.False(_dialogView.Root.activeSelf);
             Assert.Equal(new[] { "ElderGreeting_1", "ElderGreeting_2" }, Talk(elder.gameObject));
             Assert.Equal(QuestController.QuestState.QUEST_COMPLETED, qc.GetCurrentQuestState());
 
@@ -291,6 +300,7 @@ namespace Velnotia.Tests
             Assert.Equal(1100, RpgData.CoinsAmount);
             Assert.Null(qc.CurrentQuest);
             KillMob("zebra");
+            qc.CheckInItem(new ItemName { name = "zebra" });
             Assert.False(elder.sign.activeSelf);
             NoErrors();
         }

@@ -35,7 +35,8 @@ namespace Velnotia
 
             AnalyticsController.WatchForDoubleQuestOpened();
             // Subscribed only while open, so a rewarded video watched from another screen never
-            // pays out this doubled reward.
+            // pays out this doubled reward; once only, though a second claim opens it again.
+            AdsController.Instance.OnRewardedVideoFinished -= OnRewardedVideoFinished;
             AdsController.Instance.OnRewardedVideoFinished += OnRewardedVideoFinished;
         }
 

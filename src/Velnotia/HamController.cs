@@ -68,7 +68,10 @@ namespace Velnotia {
             else
             {
                 _coroutine = StartCoroutine(Transition());
-                CubesManager.Instance.CurrentCub.Idle();
+                if (CubesManager.Instance != null)
+                {
+                    CubesManager.Instance.CurrentCub.Idle();
+                }
             }
         }
 

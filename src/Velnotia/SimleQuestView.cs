@@ -18,6 +18,8 @@ namespace Velnotia
 		public Text xpLabel;
 		public Text coinsLabel;
 
+		private bool _isDoneSent;
+
 		
 		/// <summary>
 		/// Assumes SimpleQuestSystem.Instance is set before this view is enabled.
@@ -57,9 +59,13 @@ namespace Velnotia
 				if (QuestNotificatorUIController.I != null) {
 					QuestNotificatorUIController.I.HightLightDoneQuest(true);
 				}
-				// Runs on every refresh while the quest is done, not only the first time.
-				AnalyticsController.QuestDone();
+				// Sent as the view turns done, not on every refresh while it stays done.
+				if (!_isDoneSent) {
+					_isDoneSent = true;
+					AnalyticsController.QuestDone();
+				}
 			} else {
+				_isDoneSent = false;
 				claimBtn.SetActive(false);
 				itemCounter.gameObject.SetActive(true);
 				icon.gameObject.SetActive(true);

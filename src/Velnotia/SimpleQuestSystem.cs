@@ -300,9 +300,13 @@ namespace Velnotia
 			OnQuestAddedAction(id);
 		}
 
+		/// <summary>
+		/// With nothing saved it starts after the default quests' ids, which a table of more than
+		/// three quests opens without counting; a smaller table counts them in FillQuestQueue.
+		/// </summary>
 		public int LastQuestId {
 			get {
-				return PlayerPrefs.GetInt(string.Format("velnotia_lastQid_{0}", location), 0);
+				return PlayerPrefs.GetInt(string.Format("velnotia_lastQid_{0}", location), StartQuestCount < questDb.Length ? StartQuestCount : 0);
 			}
 			set {
 				PlayerPrefs.SetInt(string.Format("velnotia_lastQid_{0}", location), value);

@@ -162,7 +162,7 @@ public class AssetBundleManager : MonoBehaviour
         }
         catch (Exception ex)
         {
-            Log.ErrF("Error creating directory");
+            Log.ErrF("Error creating directory: {0}", ex.Message);
         }
     }
 
@@ -178,6 +178,7 @@ public class AssetBundleManager : MonoBehaviour
     {
         if (!_listDownloadInProgress)
         {
+            _listDownloadInProgress = true;
             StartCoroutine(DownloadBundleListRoutine());
         }
     }
@@ -202,7 +203,7 @@ public class AssetBundleManager : MonoBehaviour
             yield return null;
         }
 
-        if (!www.isNetworkError && !timeOut)
+        if (!www.isNetworkError && www.responseCode < 400 && !timeOut)
         {
             ListDonwloaded(www.downloadHandler.text);
             www.Dispose();
@@ -228,7 +229,7 @@ public class AssetBundleManager : MonoBehaviour
             yield return null;
         }
 
-        if (www2.isNetworkError || timeOut)
+        if (www2.isNetworkError || www2.responseCode >= 400 || timeOut)
         {
             www2.Dispose();
             ListDonwloadFailed();
@@ -329,6 +330,7 @@ public class AssetBundleManager : MonoBehaviour
             if (bundleDesc != null && !bundleDesc.IsEmpty())
             {
                 BundleUtils.SaveBundleDescriptor(bundle.name, bundleDesc);
+                www.Dispose();
                 DownloadBundleFile(bundle);
                 yield break;
             }
@@ -358,12 +360,14 @@ public class AssetBundleManager : MonoBehaviour
         if (www.isNetworkError || timeOut)
         {
             Log.Err("Descriptor download failed from [server 2]");
+            www.Dispose();
             _isDownloading = false;
             _actions.OnDownloadFailed();
             yield break;
         }
 
         var json = www.downloadHandler.text;
+        www.Dispose();
         var bundleDesc2 = FileUtils.FromJson<BundleDescriptor>(json);
         if (bundleDesc2 != null && !bundleDesc2.IsEmpty())
         {

@@ -66,6 +66,10 @@ public class LoadSceneUI : MonoBehaviour
         }
         else
         {
+            progressSlider.gameObject.SetActive(false);
+            downloadBtn.SetActive(false);
+            playBtn.SetActive(false);
+            cancelBtn.SetActive(false);
             errorMsg.SetActive(true);
         }
     }

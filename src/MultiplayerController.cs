@@ -84,6 +84,7 @@ public class MultiplayerController : Photon.PunBehaviour
     public override void OnPhotonCreateRoomFailed(object[] codeAndMsg)
     {
         Log.Err("Failed to create a room");
+        _ui.ShowCantConnect();
     }
 
     public override void OnPhotonJoinRoomFailed(object[] codeAndMsg)

@@ -228,6 +228,8 @@ public class NetworkPlayerController : Photon.PunBehaviour
         if (photonView.isMine)
         {
             Log.InfoF("Received reward: {0} xp, {1} coins, {2} item", xp, coins, questItem);
+            _pc.RPGSYS.IncXp(xp);
+            RpgData.AddCoins(coins);
             if (!string.IsNullOrEmpty(questItem) && questItem != "none")
             {
                 SimpleQuestSystem.Instance.RegisterItem(new ItemName {name = questItem});

@@ -37,6 +37,7 @@ public class NetworkUtils
         if (www.error != null)
         {
             Debug.LogError("Download image error: " + www.error);
+            www.Dispose();
             yield return false;
         }
         else
@@ -49,6 +50,7 @@ public class NetworkUtils
             }
 
             File.WriteAllBytes(path, www.bytes);
+            www.Dispose();
             yield return true;
         }
     }

@@ -211,5 +211,29 @@ namespace Velnotia.Tests
             Assert.Equal("Untitled", SceneManager.GetActiveScene().name);
             Assert.Equal(string.Empty, AssetBundleManager.Instance.LoadedBundleName);
         }
+
+        [Fact]
+        public void SecondCdnServesTheListWhenTheFirstAnswersNotFound()
+        {
+            Directory.CreateDirectory(Path.Combine(DataPath, "cdn", "primary-cdn.example"));
+            Publish("backup-cdn.example", 0);
+            SaveLevel(GameConfig.MinDlcLevel);
+            BuildScene();
+            Assert.True(Row().downloadButton.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void WindowOfALocationNotOfferedHidesTheButtonsOfThePreviousOne()
+        {
+            Publish("primary-cdn.example", 0);
+            SaveLevel(GameConfig.MinDlcLevel);
+            BuildScene();
+            Row().downloadButton.onClick.Invoke();
+            Assert.True(_loadUi.downloadBtn.activeSelf);
+
+            _loadUi.OpenWindowForbundle("lake");
+            Assert.True(_loadUi.errorMsg.activeSelf);
+            Assert.False(_loadUi.downloadBtn.activeSelf || _loadUi.playBtn.activeSelf);
+        }
     }
 }

@@ -192,6 +192,31 @@ namespace Velnotia.Tests
             NoErrors();
         }
     
+        [Fact]
+        public void KillRewardGrantsExperienceAndCoins()
+        {
+            var player = GoOnline();
+            var rpg = player.GetComponent<RpgPlayerController>().RPGSYS;
+            int xp = rpg.TotalXp;
+            player.GetComponent<PhotonView>().RPC("GiveRewardRpc", PhotonTargets.All, 40, 25, "none", false);
+            Assert.Equal(xp + 40, rpg.TotalXp);
+            Assert.Equal(25, RpgData.CoinsAmount);
+        }
+
+        [Fact]
+        public void AnotherPlayersCopyRunsItsFramesQuietly()
+        {
+            GoOnline();
+            var prefab = Resources.Load<GameObject>("Prefabs/AnimalPlayer");
+            prefab.GetComponent<PhotonView>().viewID = 2001;
+            var other = Object.Instantiate(prefab);
+            prefab.GetComponent<PhotonView>().viewID = 0;
+            EngineLoop.Run(0.5f);
+            Assert.NotNull(other.GetComponent<RpgPlayerController>());
+            Assert.NotSame(RpgPlayerController.Instance, other.GetComponent<RpgPlayerController>());
+            NoErrors();
+        }
+
         private sealed class Dispatch : MonoBehaviour
         {
             public System.Action Message;

@@ -179,6 +179,9 @@ namespace Velnotia
 
         void Start()
         {
+            // Remote copies skip setup as they skipped Awake; their state comes over the network.
+            if (NotMine) return;
+
             // Energy starts full, and the bar has to be filled before the level and XP displays
             // are drawn.
             _mana = MaxMana();
@@ -879,7 +882,7 @@ namespace Velnotia
 
         void CheckUpdate()
         {
-            if (_paused) return;
+            if (_paused || NotMine) return;
             if (_isRotateToCorpse) RotateToCorpse();
 
             // Regeneration runs only after the countdown has reached exactly 0; the clamp below
@@ -938,7 +941,7 @@ namespace Velnotia
 
         void CheckFixedUpdate()
         {
-            if (_paused || !_isAlive) return;
+            if (_paused || !_isAlive || NotMine) return;
 
             if (!_isAtHome)
             {

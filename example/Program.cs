@@ -11,13 +11,13 @@ public static class Program
     public static int Main(string[] args)
     {
         // The game's CDN hosts are reached through the proxy setting: the CDN stand-in of stubs/Cdn
-        // on the folder after --cdn, else http_proxy; without either they point at a closed port of this machine.
+        // on the folder after --cdn, else https_proxy (http_proxy for plain http); without any they point at a closed port of this machine.
         int cdn = Array.IndexOf(args, "--cdn");
         if (cdn >= 0)
         {
             HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy(new CdnStandIn.CdnServer(args[cdn + 1]).ProxyUrl);
         }
-        else if (Environment.GetEnvironmentVariable("http_proxy") == null)
+        else if (Environment.GetEnvironmentVariable("http_proxy") == null && Environment.GetEnvironmentVariable("https_proxy") == null)
         {
             HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9/");
         }

@@ -188,7 +188,7 @@ public class AssetBundleManager : MonoBehaviour
         InvokeAction(OnListDownloadStarted);
         float timePassed = 0f;
         bool timeOut = false;
-        string bundleListUrl = NetworkUtils.GetBundleListUrl("http://primary-cdn.example");
+        string bundleListUrl = NetworkUtils.GetBundleListUrl("https://primary-cdn.example");
         var www = UnityWebRequest.Get(bundleListUrl);
         www.Send();
         while (!www.isDone)
@@ -214,7 +214,7 @@ public class AssetBundleManager : MonoBehaviour
         timeOut = false;
         timePassed = 0f;
         //Second try
-        bundleListUrl = NetworkUtils.GetBundleListUrl("http://backup-cdn.example");
+        bundleListUrl = NetworkUtils.GetBundleListUrl("https://backup-cdn.example");
         var www2 = UnityWebRequest.Get(bundleListUrl);
         www2.Send();
         while (!www2.isDone)
@@ -304,7 +304,7 @@ public class AssetBundleManager : MonoBehaviour
     private IEnumerator StartDownload(BundleItem bundle)
     {
         _isDownloading = true;
-        string descriptorUrl = NetworkUtils.GetBundleDescUrl("http://primary-cdn.example", bundle.name); ;
+        string descriptorUrl = NetworkUtils.GetBundleDescUrl("https://primary-cdn.example", bundle.name); ;
 
         var www = UnityWebRequest.Get(descriptorUrl);
         www.Send();
@@ -340,7 +340,7 @@ public class AssetBundleManager : MonoBehaviour
         Log.Err("Descriptor download failed from [server 1]");
 
         //Second try
-        descriptorUrl = NetworkUtils.GetBundleDescUrl("http://backup-cdn.example", bundle.name); ;
+        descriptorUrl = NetworkUtils.GetBundleDescUrl("https://backup-cdn.example", bundle.name); ;
         timePassed = 0f;
         timeOut = false;
         www = UnityWebRequest.Get(descriptorUrl);
@@ -383,11 +383,11 @@ public class AssetBundleManager : MonoBehaviour
 
     private void DownloadBundleFile(BundleItem bundle)
     {
-        var url = NetworkUtils.GetBundleUrl("http://primary-cdn.example", bundle.name);
+        var url = NetworkUtils.GetBundleUrl("https://primary-cdn.example", bundle.name);
         if (!IsUrlExist(url, 1000))
         {
             Log.Err("Can't download bundle from [server 1]");
-            url = NetworkUtils.GetBundleUrl("http://backup-cdn.example", bundle.name);
+            url = NetworkUtils.GetBundleUrl("https://backup-cdn.example", bundle.name);
         }
 
         _currentBundle = bundle.name;
@@ -611,7 +611,7 @@ public class AssetBundleManager : MonoBehaviour
         foreach (var bundle in _imagesToDownload)
         {
             string iconPath = BundleUtils.GetBundleIconPath(bundle.name);
-            string url = NetworkUtils.GetBundleIconUrl("http://primary-cdn.example", bundle.name);
+            string url = NetworkUtils.GetBundleIconUrl("https://primary-cdn.example", bundle.name);
             var cd = new CoroutineWithData(this,
                 NetworkUtils.DownloadImage(url, iconPath));
             Log.InfoF("Loading icon url: {0}", url);
@@ -624,7 +624,7 @@ public class AssetBundleManager : MonoBehaviour
             else
             {
                 //Load 2
-                url = NetworkUtils.GetBundleIconUrl("http://backup-cdn.example", bundle.name);
+                url = NetworkUtils.GetBundleIconUrl("https://backup-cdn.example", bundle.name);
 
                 cd = new CoroutineWithData(this,
                     NetworkUtils.DownloadImage(url, iconPath));

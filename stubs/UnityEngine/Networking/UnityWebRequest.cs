@@ -1,6 +1,9 @@
 // Stands in for UnityEngine.Networking.UnityWebRequest/DownloadHandler: real HTTP through HttpClient.
 using System;
+using System.Net;
 using System.Net.Http;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -83,8 +86,8 @@ namespace UnityEngine.Networking
         {
             try
             {
-                // A client per request, so the proxy setting in force at the time is used.
-                using (var client = new HttpClient())
+                // A client per request, so the proxy and certificate trust settings in force at the time are used.
+                using (var client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = Trusted }))
                 using (var request = new HttpRequestMessage(new HttpMethod(method), url))
                 using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false))
                 {
@@ -103,6 +106,13 @@ namespace UnityEngine.Networking
                 isNetworkError = true;
                 error = e is OperationCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
+        }
+
+        // The process's certificate trust, as WebRequest keeps it: the system's checks, else ServicePointManager's callback.
+        private static bool Trusted(HttpRequestMessage request, X509Certificate2 certificate, X509Chain chain, SslPolicyErrors errors)
+        {
+            var callback = ServicePointManager.ServerCertificateValidationCallback;
+            return errors == SslPolicyErrors.None || callback != null && callback(request, certificate, chain, errors);
         }
 
         public void Dispose() { }

@@ -16,6 +16,7 @@ public abstract class AbstractSkinChanger : MonoBehaviour
         if (skinData == null)
         {
             Debug.LogFormat("[{0}] : Skindata null", name);
+            return;
         }
 
         CurrentSkinData = skinData;

@@ -69,7 +69,7 @@ public class SkinManager : MonoBehaviour
 		else
 		{
 			SetStateSkinPrice(false);
-			SetLastSkinById(GameSkinChanger.Id, index);
+			SetLastSkinById(GameSkinChanger.Id, selectedSkinData.skinId);
 			if(isChangeInGame)
 			{
 				GameSkinChanger.ChangeSkin(selectedSkinData);
@@ -83,7 +83,7 @@ public class SkinManager : MonoBehaviour
 
 	public void OnModifyWindowClose()
 	{
-		ChangeSkin(GameSkinChanger.CurrentSkinData.skinId, true);
+		ChangeSkin(SkinsConfig.SkinsData.IndexOf(GameSkinChanger.CurrentSkinData), true);
 	}
 
 	/// <summary>

@@ -98,6 +98,48 @@ namespace Velnotia.Tests
         }
 
         [Fact]
+        public void ASkinIsSavedAndPutBackByItsIdWhereverItStandsInTheList()
+        {
+            var skins = SkinsConfig.SkinsData;
+            skins.Reverse(1, 2); // skin id 2 at list place 1, skin id 1 at place 2
+            try
+            {
+                RpgData.AddCoins(3000);
+                SkinManager.SetLastSkinById(RpgData.ModelId, 99); // a saved skin that this config no longer has
+                var player = BuildPlayer();
+                var menu = new GameObject("PlayerMenu");
+                menu.AddComponent<ObjectId>().Id = RpgData.ModelId;
+                menu.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menu.transform);
+                GeneralActions.Instance.PlayerMenuGO = menu;
+                var window = Ui<CharacterWindowUIController>("CharacterWindow");
+                var grid = Grid<PlayerChangeColorUIController, PlayerChangeSkinButtonController>(Window(window));
+                window.SkinPrice = new GameObject("SkinPrice");
+                window.SkinPriceLabel = Ui<Text>("SkinPriceLabel");
+                window.FreePointsLabel = Ui<Text>("FreePoints");
+                EngineLoop.Frame();
+                NoErrors();
+
+                PlayerBarUIController.Instance.OpenCharacterWindow();
+                EngineLoop.Frame();
+                grid.ScrollArea.GetComponentsInChildren<PlayerChangeSkinButtonController>()[1].OnChangeBtnAction();
+                window.BuySkin();
+                window.Close();
+                Assert.False(window.SkinPrice.activeSelf);
+                Assert.Same(skins[1].materialReal, Worn(menu));
+                Assert.Same(skins[1].materialReal, Worn(player));
+
+                Restart();
+                player = BuildPlayer();
+                EngineLoop.Frame();
+                Assert.Same(skins[1].materialReal, Worn(player));
+            }
+            finally
+            {
+                skins.Reverse(1, 2);
+            }
+        }
+
+        [Fact]
         public void CubWearsTheSkinBoughtInItsWindowOnEveryModelItSwitchesTo()
         {
             var skins = SkinsConfig.SkinsData;

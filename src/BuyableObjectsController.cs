@@ -224,7 +224,7 @@ public class BuyableObjectsController : MonoBehaviour
     /// </summary>
     public void PreviewCurrentObject()
     {
-        _currentPreviewCamera.SetActive(true);
+        if (_currentPreviewCamera != null) _currentPreviewCamera.SetActive(true);
         GameController.Instance.PlayerCamera.gameObject.SetActive(false);
         // Lock walls are already visible, so only other models are revealed for preview.
         if (CurrentModelObject != null && !IsLockWall(CurrentModelObject))
@@ -237,7 +237,7 @@ public class BuyableObjectsController : MonoBehaviour
 
     public void ClosePreview()
     {
-        _currentPreviewCamera.SetActive(false);
+        if (_currentPreviewCamera != null) _currentPreviewCamera.SetActive(false);
         GameController.Instance.PlayerCamera.gameObject.SetActive(true);
 
         // If bought while previewing, the model stays and the buy UI closes; otherwise the model
@@ -340,7 +340,7 @@ public class BuyableObjectsController : MonoBehaviour
 
         Velnotia.InfoAboutBuyaleController.Instance.SetInfoButton(false);
         Velnotia.InfoAboutBuyaleController.Instance.SetInfoWindow(false);
-        elem.trigger.SetActive(false);
+        if (elem.trigger != null) elem.trigger.SetActive(false);
         // Lock walls end hidden, all other elements end visible.
         elem.model.SetActive(!IsLockType(elem.homeItemType));
     }

@@ -326,14 +326,29 @@ namespace Velnotia.Tests
             Offer(home.LockWallToBeach).Buy();
             Assert.True(EngineLoop.RunUntil(() => !home.LockWallToBeach.model.activeSelf));
             Assert.False(home.LockWallToBeach.trigger.activeSelf);
-            Offer(home.laguna).Buy();
+            // Previewed with its preview camera left empty: the player camera and the info window still switch.
+            home.laguna.previewCamera = null;
+            Offer(home.laguna).Preview();
+            Assert.True(home.laguna.model.activeSelf);
+            Assert.False(GameController.Instance.PlayerCamera.gameObject.activeSelf);
+            info.ClosePreview();
+            Assert.True(info.Root.activeSelf);
+            info.Buy();
             Assert.True(EngineLoop.RunUntil(() => home.laguna.model.activeSelf));
             Assert.False(home.laguna.trigger.activeSelf);
             Assert.Equal(200 + BadgeConfig.Data.Single(b => b.type == MissionType.OPEN_LAGUNA).coins, RpgData.CoinsAmount);
 
+            // An element whose trigger field is left empty shows once built, and again after a restart.
+            Offer(home.decoration1);
+            home.decoration1.trigger = null;
+            info.Buy();
+            Assert.True(EngineLoop.RunUntil(() => home.decoration1.model.activeSelf));
+
             Restart();
             home = BuildHome();
+            home.decoration1.trigger = null;
             EngineLoop.Run(1);
+            Assert.True(home.decoration1.model.activeSelf);
             Assert.False(home.LockWallToBeach.model.activeSelf);
             Assert.False(home.LockWallToBeach.trigger.activeSelf);
             Assert.True(home.laguna.model.activeSelf);

@@ -197,6 +197,11 @@ public class PhotoBoothController : MonoBehaviour {
 		// out.
 		var rt = new RenderTexture(400, 400, 24);
 		_currentCam.targetTexture = rt;
+		// The previous photo's texture and sprite are released before the new one replaces them.
+		if (_screenShot != null) {
+			Destroy(picData.sprite);
+			Destroy(_screenShot);
+		}
 		_screenShot = new Texture2D(400, 400, TextureFormat.RGB24, false);
 		_currentCam.Render();
 

@@ -52,6 +52,7 @@ namespace Velnotia
         public override void Close()
         {
             _isUnderConstruction = false;
+            AdsController.Instance.OnRewardedVideoFinished -= SkipTimer;
             base.Close();
         }
 
@@ -86,8 +87,9 @@ namespace Velnotia
 
             if (AdsController.Instance.IsVideoAdsAvailable())
             {
-                // Subscribed just before the video and removed in SkipTimer, so each skip covers
-                // one video; a video that never finishes leaves the handler attached.
+                // Subscribed just before the video and removed in SkipTimer or Close, so each skip
+                // covers one video; a tap repeated before the video ends does not add it twice.
+                AdsController.Instance.OnRewardedVideoFinished -= SkipTimer;
                 AdsController.Instance.OnRewardedVideoFinished += SkipTimer;
                 AdsController.Instance.ShowRewardedVideo();
             }
@@ -124,6 +126,7 @@ namespace Velnotia
         public void SetBuyableObjectDescription(BuyableObjectsController.ElementToBuy elementToBuy)
         {
             _homeItemType = elementToBuy.homeItemType;
+            _isUnderConstruction = false;
 
             Photo.sprite = elementToBuy.photo;
             Description.GetComponent<Localize>().SetTerm(elementToBuy.descriptionKey);

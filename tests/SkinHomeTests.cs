@@ -98,6 +98,48 @@ namespace Velnotia.Tests
         }
 
         [Fact]
+        public void ASkinIsSavedAndPutBackByItsIdWhereverItStandsInTheList()
+        {
+            var skins = SkinsConfig.SkinsData;
+            skins.Reverse(1, 2); // skin id 2 at list place 1, skin id 1 at place 2
+            try
+            {
+                RpgData.AddCoins(3000);
+                SkinManager.SetLastSkinById(RpgData.ModelId, 99); // a saved skin that this config no longer has
+                var player = BuildPlayer();
+                var menu = new GameObject("PlayerMenu");
+                menu.AddComponent<ObjectId>().Id = RpgData.ModelId;
+                menu.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menu.transform);
+                GeneralActions.Instance.PlayerMenuGO = menu;
+                var window = Ui<CharacterWindowUIController>("CharacterWindow");
+                var grid = Grid<PlayerChangeColorUIController, PlayerChangeSkinButtonController>(Window(window));
+                window.SkinPrice = new GameObject("SkinPrice");
+                window.SkinPriceLabel = Ui<Text>("SkinPriceLabel");
+                window.FreePointsLabel = Ui<Text>("FreePoints");
+                EngineLoop.Frame();
+                NoErrors();
+
+                PlayerBarUIController.Instance.OpenCharacterWindow();
+                EngineLoop.Frame();
+                grid.ScrollArea.GetComponentsInChildren<PlayerChangeSkinButtonController>()[1].OnChangeBtnAction();
+                window.BuySkin();
+                window.Close();
+                Assert.False(window.SkinPrice.activeSelf);
+                Assert.Same(skins[1].materialReal, Worn(menu));
+                Assert.Same(skins[1].materialReal, Worn(player));
+
+                Restart();
+                player = BuildPlayer();
+                EngineLoop.Frame();
+                Assert.Same(skins[1].materialReal, Worn(player));
+            }
+            finally
+            {
+                skins.Reverse(1, 2);
+            }
+        }
+
+        [Fact]
         public void CubWearsTheSkinBoughtInItsWindowOnEveryModelItSwitchesTo()
         {
             var skins = SkinsConfig.SkinsData;
@@ -284,14 +326,29 @@ namespace Velnotia.Tests
             Offer(home.LockWallToBeach).Buy();
             Assert.True(EngineLoop.RunUntil(() => !home.LockWallToBeach.model.activeSelf));
             Assert.False(home.LockWallToBeach.trigger.activeSelf);
-            Offer(home.laguna).Buy();
+            // Previewed with its preview camera left empty: the player camera and the info window still switch.
+            home.laguna.previewCamera = null;
+            Offer(home.laguna).Preview();
+            Assert.True(home.laguna.model.activeSelf);
+            Assert.False(GameController.Instance.PlayerCamera.gameObject.activeSelf);
+            info.ClosePreview();
+            Assert.True(info.Root.activeSelf);
+            info.Buy();
             Assert.True(EngineLoop.RunUntil(() => home.laguna.model.activeSelf));
             Assert.False(home.laguna.trigger.activeSelf);
             Assert.Equal(200 + BadgeConfig.Data.Single(b => b.type == MissionType.OPEN_LAGUNA).coins, RpgData.CoinsAmount);
 
+            // An element whose trigger field is left empty shows once built, and again after a restart.
+            Offer(home.decoration1);
+            home.decoration1.trigger = null;
+            info.Buy();
+            Assert.True(EngineLoop.RunUntil(() => home.decoration1.model.activeSelf));
+
             Restart();
             home = BuildHome();
+            home.decoration1.trigger = null;
             EngineLoop.Run(1);
+            Assert.True(home.decoration1.model.activeSelf);
             Assert.False(home.LockWallToBeach.model.activeSelf);
             Assert.False(home.LockWallToBeach.trigger.activeSelf);
             Assert.True(home.laguna.model.activeSelf);

@@ -39,8 +39,8 @@ public class LootDropper : MonoBehaviour {
             bool isGroundFound = false;
             int timesToCheckTheGround = 0;
             // Casts down from height 300 at random points; a hit that is not Terrain is retried,
-            // but the tenth try is accepted whatever it hits.
-            while (!isGroundFound)
+            // but the tenth try is accepted whatever it hits. After ten tries nothing drops.
+            while (!isGroundFound && timesToCheckTheGround < maxTimeToCheckTheGround)
             {
                 timesToCheckTheGround += 1;
                 // The square is radius wide and centred on the dropper: with radius 5 and x at 10,

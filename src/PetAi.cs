@@ -197,7 +197,7 @@ public class PetAi : MonoBehaviour
         {
             _closeTarget.LS.takeDamage((int)_stats.attack);
 
-            GlobalAudioManager.StopSound("attack");
+            GlobalAudioManager.PlaySound("attack");
         }
         else
         {
@@ -221,7 +221,7 @@ public class PetAi : MonoBehaviour
         //spawn blood
         GetComponent<BloodSpawner>().SpawnBlood();
 
-        GlobalAudioManager.StopSound("hero_die");
+        GlobalAudioManager.PlaySound("hero_die");
     }
 
     void OnAttackEnded()

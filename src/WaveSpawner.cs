@@ -94,8 +94,8 @@ public class WaveSpawner : MonoBehaviour
     {
         Debug.Log("SpawnEnemy");
 
-        // Taken before the raycast, so a miss or a non-terrain hit still uses up a mob. The pool
-        // is used from the top: with mobCount 10 the first spawn takes _pool[9].
+        // Taken before the raycast; a miss or a non-terrain hit gives it back and tries again after
+        // spawnDelay. The pool is used from the top: with mobCount 10 the first spawn takes _pool[9].
         _currentMobCount--;
 
         // Rays start 300 units up and point down through the mask, so ground above that height is
@@ -121,8 +121,11 @@ public class WaveSpawner : MonoBehaviour
                     
                     Debug.Log("Enemy name: " + mob.name);
                 }
+                return;
             }
         }
+        _currentMobCount++;
+        SpawnEnemyAfterDelay();
     }
 
     private void CheckDeath()

@@ -61,6 +61,12 @@ namespace Velnotia.Tests
             EngineLoop.Frame();
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<Collectible>());
             Assert.Equal(loot.amount, RpgData.CoinsAmount);
+
+            // With no ground under the chest the dropper gives up after its tries; it drops nothing.
+            UnityEngine.Object.Destroy(GameObject.Find("Ground"));
+            chest.GetComponent<LootDropper>().DropLoot();
+            Assert.True(System.Threading.Tasks.Task.Run(() => EngineLoop.Run(1.1f)).Wait(10000));
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<Collectible>());
         }
 
         [Fact]
@@ -154,21 +160,32 @@ namespace Velnotia.Tests
             EngineLoop.Send(player.gameObject, "OnAttack", 1f);    // the player's bite lands
             int health = wolf.LS.CurrentHealth;
             Assert.True(EngineLoop.RunUntil(() => cubAnim.IsTriggerSet("StartAttack"), 300));
+            AudioConfig.GetSoundByName("attack").clip.length = AudioConfig.GetSoundByName("hero_die").clip.length = 1;
+            Func<string, bool> playing = clip => System.Linq.Enumerable.Any(UnityEngine.Object.FindObjectOfType<AudioManager>()
+                .GetComponents<AudioSource>(), s => s.clip == AudioConfig.GetSoundByName(clip).clip && s.isPlaying);
             EngineLoop.Send(cub.gameObject, "OnAttack");            // the cub's bite lands
             Assert.Equal(Math.Max(0, health - 10), (int)wolf.LS.CurrentHealth);
             Assert.True(wolf.LS.isDead());
+            Assert.True(playing("attack"));
 
+            player.Eat();                                           // while the cub's bite still plays
+            EngineLoop.Frame();
             EngineLoop.Run(1);
             player.Eat();
             EngineLoop.Frame();
             Assert.True(cubAnim.IsTriggerSet("StartEating"));
+
+            cub.gameObject.AddComponent<BloodSpawner>().bloodPrefs = new[] { new GameObject("Blood") };
+            EngineLoop.Run(1.1f);                                   // the wolf's death cry is over
+            cub.GetComponent<LiveSystem>().decHealth(cub.GetComponent<LiveSystem>().CurrentHealth);
+            Assert.True(playing("hero_die"));
         }
 
         [Fact]
         public void WaveSpawnerKeepsItsMobsOutUntilThePoolIsKilledThenTheWaveIsCleared()
         {
             var player = Player().GetComponent<Collider>();
-            new GameObject("Ground", typeof(Terrain), typeof(BoxCollider)) { tag = "Terrain" };
+            var ground = new GameObject("Ground", typeof(Terrain), typeof(BoxCollider)) { tag = "Terrain" }.GetComponent<Collider>();
             var mob = Resources.Load<GameObject>("Prefabs/WaveMob");
             mob.AddComponent<Stats>().maxHealth = 10;
             mob.AddComponent<LiveSystem>();
@@ -192,6 +209,26 @@ namespace Velnotia.Tests
             Assert.Equal(0.1f, alive()[0].transform.position.y, 3);
             alive()[0].decHealth(10);
             Assert.Single(alive());
+            EngineLoop.Run(1.1f);
+            Assert.Equal(2, alive().Length);
+            foreach (var l in alive()) l.decHealth(10);
+            Assert.True(cleared);
+
+            // A second wave entered while the ground is off: its mobs come out once the ground is there.
+            ground.enabled = false;
+            cleared = false;
+            var second = Make<WaveSpawner>("Wave2", false);
+            second.mobPrefab = mob;
+            second.mobCount = 2;
+            second.activeMobs = 2;
+            second.spawnDelay = 1;
+            second.mask = -1;
+            second.OnWaveCleared = wave.OnWaveCleared;
+            second.gameObject.SetActive(true);
+            EngineLoop.Frame();
+            EngineLoop.Send(second.gameObject, "OnTriggerEnter", player);
+            Assert.Empty(alive());
+            ground.enabled = true;
             EngineLoop.Run(1.1f);
             Assert.Equal(2, alive().Length);
             foreach (var l in alive()) l.decHealth(10);

@@ -147,7 +147,7 @@ namespace Velnotia
 
         public void LayDown()
         {
-            if (!IsLayDown)
+            if (!IsLayDown && !IsAttacking)
             {
                 // IsSleep must be read before TurnAllStatesOff clears it. A sleeping animal plays
                 // the wake-up trigger instead of lying down.
@@ -160,8 +160,9 @@ namespace Velnotia
         public void Eat()
         {
             // This guard stops StartEating from refiring while eating. Any other action's
-            // TurnAllStatesOff reopens it.
-            if (!IsEat)
+            // TurnAllStatesOff reopens it. A call during an attack is dropped, as EnableState
+            // would drop its trigger.
+            if (!IsEat && !IsAttacking)
             {
                 EnableState(AnimalState.ANIMAL_EATING, true);
                 TurnAllStatesOff();
@@ -171,7 +172,7 @@ namespace Velnotia
 
         public void EndEat()
         {
-            if (!IsEndEat)
+            if (!IsEndEat && !IsAttacking)
             {
                 EnableState(AnimalState.ANIMAL_END_EAT);
                 TurnAllStatesOff();
@@ -181,7 +182,7 @@ namespace Velnotia
 
         public void Sleep()
         {
-            if (!IsSleep)
+            if (!IsSleep && !IsAttacking)
             {
                 EnableState(AnimalState.ANIMAL_SLEEP, true);
                 TurnAllStatesOff();
@@ -193,7 +194,7 @@ namespace Velnotia
 
         public void Roar()
         {
-            if (!IsRoar)
+            if (!IsRoar && !IsAttacking)
             {
                 EnableState(AnimalState.ANIMAL_ROARING, true);
                 TurnAllStatesOff();
@@ -204,7 +205,7 @@ namespace Velnotia
 
         public void Jump()
         {
-            if (!IsJump)
+            if (!IsJump && !IsAttacking)
             {
                 EnableState(AnimalState.ANIMAL_JUMP);
                 TurnAllStatesOff();
@@ -271,8 +272,8 @@ namespace Velnotia
                 return;
             }
             // State stays ATTACKING after an attack ends. Without this exception a second Attack
-            // would never fire its trigger.
-            if (State != s || s == AnimalState.ANIMAL_ATTACKING)
+            // would never fire its trigger. A forced request likewise fires again in the same State.
+            if (State != s || s == AnimalState.ANIMAL_ATTACKING || force)
             {
                 switch (s)
                 {

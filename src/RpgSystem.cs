@@ -86,8 +86,9 @@ public class RpgSystem : MonoBehaviour
         TotalXp += RpgData.MultyplierCoinsAndExperience * amount;  // as total not need to save
         CurrentXp += RpgData.MultyplierCoinsAndExperience * amount;
         // The comparison is strict, so XP exactly equal to MaxXp does not level up. At the level
-        // cap with finite levels, LevelUp clamps XP to MaxXp, which ends the loop.
-        while (CurrentXp > MaxXp) {
+        // cap with finite levels, LevelUp clamps XP to MaxXp, which ends the loop. A MaxXp of 0
+        // (an empty table) raises no level.
+        while (CurrentXp > MaxXp && MaxXp > 0) {
             LevelUp();
         }
 

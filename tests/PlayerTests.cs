@@ -265,6 +265,17 @@ namespace Velnotia.Tests
             Assert.Equal("100/110", _bar.playerManaLabel.text);
             Assert.Equal(0, player.RPGSYS.AttackPts);
             NoErrors();
+
+            // A table left empty gives no levels: XP only adds up (run apart, so a hang fails the test).
+            var plain = new GameObject("NoLevels");
+            plain.SetActive(false);
+            plain.AddComponent<ObjectId>();
+            var noLevels = plain.AddComponent<RpgSystem>();
+            noLevels.xpPerLevel = new int[0];
+            plain.SetActive(true);
+            Assert.True(System.Threading.Tasks.Task.Run(() => noLevels.IncXp(10)).Wait(10000));
+            Assert.Equal(1, noLevels.CurrentLevel);
+            Assert.Equal(10, noLevels.CurrentXp);
         }
 
         // Job 7: at no health the animal dies, and after the game-over wait it is back at the spawn.

@@ -79,7 +79,7 @@ public class RpgCameraController : MonoBehaviour
         Vector3 unitVec = pos - transform.position;
         Vector2 focusPosXZ = new Vector2(unitVec.x, unitVec.z);
         Vector2 currentPoxXZ = new Vector2(transform.forward.x, transform.forward.z);
-        float angle = Vector2.Angle(focusPosXZ, currentPoxXZ);
+        float angle = Vector2.SignedAngle(focusPosXZ, currentPoxXZ);
 
         RotateBy(angle);
     }
@@ -89,13 +89,14 @@ public class RpgCameraController : MonoBehaviour
         Vector2 vecPosXZ = new Vector2(vec.x, vec.z);
         Vector2 av = Vector2.up;
 
-        float side = Vector2.Dot(vecPosXZ, av);
+        float side = Vector2.Dot(vecPosXZ, Vector2.right);
         float angle = Vector2.Angle(vecPosXZ, av);
 
         if (side < 0) angle = 360 - angle;
         float camAngle = angle - camRotationAngle;
 
         if (camAngle > 180) camAngle -= 360;
+        else if (camAngle < -180) camAngle += 360;
 
         RotateBy(camAngle);
     }

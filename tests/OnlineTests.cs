@@ -186,6 +186,14 @@ namespace Velnotia.Tests
             Assert.False(MultiplayerGameController.RetardDetected);
             NoErrors();
 
+            // A wolf killed on the master client dies once: one kill counted, one eat trigger on it.
+            PrefabManager.DamageLabel.AddComponent<TMPro.TextMeshPro>();    // what the damage label prefab holds
+            var wolf = _mobs.GetChild(0).GetComponent<MobAi>();
+            for (int bites = 0; bites < 100 && !wolf.LS.isDead(); bites++) wolf.GetDamage(20, RpgPlayerController.Instance.LS.Id);
+            Assert.True(wolf.LS.isDead());
+            Assert.Single(Log, l => l.Contains("/ kill_total ="));
+            Assert.Single(wolf.GetComponentsInChildren<Transform>(), t => t.name.Contains("EatPreyTrigger"));
+
             Velnotia.LoadingSceneController.LoadScene("StartSceneIsland");
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "StartSceneIsland"));
             Assert.False(PhotonNetwork.inRoom);

@@ -254,10 +254,16 @@ namespace Velnotia.Tests
 
             Assert.Equal("QuestElderName", QuestController.CurrentQuestName);
             Assert.True(elder.sign.activeSelf);
+            elder.transform.rotation = Quaternion.Euler(0, 135, 0);     // the camera turns to look from behind the elder
             Assert.Equal(new[] { "ElderGreeting_1", "ElderGreeting_2" }, Talk(elder.gameObject));
             Assert.Equal(QuestController.QuestState.QUEST_COMPLETED, qc.GetCurrentQuestState());
+            EngineLoop.Run(1);
+            Assert.InRange(RpgCameraController.Instance.camRotationAngle, 310f, 320f);
 
+            elder.transform.rotation = Quaternion.Euler(0, 200, 0);     // past north: the short way round
             Talk(elder.gameObject);
+            EngineLoop.Run(1);
+            Assert.InRange(RpgCameraController.Instance.camRotationAngle, 15f, 25f);
             Assert.Equal(100, RpgData.CoinsAmount);
             Assert.Equal(50, RpgPlayerController.Instance.RPGSYS.CurrentXp);
             Assert.Equal("quest_rabbits", qc.CurrentQuest.questId);

@@ -214,7 +214,7 @@ namespace Velnotia {
 
         void OnMobDiedOnline() {
             if (photonView.isMine) {
-                photonView.RPC("OnMobDiedRpc", PhotonTargets.AllBuffered);
+                photonView.RPC("OnMobDiedRpc", PhotonTargets.OthersBuffered);
                 int id = UnityEngine.Random.Range(0, _targets.Count);
                 for (int i = 0; i < _targets.Count; i++) {
                     var meetMeat = (id == i);
@@ -440,7 +440,7 @@ namespace Velnotia {
             if (_aiState == AiState.STATE_WANDERING) {
                 _state = WanderState.STATE_WALKING;
             }
-            float angle = this.transform.rotation.y + 180;
+            float angle = 180;
             this.transform.Rotate(0, angle, 0);
             _timeLeft = UnityEngine.Random.Range(4, 10);
         }

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered }
+public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
 
 public enum DisconnectCause { }
 

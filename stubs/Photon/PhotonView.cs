@@ -113,8 +113,8 @@ public class PhotonView : Photon.MonoBehaviour
             Debug.LogWarning("RPCs can only be sent in rooms. Call of \"" + methodName + "\" gets executed locally only, if at all.");
             return;
         }
-        // Everybody in the room is this machine: Others reaches nobody, the master client is us.
-        if (target == PhotonTargets.Others || (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient)) return;
+        // Everybody in the room is this machine: Others (buffered or not) reaches nobody, the master client is us.
+        if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered || (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient)) return;
         ExecuteRpc(methodName, parameters);
     }
 

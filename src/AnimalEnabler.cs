@@ -45,6 +45,7 @@ public class AnimalEnabler : MonoBehaviour
         }
         else
         {
+            _instance = this;
             StartCoroutine(CheckRoutine());
         }
     }
@@ -62,6 +63,10 @@ public class AnimalEnabler : MonoBehaviour
 
     private void CheckAnimals()
     {
+        if (RpgPlayerController.Instance == null)
+        {
+            return;
+        }
         var playerPosition = RpgPlayerController.Instance.transform;
         foreach (var animal in _trackedAnimals)
         {

@@ -128,6 +128,8 @@ namespace Velnotia.Tests
         public void AttackHitsTheMobInReachAndAKillPaysAndCounts()
         {
             Random.InitState(7);
+            var far = SpawnMob(new Vector3(100, 0, 100), 0);    // an island animal that starts before the player is spawned
+            EngineLoop.Run(0.6f);
             var player = SpawnPlayer();
             var enemyBar = Window<EnemyHealthUIController>("EnemyHealth");
             enemyBar.enemyHpBar = Ui<ProgressBar>("EnemyBar", enemyBar.Root.transform);
@@ -149,6 +151,8 @@ namespace Velnotia.Tests
             Assert.Equal(3, player.RPGSYS.CurrentXp);
             EngineLoop.Frame();
             Assert.False(enemyBar.Root.activeSelf);
+            EngineLoop.Run(0.6f);
+            Assert.False(far.gameObject.activeSelf);              // out of the player's range: put to sleep
             NoErrors();
         }
 

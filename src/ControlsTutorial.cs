@@ -35,7 +35,7 @@ public class ControlsTutorial : MonoBehaviour {
 		//If escape is pressed, show mouse cursor.
 		if (Input.GetKeyDown("escape"))
 		{
-			Cursor.lockState = CursorLockMode.Locked;
+			Cursor.lockState = CursorLockMode.None;
 			Cursor.visible = true;
 		}
 	}

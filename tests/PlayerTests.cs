@@ -120,6 +120,15 @@ namespace Velnotia.Tests
 
             Assert.Same(player.transform, Camera.main.GetComponent<SmoothFollow>().target);
             Assert.True(Vector3.Distance(Camera.main.transform.position, player.transform.position) > 5);
+
+            Ui<ControlsTutorial>("ControlsTutorial");              // a click hides the cursor, escape gives it back
+            Input.SetMouseButton(0, true);
+            EngineLoop.Frame();
+            Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+            Input.SetKey("escape", true);
+            EngineLoop.Frame();
+            Assert.Equal(CursorLockMode.None, Cursor.lockState);
+            Assert.True(Cursor.visible);
             NoErrors();
         }
     

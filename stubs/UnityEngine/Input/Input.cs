@@ -40,6 +40,7 @@ namespace UnityEngine
 
         // --- host side: what the player does ---
         public static void SetMouseButton(int button, bool down) { Set("mouse:" + button, down); }
+        public static void SetKey(string name, bool down) { Set("key:" + name, down); }
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
         public static void SetTouches(params Touch[] value) { currentTouches = value == null ? new Touch[0] : (Touch[])value.Clone(); }
         public static void ResetInputAxes()

@@ -376,8 +376,8 @@ public class FreePlayerCamera : MonoBehaviour
 			m_OrbitSpeedDelayTime = 1.0f;
 		}
 		
-		// Pitch is held between 0.5 and m_YMaxLimit degrees.
-		m_Y = ClampAngle(m_Y, 0.5f, m_YMaxLimit);
+		// Pitch is held between m_YMinLimit and m_YMaxLimit degrees.
+		m_Y = ClampAngle(m_Y, m_YMinLimit, m_YMaxLimit);
 		
 		Quaternion rotation = Quaternion.Euler(m_Y, m_X, 0);
 		// Placing the camera m_Distance back along its own rotated -Z keeps it facing the target.

@@ -72,7 +72,7 @@ public class InputManager : MonoBehaviour {
         B = 1,
         X = 2,
         Y = 3,
-        RB = 4,
-        LB = 5,
+        RB = 5,
+        LB = 4,
     }
 }

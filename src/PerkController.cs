@@ -56,7 +56,7 @@ public class PerkController : MonoBehaviour
             {
                 AddPerk(numberOfPerks);
                 // This runs even when the meat cap skipped the grant, so that time is consumed.
-                LastCheckedTime = currentTime;
+                LastCheckedTime += (long) numberOfPerks * SecondsPerPerk * 1000;
             }
         }
     }

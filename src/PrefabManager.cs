@@ -25,6 +25,8 @@ public static class PrefabManager
         CheckPref(StealthAttackLabel);
         CheckPref(DamageLabel);
         CheckPref(StatsLabel);
+        CheckPref(PouncedAttackLabel);
+        CheckPref(DummySign);
 
         CheckPref(LevelUp);
 

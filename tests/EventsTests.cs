@@ -564,7 +564,8 @@ namespace Velnotia.Tests
             Assert.Equal(2, RpgData.CoinsAmount);
             Assert.Equal("2", bar.CoinsLabel.text);
             Assert.True(bar.CoinIcon.IsTriggerSet("Highlight"));
-            Assert.InRange(long.Parse(PlayerPrefs.GetString("perk_last_time_coins")), NowMs() - 5000, NowMs());
+            // The half period left over counts toward the next coin.
+            Assert.InRange(long.Parse(PlayerPrefs.GetString("perk_last_time_coins")), NowMs() - 35000, NowMs() - 25000);
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace MalbersAnimations
 
 			if (MForwardorBack)
 			{
-				if (angle > 0 && angle <= 60f)
+				if (angle >= 0 && angle <= 60f)
 				{
 					Side = 3;
 				}
@@ -42,7 +42,7 @@ namespace MalbersAnimations
 			}
 			else
 			{
-				if (angle > 0 && angle <= 60f)
+				if (angle >= 0 && angle <= 60f)
 				{
 					Side = -3;
 				}

@@ -22,7 +22,7 @@ namespace UnityEngine
         /// <summary>Starts anew: no objects, time zero, PlayerPrefs read from the given folder.</summary>
         public static void Reset(string persistentDataPath = null)
         {
-            foreach (var go in _objects.ToList()) go.destroyed = true;
+            foreach (var go in _objects.ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             _objects.Clear();
             _toDestroy.Clear();
             operations.Clear();

@@ -120,6 +120,15 @@ namespace Velnotia.Tests
 
             Assert.Same(player.transform, Camera.main.GetComponent<SmoothFollow>().target);
             Assert.True(Vector3.Distance(Camera.main.transform.position, player.transform.position) > 5);
+
+            Ui<ControlsTutorial>("ControlsTutorial");              // a click hides the cursor, escape gives it back
+            Input.SetMouseButton(0, true);
+            EngineLoop.Frame();
+            Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+            Input.SetKey("escape", true);
+            EngineLoop.Frame();
+            Assert.Equal(CursorLockMode.None, Cursor.lockState);
+            Assert.True(Cursor.visible);
             NoErrors();
         }
     
@@ -128,6 +137,8 @@ namespace Velnotia.Tests
         public void AttackHitsTheMobInReachAndAKillPaysAndCounts()
         {
             Random.InitState(7);
+            var far = SpawnMob(new Vector3(100, 0, 100), 0);    // an island animal that starts before the player is spawned
+            EngineLoop.Run(0.6f);
             var player = SpawnPlayer();
             var enemyBar = Window<EnemyHealthUIController>("EnemyHealth");
             enemyBar.enemyHpBar = Ui<ProgressBar>("EnemyBar", enemyBar.Root.transform);
@@ -149,6 +160,8 @@ namespace Velnotia.Tests
             Assert.Equal(3, player.RPGSYS.CurrentXp);
             EngineLoop.Frame();
             Assert.False(enemyBar.Root.activeSelf);
+            EngineLoop.Run(0.6f);
+            Assert.False(far.gameObject.activeSelf);              // out of the player's range: put to sleep
             NoErrors();
         }
 
@@ -265,6 +278,17 @@ namespace Velnotia.Tests
             Assert.Equal("100/110", _bar.playerManaLabel.text);
             Assert.Equal(0, player.RPGSYS.AttackPts);
             NoErrors();
+
+            // A table left empty gives no levels: XP only adds up (run apart, so a hang fails the test).
+            var plain = new GameObject("NoLevels");
+            plain.SetActive(false);
+            plain.AddComponent<ObjectId>();
+            var noLevels = plain.AddComponent<RpgSystem>();
+            noLevels.xpPerLevel = new int[0];
+            plain.SetActive(true);
+            Assert.True(System.Threading.Tasks.Task.Run(() => noLevels.IncXp(10)).Wait(10000));
+            Assert.Equal(1, noLevels.CurrentLevel);
+            Assert.Equal(10, noLevels.CurrentXp);
         }
 
         // Job 7: at no health the animal dies, and after the game-over wait it is back at the spawn.

@@ -39,7 +39,7 @@ public class LootDropper : MonoBehaviour {
             bool isGroundFound = false;
             int timesToCheckTheGround = 0;
             // Casts down from height 300 at random points; a hit that is not Terrain is retried,
-            // but the tenth try is accepted whatever it hits. After ten tries nothing drops.
+            // but the tenth try is accepted whatever it hits; ten tries that hit nothing drop nothing.
             while (!isGroundFound && timesToCheckTheGround < maxTimeToCheckTheGround)
             {
                 timesToCheckTheGround += 1;

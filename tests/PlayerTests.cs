@@ -94,6 +94,15 @@ namespace Velnotia.Tests
             return button;
         }
 
+        // The eat panel with its eat group and hold-to-eat button.
+        private static EatUIController EatPanel(out EatButtonController eatButton)
+        {
+            var eat = Window<EatUIController>("EatPanel");
+            eat.EatGroup = Ui<Transform>("EatGroup", eat.Root.transform).gameObject;
+            eatButton = HoldButton(eat.EatGroup, false);
+            return eat;
+        }
+
         // Job 4: the stick moves the animal, the run button makes it run, the camera follows.
         [Fact]
         public void StickAndRunButtonDriveTheAnimalAndTheCameraFollows()
@@ -343,9 +352,7 @@ namespace Velnotia.Tests
         public void AKilledPreyIsEatenForMeatAndRewards()
         {
             var player = SpawnPlayer();
-            var eat = Window<EatUIController>("EatPanel");
-            eat.EatGroup = Ui<Transform>("EatGroup", eat.Root.transform).gameObject;
-            var eatButton = HoldButton(eat.EatGroup, false);
+            var eat = EatPanel(out var eatButton);
             var mob = SpawnMob(player.transform.position + Vector3.forward, 180);
             mob.GetDamage(100, 1);
             int xp = player.RPGSYS.CurrentXp;
@@ -366,9 +373,7 @@ namespace Velnotia.Tests
         public void PreyIsCarriedInTheMouthAndMeatStopsAtItsMax()
         {
             var player = SpawnPlayer();
-            var eat = Window<EatUIController>("EatPanel");
-            eat.EatGroup = Ui<Transform>("EatGroup", eat.Root.transform).gameObject;
-            var eatButton = HoldButton(eat.EatGroup, false);
+            var eat = EatPanel(out var eatButton);
             var mob = SpawnMob(player.transform.position + Vector3.forward, 180);
             mob.GetDamage(100, 1);
             var trigger = mob.GetComponentInChildren<EatPreyTrigger>().gameObject;

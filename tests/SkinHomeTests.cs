@@ -41,22 +41,29 @@ namespace Velnotia.Tests
 
         private static Material Worn(GameObject go) { return go.GetComponent<AbstractSkinChanger>().MeshRenderer.sharedMaterial; }
 
+        // The player's menu copy and the character window with its skin grid.
+        private static GameObject PlayerMenu(out CharacterWindowUIController window, out PlayerChangeColorUIController grid)
+        {
+            var menu = new GameObject("PlayerMenu");
+            menu.AddComponent<ObjectId>().Id = RpgData.ModelId;
+            menu.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menu.transform);
+            GeneralActions.Instance.PlayerMenuGO = menu;
+            window = Ui<CharacterWindowUIController>("CharacterWindow");
+            grid = Grid<PlayerChangeColorUIController, PlayerChangeSkinButtonController>(Window(window));
+            window.SkinPrice = new GameObject("SkinPrice");
+            window.SkinPriceLabel = Ui<Text>("SkinPriceLabel");
+            window.FreePointsLabel = Ui<Text>("FreePoints");
+            return menu;
+        }
+
         [Fact]
         public void PlayerPreviewsBuysAndWearsASkinThatStaysAfterRestart()
         {
             var skins = SkinsConfig.SkinsData;
             RpgData.AddCoins(2500);
             var player = BuildPlayer();
-            var menu = new GameObject("PlayerMenu");
-            menu.AddComponent<ObjectId>().Id = RpgData.ModelId;
-            menu.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menu.transform);
+            var menu = PlayerMenu(out var window, out var grid);
             menu.GetComponent<PlayerSkinChanger>().IsUnlited = true;
-            GeneralActions.Instance.PlayerMenuGO = menu;
-            var window = Ui<CharacterWindowUIController>("CharacterWindow");
-            var grid = Grid<PlayerChangeColorUIController, PlayerChangeSkinButtonController>(Window(window));
-            window.SkinPrice = new GameObject("SkinPrice");
-            window.SkinPriceLabel = Ui<Text>("SkinPriceLabel");
-            window.FreePointsLabel = Ui<Text>("FreePoints");
             EngineLoop.Frame();
             Assert.Same(skins[0].materialReal, Worn(player));
 
@@ -107,15 +114,7 @@ namespace Velnotia.Tests
                 RpgData.AddCoins(3000);
                 SkinManager.SetLastSkinById(RpgData.ModelId, 99); // a saved skin that this config no longer has
                 var player = BuildPlayer();
-                var menu = new GameObject("PlayerMenu");
-                menu.AddComponent<ObjectId>().Id = RpgData.ModelId;
-                menu.AddComponent<PlayerSkinChanger>().MeshRenderer = Ui<SkinnedMeshRenderer>("MenuBody", menu.transform);
-                GeneralActions.Instance.PlayerMenuGO = menu;
-                var window = Ui<CharacterWindowUIController>("CharacterWindow");
-                var grid = Grid<PlayerChangeColorUIController, PlayerChangeSkinButtonController>(Window(window));
-                window.SkinPrice = new GameObject("SkinPrice");
-                window.SkinPriceLabel = Ui<Text>("SkinPriceLabel");
-                window.FreePointsLabel = Ui<Text>("FreePoints");
+                var menu = PlayerMenu(out var window, out var grid);
                 EngineLoop.Frame();
                 NoErrors();
 

@@ -189,17 +189,23 @@ namespace Velnotia.Tests
             var mob = Resources.Load<GameObject>("Prefabs/WaveMob");
             mob.AddComponent<Stats>().maxHealth = 10;
             mob.AddComponent<LiveSystem>();
-            var wave = Make<WaveSpawner>("Wave", false);
-            wave.mobPrefab = mob;
-            wave.mobCount = 3;
-            wave.activeMobs = 2;
-            wave.spawnDelay = 1;
-            wave.mask = -1;
             bool cleared = false;
-            wave.OnWaveCleared = new UnityEngine.Events.UnityEvent();
-            wave.OnWaveCleared.AddListener(() => cleared = true);
-            wave.gameObject.SetActive(true);
-            EngineLoop.Frame();
+            var onCleared = new UnityEngine.Events.UnityEvent();
+            onCleared.AddListener(() => cleared = true);
+            WaveSpawner Wave(string name, int mobCount)
+            {
+                var spawner = Make<WaveSpawner>(name, false);
+                spawner.mobPrefab = mob;
+                spawner.mobCount = mobCount;
+                spawner.activeMobs = 2;
+                spawner.spawnDelay = 1;
+                spawner.mask = -1;
+                spawner.OnWaveCleared = onCleared;
+                spawner.gameObject.SetActive(true);
+                EngineLoop.Frame();
+                return spawner;
+            }
+            var wave = Wave("Wave", 3);
             Func<LiveSystem[]> alive = () => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(
                 UnityEngine.Object.FindObjectsOfType<LiveSystem>(), l => l.name == "WaveMob(Clone)" && l.CurrentHealth > 0));
             Assert.Empty(alive());
@@ -217,15 +223,7 @@ namespace Velnotia.Tests
             // A second wave entered while the ground is off: its mobs come out once the ground is there.
             ground.enabled = false;
             cleared = false;
-            var second = Make<WaveSpawner>("Wave2", false);
-            second.mobPrefab = mob;
-            second.mobCount = 2;
-            second.activeMobs = 2;
-            second.spawnDelay = 1;
-            second.mask = -1;
-            second.OnWaveCleared = wave.OnWaveCleared;
-            second.gameObject.SetActive(true);
-            EngineLoop.Frame();
+            var second = Wave("Wave2", 2);
             EngineLoop.Send(second.gameObject, "OnTriggerEnter", player);
             Assert.Empty(alive());
             ground.enabled = true;

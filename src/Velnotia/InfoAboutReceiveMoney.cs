@@ -114,18 +114,17 @@ namespace Velnotia
         /// </summary>
         private IEnumerator CheckInternetConnection(Action<bool> action)
         {
-            using (WWW www = new WWW("http://google.com"))
+            WWW www = new WWW("http://google.com");
+            yield return www;
+            if (www.error != null)
             {
-                yield return www;
-                if (www.error != null)
-                {
-                    action(false);
-                }
-                else
-                {
-                    action(true);
-                }
+                action(false);
             }
+            else
+            {
+                action(true);
+            }
+            www.Dispose();
         }
 
     }

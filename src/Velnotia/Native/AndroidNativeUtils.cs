@@ -18,26 +18,30 @@ namespace Velnotia.Native
         /// </summary>
         public static bool IsPackageInstalled(string packageName)
         {
-            using (AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-            using (AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity"))
-            using (AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager"))
-            {
-                AndroidJavaObject launchIntent = null;
+            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+
+            AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+
+            AndroidJavaObject launchIntent = null;
             
-                try
-                {
-                    launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName);
-                }
-                catch (UnityException e)
-                {
-                    Debug.Log("exception" + e.Message);
-                }
-
-                if (launchIntent == null) return false;
-
-                launchIntent.Dispose();
-                return true;
+            try
+            {
+                launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName);
             }
+            catch (UnityException e)
+            {
+                Debug.Log("exception" + e.Message);
+            }
+
+            packageManager.Dispose();
+            ca.Dispose();
+            up.Dispose();
+
+            if (launchIntent == null) return false;
+
+            launchIntent.Dispose();
+            return true;
         }
     }
 }

@@ -28,12 +28,12 @@ public class MultiplayerConfigurator : PunBehaviour {
             ConfigureNetworkPlayer(npc);
             anim.updateMode = AnimatorUpdateMode.Normal;
 
-            string skin = (string) photonView.instantiationData[0];
-            int tex = (int)photonView.instantiationData[1];
+            string playerName = (string) photonView.instantiationData[0];
+            int skinId = (int)photonView.instantiationData[1];
             int level = (int)photonView.instantiationData[2];
-            Log.InfoF("Player skin {0} {1}", skin, tex);
-            npc.SetSkin(tex);
-            npc.SetName(skin);
+            Log.InfoF("Player skin {0} {1}", playerName, skinId);
+            npc.SetSkin(skinId);
+            npc.SetName(playerName);
             npc.SetLevel(level);
             SetIcon();
         } 

@@ -358,10 +358,10 @@ namespace Velnotia
             Log.InfoF("Connected");
             SystemMessage(LocalizationManager.GetTermTranslation("ChatConnectedKey"));
 
-            var closestRoomName = PhotonNetwork.room.Name;
+            var roomName = PhotonNetwork.room.Name;
             // Subscribes to the current room's channel and asks for up to 10 past messages, which
             // matches the preview pool size.
-            _chat.Subscribe(new string[] {closestRoomName}, MaxPreviewMessages);
+            _chat.Subscribe(new string[] {roomName}, MaxPreviewMessages);
         }
 
         public void OnDisconnected()

@@ -166,10 +166,9 @@ public class AssetBundleManager : MonoBehaviour
         }
     }
 
-    private AssetBundleList LoadList(string bundlePath)
+    private AssetBundleList LoadList(string listPath)
     {
-        var result = FileUtils.EncryptedJsonFileToObject<AssetBundleList>(bundlePath);
-        return result;
+        return FileUtils.EncryptedJsonFileToObject<AssetBundleList>(listPath);
     }
     #endregion
 
@@ -529,8 +528,7 @@ public class AssetBundleManager : MonoBehaviour
 
     private void DownloadProgressCallback(object sender, DownloadProgressChangedEventArgs e)
     {
-        float progressPercentage = e.ProgressPercentage / 100f;
-        _downloadProgress = progressPercentage;
+        _downloadProgress = e.ProgressPercentage / 100f;
     }
 
     public bool BundleLoaded()
@@ -549,9 +547,9 @@ public class AssetBundleManager : MonoBehaviour
         }
     }
 
-    private void DeleteVersionFiles(int i)
+    private void DeleteVersionFiles(int version)
     {
-        var versionSubdir = "v" + i;
+        var versionSubdir = "v" + version;
         BundleUtils.DeleteBundlesSubdir(versionSubdir);
     }
 

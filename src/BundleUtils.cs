@@ -46,13 +46,11 @@ public class BundleUtils
 
     public static bool BundleExistsAndValid(string bundle)
     {
-        var isDescChecked = true;
-
         var desc = GetBundleDesc(bundle);
         
         return BundleExists(bundle)
             && desc != null
-            && desc.DownloadedCompletely == isDescChecked;
+            && desc.DownloadedCompletely;
     }
 
     public static BundleDescriptor GetBundleDesc(string bundleName)

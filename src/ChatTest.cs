@@ -13,7 +13,7 @@ public class ChatTest : MonoBehaviour
   public void ShowKeyboard()
   {
     // Arguments after the type turn off autocorrection, multiline, secure and alert modes.
-    TouchScreenKeyboard keyboard = TouchScreenKeyboard.Open ("", TouchScreenKeyboardType.Default, false, false, false, false);
+    TouchScreenKeyboard.Open ("", TouchScreenKeyboardType.Default, false, false, false, false);
   }
 	
 	// Update is called once per frame

@@ -82,7 +82,7 @@ public class LogicSceneLoader : MonoBehaviour {
 		}
 		else {
 			GameObject resource = ResourceManager.LoadPrefab<GameObject>("AnimalPlayer", false);
-			GameObject player = Instantiate(resource);
+			Instantiate(resource);
 		}
 	}
 

@@ -97,8 +97,8 @@ public class NetworkAnimalSpawner : Photon.MonoBehaviour
 	private void SpawnMob()
 	{	
 		float height = 300f;
-		float posx = transform.position.x - _width / 2 + UnityEngine.Random.Range(0, (float) _width);
-		float posz = transform.position.z - _height / 2 + UnityEngine.Random.Range(0, (float) _height);
+		float posx = transform.position.x - _width / 2 + UnityEngine.Random.Range(0, _width);
+		float posz = transform.position.z - _height / 2 + UnityEngine.Random.Range(0, _height);
 		Vector3 pos = new Vector3(posx, height, posz);
 		
 		Vector3 realPos=pos;

@@ -14,11 +14,11 @@ public class BundleItem
 
     }
 
-    public BundleItem(string bundleName, string description, int p)
+    public BundleItem(string bundleName, string description, int price)
     {
         name = bundleName;
         descName = description;
-        price = p;
+        this.price = price;
     }
 
     #endregion

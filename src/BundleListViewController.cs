@@ -85,10 +85,10 @@ public class BundleListViewController : MonoBehaviour
         var iconPath = BundleUtils.GetBundleIconPath(bundle.name);
         if (FileUtils.FileExists(iconPath))
         {
-            var sptr = Utils.GetSprite(iconPath);
-            if (sptr != null)
+            var sprite = Utils.GetSprite(iconPath);
+            if (sprite != null)
             {
-                view.icon.sprite = sptr;
+                view.icon.sprite = sprite;
             }
         }
 
@@ -155,10 +155,10 @@ public class BundleListViewController : MonoBehaviour
             var iconPath = BundleUtils.GetBundleIconPath(bundleName);
             if (FileUtils.FileExists(iconPath))
             {
-                var sptr = Utils.GetSprite(iconPath);
-                if (sptr != null)
+                var sprite = Utils.GetSprite(iconPath);
+                if (sprite != null)
                 {
-                    bundleView.icon.sprite = sptr;
+                    bundleView.icon.sprite = sprite;
                 }
                 else
                 {

@@ -19,10 +19,10 @@ public class NetworkAnimalConfigurator : MonoBehaviour
 
 	private void DestroyComponent<T>() where T : Component
 	{
-        var view = GetComponent<T>();
-		if (view != null)
+        var component = GetComponent<T>();
+		if (component != null)
 		{
-			Destroy(view);
+			Destroy(component);
 		}
 		else
 		{

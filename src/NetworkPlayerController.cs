@@ -142,8 +142,8 @@ public class NetworkPlayerController : Photon.PunBehaviour
     {
         if (!photonView.isMine)
         {
-            var sp = FindObjectOfType<NetworkAnimalSpawner>();
-            foreach (Transform t in sp.AnimalGroup)
+            var spawner = FindObjectOfType<NetworkAnimalSpawner>();
+            foreach (Transform t in spawner.AnimalGroup)
             {
                 var mob = t.GetComponent<MobAi>();
                 mob.RemoveTarget(photonView.viewID);

@@ -3,7 +3,7 @@ using System;
 namespace Assets.Scripts.Networking {
 
     /// <summary>
-    /// 1:Hello everyone
+    /// One chat line, parsed from the raw text "viewId:message", e.g. "1:Hello everyone".
     /// </summary>
     public class ChatMessage {
         public int ViewId { get; private set; }

@@ -78,17 +78,17 @@ public class NetworkAnimalSpawner : Photon.MonoBehaviour
             return;
         }
 
-		int currentCount = _count;
+		int missingCount = _count;
 
         foreach (Transform t in _animalGroup)
         {
 			if (t.GetComponent<MobAi>().Stats.name == _mobName)
 			{
-				currentCount--;
+				missingCount--;
 			}
         }
 
-		for (int i = 0; i < currentCount; i++)
+		for (int i = 0; i < missingCount; i++)
 		{
 			SpawnMob();
 		}
@@ -103,8 +103,8 @@ public class NetworkAnimalSpawner : Photon.MonoBehaviour
 		
 		Vector3 realPos=pos;
 		
-		bool loaded = Utils.GetTerrainPoint(pos, ref realPos);
-		if (loaded)
+		bool found = Utils.GetTerrainPoint(pos, ref realPos);
+		if (found)
 		{
 			PhotonNetwork.InstantiateSceneObject(_mobName, realPos, Quaternion.identity, 0, null);
 		}

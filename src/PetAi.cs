@@ -43,7 +43,7 @@ public class PetAi : MonoBehaviour
     public bool IsInteractNotFound;
     public SkinnedMeshRenderer mobBodyRenderer;
 
-    AnimalBehaviorTest _target;
+    AnimalBehaviorTest _behavior;
     AnimalMotor _motor;
     Stats _stats;
     WanderState _wanderingState;
@@ -95,14 +95,14 @@ public class PetAi : MonoBehaviour
     /// </summary>
     void Start()
     {
-        _target = GetComponent<AnimalBehaviorTest>();
+        _behavior = GetComponent<AnimalBehaviorTest>();
         _motor = GetComponent<AnimalMotor>();
         _stats = GetComponent<Stats>();
         _animator = GetComponent<Animator>();
         _liveSys = GetComponent<LiveSystem>();
         _name = GetComponentInChildren<TextMesh>();
 
-        _target.OnAttackEnded += OnAttackEnded;
+        _behavior.OnAttackEnded += OnAttackEnded;
         _liveSys.onDied += OnDied;
 
         var cc = GetComponent<CharacterController>();
@@ -154,7 +154,7 @@ public class PetAi : MonoBehaviour
 
     public void EndEating()
     {
-        _target.EndEat();
+        _behavior.EndEat();
 
         Idle();
     }
@@ -278,10 +278,10 @@ public class PetAi : MonoBehaviour
         switch(_wanderingState)
         {
             case WanderState.STATE_IDLE:
-                _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_IDLE, false);
+                _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_IDLE, false);
                 break;
             case WanderState.STATE_WALKING:
-                _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_WALKING, false);
+                _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_WALKING, false);
                 _motor.Walk();
                 break;
         }
@@ -434,7 +434,7 @@ public class PetAi : MonoBehaviour
 
             // Runs toward a live target that is out of range; the attack itself is driven from
             // FixedUpdate.
-            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
+            _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
             _motor.Run();
         }
     }
@@ -445,16 +445,16 @@ public class PetAi : MonoBehaviour
         {
             RunToPlayerForward(CHASING_SPEED_SMALL_RANGE, CHASING_SPEED_BIG_RANGE);
 
-            _target.ChangeAnimatorSpeed(1.0f);
-            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
+            _behavior.ChangeAnimatorSpeed(1.0f);
+            _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
             _motor.Run();
         }
         else if (RpgPlayerController.Instance.BEHAVIOR.IsSwimming && RpgPlayerController.Instance.IsMoving)
         {
             RunToPlayerForward(SWIMMING_SPEED_SMALL_RANGE, SWIMMING_SPEED_BIG_RANGE);
 
-            _target.ChangeAnimatorSpeed(0.5f);
-            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
+            _behavior.ChangeAnimatorSpeed(0.5f);
+            _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
             _motor.Run();
         }
         else if (RpgPlayerController.Instance.BEHAVIOR.IsSwimming && !RpgPlayerController.Instance.IsMoving)
@@ -463,8 +463,8 @@ public class PetAi : MonoBehaviour
             // floats in place.
             RunToPlayerForward(0.25f, 0.39000002f);
 
-            _target.ChangeAnimatorSpeed(0.5f);
-            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
+            _behavior.ChangeAnimatorSpeed(0.5f);
+            _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
             _motor.Run();
         }
         else
@@ -473,8 +473,8 @@ public class PetAi : MonoBehaviour
             // player's hitDistance.
             RunToPlayer();
 
-            _target.ChangeAnimatorSpeed(1.0f);
-            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
+            _behavior.ChangeAnimatorSpeed(1.0f);
+            _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
             _motor.Run();
         }
     }
@@ -550,13 +550,13 @@ public class PetAi : MonoBehaviour
             case AiState.STATE_ATTACKING:
                 LookAtTarget();
 
-                _target.Attack();
+                _behavior.Attack();
 
                 break;
             case AiState.STATE_EATING:
                 LookAtTarget();
 
-                _target.Eat();
+                _behavior.Eat();
 
                 break;
         }

@@ -36,7 +36,7 @@ namespace Velnotia {
         Coroutine _hideBodyCoroutine;
         WanderState _state;
 
-        AnimalBehaviorTest _target;
+        AnimalBehaviorTest _behavior;
         AnimalMotor _motor;
         Stats _stats;
         Vector3 _runDir;
@@ -97,7 +97,7 @@ namespace Velnotia {
         void Awake() {
             _timeLeft = Random.Range(3, 5);
 
-            _target = GetComponent<AnimalBehaviorTest>();
+            _behavior = GetComponent<AnimalBehaviorTest>();
             _motor = GetComponent<AnimalMotor>();
             _stats = GetComponent<Stats>();
             _animator = GetComponent<Animator>();
@@ -109,10 +109,10 @@ namespace Velnotia {
                 _liveSys.onDied += OnRewardQuestItem;
             }
 
-            _target.OnAttackEnded += OnAttackEnded;
+            _behavior.OnAttackEnded += OnAttackEnded;
 
             _liveSys.onDied += OnDied;
-            _liveSys.onDied += _target.Die;
+            _liveSys.onDied += _behavior.Die;
 
             _parent = gameObject.transform.parent;
 
@@ -151,7 +151,7 @@ namespace Velnotia {
                 }
             }
 
-            if (!_target.IsAlive || _target.IsAttacking) {
+            if (!_behavior.IsAlive || _behavior.IsAttacking) {
                 return;
             }
             CheckFixedUpdate();
@@ -277,7 +277,7 @@ namespace Velnotia {
         [PunRPC]
         void OnMobDiedRpc() {
             ConfigureDeadAnimal();
-            _target.Die();
+            _behavior.Die();
         }
 
         [PunRPC]
@@ -612,11 +612,11 @@ namespace Velnotia {
             switch (_state) {
 
                 case WanderState.STATE_IDLE:
-                    _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_IDLE);
+                    _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_IDLE);
                     break;
 
                 case WanderState.STATE_WALKING:
-                    _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_WALKING);
+                    _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_WALKING);
                     _motor.Walk();
                     break;
             }
@@ -654,7 +654,7 @@ namespace Velnotia {
 
                 case AiState.STATE_RUNNUNG_AWAY:
                     if (HasTargets()) {
-                        _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
+                        _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
                         _motor.Run();
                     } else {
                         _aiState = AiState.STATE_WANDERING;
@@ -670,7 +670,7 @@ namespace Velnotia {
                             _aiState = AiState.STATE_ATTACKING;
                             _lastAttackTarget = _lastTarget;               
                         } else {
-                            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
+                            _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
                             _motor.Run();
                         }
                     } else {
@@ -679,7 +679,7 @@ namespace Velnotia {
                     break;
 
                 case AiState.STATE_ATTACKING:
-                    _target.Attack();
+                    _behavior.Attack();
                     break;
             }
         }

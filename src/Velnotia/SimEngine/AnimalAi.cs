@@ -17,7 +17,7 @@ namespace  Velnotia.SimEngine
 		public GameObject damagePrefab;
 		public GameObject nameLabel;
 
-		private AnimalBehaviorTest _target;
+		private AnimalBehaviorTest _behavior;
 		private float _timeLeft;
 		private AnimalMotor _motor;
 		private Stats _stats;
@@ -46,8 +46,8 @@ namespace  Velnotia.SimEngine
 
 		private void Awake () 
 		{
-			_target = GetComponent<AnimalBehaviorTest>();
-			_target.OnAttackEnded += OnAttackEnded;
+			_behavior = GetComponent<AnimalBehaviorTest>();
+			_behavior.OnAttackEnded += OnAttackEnded;
 			// Int overload of Random.Range excludes the maximum, so the first wait is 3 or 4
 			// seconds.
 			_timeLeft = Random.Range(3, 5);
@@ -152,10 +152,10 @@ namespace  Velnotia.SimEngine
 		{
 			switch (_state) {
 			case WanderState.STATE_IDLE:
-				_target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_IDLE, false);
+				_behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_IDLE, false);
 				break;
 			case WanderState.STATE_WALKING:
-				_target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_WALKING, false);
+				_behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_WALKING, false);
 				_motor.Walk();
 				break;
 			}
@@ -178,7 +178,7 @@ namespace  Velnotia.SimEngine
 
 		private void Update()
 		{
-			if (!_target.IsAlive) {
+			if (!_behavior.IsAlive) {
 				return;
 			}
 
@@ -202,7 +202,7 @@ namespace  Velnotia.SimEngine
 					// animal only calms down after runAwayTime out of range.
 					_timeLeft = runAwayTime;
 				}
-				_target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
+				_behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
 				_motor.Run();
 				if (_timeLeft == 0) {
 					_aiState = AiState.STATE_WANDERING;
@@ -214,7 +214,7 @@ namespace  Velnotia.SimEngine
 					_timeLeft = chaseTime;
 				}
 				transform.LookAt(PlayerControllerTest.playerObject.transform);
-				_target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
+				_behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);
 				_motor.Run();
 				if (PlayerInAttackRange()) {
 					_aiState = AiState.STATE_ATTACKING;
@@ -228,7 +228,7 @@ namespace  Velnotia.SimEngine
 			case AiState.STATE_ATTACKING:
 				// Stays in ATTACKING until OnAttackEnded fires; the damage was already dealt once
 				// in OnAttack when this state began.
-				_target.Attack();
+				_behavior.Attack();
 				break;
 			}
 		}

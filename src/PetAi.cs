@@ -461,7 +461,7 @@ public class PetAi : MonoBehaviour
         {
             // A tenth of the swimming speeds (0.25 and 0.39) lets the pet drift while the player
             // floats in place.
-            RunToPlayerForward(0.25f, 0.39000002f);
+            RunToPlayerForward(SWIMMING_SPEED_SMALL_RANGE * 0.1f, SWIMMING_SPEED_BIG_RANGE * 0.1f);
 
             _behavior.ChangeAnimatorSpeed(0.5f);
             _behavior.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING, false);

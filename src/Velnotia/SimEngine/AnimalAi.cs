@@ -119,9 +119,9 @@ namespace  Velnotia.SimEngine
 		private void ChangeState()
 		{
 			if (_timeLeft == 0) {
-				// 0 is STATE_IDLE: turn to a random direction, then walk 4 to 9 whole seconds;
+				// From idle: turn to a random direction, then walk 4 to 9 whole seconds;
 				// after walking, idle 4 to 7.
-				if (_state == 0) {
+				if (_state == WanderState.STATE_IDLE) {
 					transform.Rotate(0, Random.Range(0, 360), 0);
 					_timeLeft = Random.Range(4, 10);
 					_state = WanderState.STATE_WALKING;

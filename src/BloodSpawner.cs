@@ -13,7 +13,7 @@ public class BloodSpawner : MonoBehaviour {
     public void SpawnBlood() {
 
         //random choose Blood
-        GameObject blood = Instantiate(bloodPrefs[Random.Range(0, bloodPrefs.Length)]) as GameObject;
+        GameObject blood = Instantiate(bloodPrefs[Random.Range(0, bloodPrefs.Length)]);
         Vector3 pos = this.transform.position;
         pos.y = 100.005f;
         blood.transform.position = pos;

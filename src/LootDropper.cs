@@ -60,7 +60,7 @@ public class LootDropper : MonoBehaviour {
                     isGroundFound = true;
                     int itemIndex = Random.Range(0, item.lootPrefabs.Length);
                     var lootItem = item.lootPrefabs[itemIndex];
-                    GameObject lootSpawn = Instantiate (lootItem) as GameObject;
+                    GameObject lootSpawn = Instantiate (lootItem);
 				    Vector3 dropPos = hit.point;
 				    var myCollider = lootSpawn.GetComponent<CapsuleCollider>();
 				    dropPos.y += myCollider.height / 2;
@@ -76,7 +76,7 @@ public class LootDropper : MonoBehaviour {
                         col.amount = coinsAmount;
                         col.SetCoinsAmount(coinsAmount);
                     }
-				    ColliderEnabler colEnabler = lootSpawn.AddComponent<ColliderEnabler>();
+				    lootSpawn.AddComponent<ColliderEnabler>();
 				    ThrowSimulation projectile = lootSpawn.AddComponent<ThrowSimulation>();
 				    projectile.targetPos = dropPos;
 				    projectile.Projectile = lootSpawn.transform;

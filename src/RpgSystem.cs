@@ -41,7 +41,7 @@ public class RpgSystem : MonoBehaviour
             return _isShieldActive;
         }
         set {
-            _isShieldActive = value;;
+            _isShieldActive = value;
         }
     }
 

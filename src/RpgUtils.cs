@@ -43,7 +43,7 @@ public class RpgUtils
         var spawnPosition = o.transform.position;
         spawnPosition.y += yOffset;
 
-        var damageLabel = (GameObject)GameObject.Instantiate(prefab);
+        var damageLabel = GameObject.Instantiate(prefab);
         damageLabel.transform.position = spawnPosition;
 
         var damageText = damageLabel.GetComponentInChildren<TextMesh>();
@@ -57,7 +57,7 @@ public class RpgUtils
         var spawnPosition = o.transform.position;
         spawnPosition.y += yOffset;
 
-        var label = (GameObject)GameObject.Instantiate(prefab);
+        var label = GameObject.Instantiate(prefab);
         label.transform.position = spawnPosition;
         // The label gets the camera's forward direction so the text faces the player's view.
         label.transform.forward = GameController.Instance.PlayerCamera.transform.forward;
@@ -78,7 +78,7 @@ public class RpgUtils
         var spawnPosition = o.transform.position;
         spawnPosition.y += yOffset;
 
-        var gameObject = (GameObject)GameObject.Instantiate(prefab);
+        var gameObject = GameObject.Instantiate(prefab);
         gameObject.transform.position = spawnPosition;
         return gameObject;
     }

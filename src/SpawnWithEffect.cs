@@ -13,7 +13,7 @@ public class SpawnWithEffect : MonoBehaviour {
 	}
 	
 	private void SpawnEffect(){
-		var ef = (GameObject)Instantiate(effectPrefab);
+		var ef = Instantiate(effectPrefab);
 		ef.transform.position = transform.position;
 		// The effect instance is destroyed after five seconds regardless of its length.
 		Destroy(ef, 5f);

@@ -100,7 +100,7 @@ public class WaveSpawner : MonoBehaviour
 
         // Rays start 300 units up and point down through the mask, so ground above that height is
         // not found.
-        float y = (300);
+        float y = 300;
         float x = transform.position.x - width/2f;
         x += Random.Range(0f, width);
         

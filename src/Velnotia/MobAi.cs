@@ -174,7 +174,7 @@ namespace Velnotia {
 
             Vector3 pos = gameObject.transform.position;
             if (Terrain.activeTerrain != null) {
-                pos.y = Terrain.activeTerrain.SampleHeight(pos); ;
+                pos.y = Terrain.activeTerrain.SampleHeight(pos);
             }
             transform.position = pos;
             _hideBodyCoroutine = StartCoroutine(HideBodyIn(TimeHideUneatenEnemy));
@@ -569,7 +569,7 @@ namespace Velnotia {
 
 
         void RewardPlayer() {
-            RpgPlayerController.Instance.RPGSYS.IncXp((int)_stats.maxHealth / 10);
+            RpgPlayerController.Instance.RPGSYS.IncXp(_stats.maxHealth / 10);
             RpgPlayerController.Instance.AddMana(_stats.rewardMana);
             RpgPlayerController.Instance.LS.incHealth(_stats.rewardHealth);
         }

@@ -650,7 +650,6 @@ namespace Velnotia
             int atk = (int)(GetCurrentAttack() * times);
             if (isCrit) atk = atk + (int)(atk * 0.25f);
 
-            bool isStealth = false;
             var combatData = RpgUtils.GetCombatData(gameObject, _nearest.gameObject, STATS.hitDistance, STATS.hitAngle);
             if (combatData.CanAttack)
             {
@@ -688,7 +687,6 @@ namespace Velnotia
             bool isCrit = UnityEngine.Random.Range(0, 100) <= GetCurrentCrit();
             int atk = GetCurrentAttack();
             if (isCrit) atk = atk + (int)(atk * 0.25f);
-            bool isStealth = false;
             // A pounce reaches twice as far as a normal hit but deals half the damage; a crit
             // attack of 25 lands as 12.
             var range = STATS.hitDistance * 2;
@@ -799,7 +797,7 @@ namespace Velnotia
         {
             if (TotalProgressBarUIController.Instance != null)
             {
-                TotalProgressBarUIController.Instance.SetPlayerXp(RPGSYS.CurrentXp, (int)RPGSYS.MaxXp, false);
+                TotalProgressBarUIController.Instance.SetPlayerXp(RPGSYS.CurrentXp, RPGSYS.MaxXp, false);
             }
             else
                 Debug.Log("No TotalProgressBarUIController Instance is found");
@@ -852,7 +850,7 @@ namespace Velnotia
 
         void UpdateHealthData()
         {
-            if (PlayerBarUIController.Instance != null) PlayerBarUIController.Instance.SetPlayerHealth((int)LS.CurrentHealth, (int)LS.MaxHealth);
+            if (PlayerBarUIController.Instance != null) PlayerBarUIController.Instance.SetPlayerHealth(LS.CurrentHealth, LS.MaxHealth);
             else Debug.Log("NULLLLL");
 
             float levelHP = LS.getHealthLevel();

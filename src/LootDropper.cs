@@ -91,7 +91,7 @@ public class LootDropper : MonoBehaviour {
 	void OnDrawGizmos() {
 		Gizmos.color = Color.yellow;
 		// The box is radius wide on x and z and as tall as the ray start height.
-		Vector3 sphere = new Vector3(radius, height, radius );
-		Gizmos.DrawWireCube(transform.position, sphere);
+		Vector3 size = new Vector3(radius, height, radius );
+		Gizmos.DrawWireCube(transform.position, size);
 	}
 }

@@ -12,26 +12,26 @@ namespace MalbersAnimations
         {
             Animal m = animator.GetComponent<Animal>();
 
-			Vector3 enemyPos = m.HitDirection;
-			Vector3 mthis = animator.transform.forward;
-			bool MForwardorBack = true;
+			Vector3 hitDirection = m.HitDirection;
+			Vector3 forward = animator.transform.forward;
+			bool isPositiveSide = true;
 
-			enemyPos.y = 0f;
-			mthis.y = 0f;
+			hitDirection.y = 0f;
+			forward.y = 0f;
 
 			// Both vectors are flattened first, so the angle is measured on the ground plane and
 			// runs from 0 to 180. For example, a HitDirection opposite to facing gives 180, so
 			// Side becomes 1 or -1.
-			float angle = Vector3.Angle(mthis, enemyPos);
+			float angle = Vector3.Angle(forward, hitDirection);
 
 			// A positive dot with the body's right vector flips the sign, giving -3..-1 instead of
 			// 3..1.
 			if (Vector3.Dot(m.transform.right, m.HitDirection) > 0)
 			{
-				MForwardorBack = false;	 
+				isPositiveSide = false;	 
 			}
 
-			if (MForwardorBack)
+			if (isPositiveSide)
 			{
 				if (angle >= 0 && angle <= 60f)
 				{

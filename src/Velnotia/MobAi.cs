@@ -215,10 +215,10 @@ namespace Velnotia {
         void OnMobDiedOnline() {
             if (photonView.isMine) {
                 photonView.RPC("OnMobDiedRpc", PhotonTargets.OthersBuffered);
-                int id = UnityEngine.Random.Range(0, _targets.Count);
+                int meatIndex = UnityEngine.Random.Range(0, _targets.Count);
                 for (int i = 0; i < _targets.Count; i++) {
-                    var meetMeat = (id == i);
-                    RewardPlayer(_targets[i], meetMeat);
+                    var getsMeat = (meatIndex == i);
+                    RewardPlayer(_targets[i], getsMeat);
                 }
                 HideAndDestroyMobSceneObject();
             }

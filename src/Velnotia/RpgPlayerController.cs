@@ -26,7 +26,7 @@ namespace Velnotia
 
         private static UnityLogger.ILog Log = LogManager.GetLogger("RpgPlayerController");
         /// <summary>
-        /// Nothing shown here ever sets this, so it keeps its default unless other code assigns it.
+        /// Nothing sets this, so it stays false.
         /// </summary>
         private static bool IsBrawl;
 

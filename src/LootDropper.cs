@@ -60,7 +60,7 @@ public class LootDropper : MonoBehaviour {
                     isGroundFound = true;
                     int itemIndex = Random.Range(0, item.lootPrefabs.Length);
                     var lootItem = item.lootPrefabs[itemIndex];
-                    GameObject lootSpawn = Instantiate (lootItem) as GameObject;
+                    GameObject lootSpawn = Instantiate (lootItem);
 				    Vector3 dropPos = hit.point;
 				    var myCollider = lootSpawn.GetComponent<CapsuleCollider>();
 				    dropPos.y += myCollider.height / 2;
@@ -76,7 +76,7 @@ public class LootDropper : MonoBehaviour {
                         col.amount = coinsAmount;
                         col.SetCoinsAmount(coinsAmount);
                     }
-				    ColliderEnabler colEnabler = lootSpawn.AddComponent<ColliderEnabler>();
+				    lootSpawn.AddComponent<ColliderEnabler>();
 				    ThrowSimulation projectile = lootSpawn.AddComponent<ThrowSimulation>();
 				    projectile.targetPos = dropPos;
 				    projectile.Projectile = lootSpawn.transform;
@@ -91,7 +91,7 @@ public class LootDropper : MonoBehaviour {
 	void OnDrawGizmos() {
 		Gizmos.color = Color.yellow;
 		// The box is radius wide on x and z and as tall as the ray start height.
-		Vector3 sphere = new Vector3(radius, height, radius );
-		Gizmos.DrawWireCube(transform.position, sphere);
+		Vector3 size = new Vector3(radius, height, radius );
+		Gizmos.DrawWireCube(transform.position, size);
 	}
 }

@@ -25,8 +25,7 @@ public class TouchCamera : MonoBehaviour
             }
             else
             {
-                Vector2 newTouchPosition = Input.GetTouch(0).position;
-                oldTouchPositions[0] = newTouchPosition;
+                oldTouchPositions[0] = Input.GetTouch(0).position;
             }
         }
         else
@@ -52,7 +51,7 @@ public class TouchCamera : MonoBehaviour
                 Vector2 newTouchVector = newTouchPositions[0] - newTouchPositions[1];
                 float newTouchDistance = newTouchVector.magnitude;
 
-                transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y) / oldTouchDistance / newTouchDistance, -1, 1)) / 0.01745329251f));
+                transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y) / oldTouchDistance / newTouchDistance, -1, 1)) / Mathf.Deg2Rad));
 
                 oldTouchPositions[0] = newTouchPositions[0];
                 oldTouchPositions[1] = newTouchPositions[1];

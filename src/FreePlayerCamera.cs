@@ -51,7 +51,7 @@ public class FreePlayerCamera : MonoBehaviour
 	public ZoomMethod m_ZoomMethod = ZoomMethod.PinchZoom;
 	private bool _canZoom = false;
 	private bool _isScrolling = false;
-	private int _scrollFingerId = -1;
+	private int _scrollTouchIndex = -1;
 	
 	// Use this for initialization
 	void Start ()
@@ -133,14 +133,14 @@ public class FreePlayerCamera : MonoBehaviour
 						if (t1.phase == TouchPhase.Began) {
 							if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(t1.fingerId)) {
 								// Holds the touch index (0 or 1), not the fingerId.
-								_scrollFingerId = 0;
+								_scrollTouchIndex = 0;
 								_isScrolling = true;
 							} else {
 								_isScrolling = false;
 							}
 						} else if (t2.phase == TouchPhase.Began) {
 							if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(t2.fingerId)) {
-								_scrollFingerId = 1;
+								_scrollTouchIndex = 1;
 								_isScrolling = true;
 							} else {
 								_isScrolling = false;
@@ -149,7 +149,7 @@ public class FreePlayerCamera : MonoBehaviour
 						
 						// Perform scrolling;
 						if (_isScrolling) {
-							Touch t = _scrollFingerId == 0 ? t1 : t2;
+							Touch t = _scrollTouchIndex == 0 ? t1 : t2;
 							ScrollByTouch(t, ref shouldUpdateOrbit);
 							UpdatePosition();
 						}

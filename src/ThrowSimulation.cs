@@ -32,12 +32,12 @@ public class ThrowSimulation : MonoBehaviour {
 
 		float target_Distance = Vector3.Distance (Projectile.position, targetPos);
 		// This holds the squared launch speed from the range formula: range = v² · sin(2θ) / g.
-		float projectile_Velocity = target_Distance / (Mathf.Sin (2 * firingAngle * Mathf.Deg2Rad) / gravity);
+		float squaredVelocity = target_Distance / (Mathf.Sin (2 * firingAngle * Mathf.Deg2Rad) / gravity);
 
 		// Taking the square root gives the launch speed, split into horizontal and vertical parts
 		// by the firing angle.
-		float Vx = Mathf.Sqrt (projectile_Velocity) * Mathf.Cos (firingAngle * Mathf.Deg2Rad);
-		float Vy = Mathf.Sqrt (projectile_Velocity) * Mathf.Sin (firingAngle * Mathf.Deg2Rad);
+		float Vx = Mathf.Sqrt (squaredVelocity) * Mathf.Cos (firingAngle * Mathf.Deg2Rad);
+		float Vy = Mathf.Sqrt (squaredVelocity) * Mathf.Sin (firingAngle * Mathf.Deg2Rad);
 
 		// Example: 10 units at 45° with g 9.8 gives v²=98, Vx=7, flight about 1.43 s.
 		float flightDuration = target_Distance / Vx;

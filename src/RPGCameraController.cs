@@ -76,10 +76,10 @@ public class RpgCameraController : MonoBehaviour
 
     public void LookAtPos(Vector3 pos)
     {
-        Vector3 unitVec = pos - transform.position;
-        Vector2 focusPosXZ = new Vector2(unitVec.x, unitVec.z);
-        Vector2 currentPoxXZ = new Vector2(transform.forward.x, transform.forward.z);
-        float angle = Vector2.SignedAngle(focusPosXZ, currentPoxXZ);
+        Vector3 toPos = pos - transform.position;
+        Vector2 focusPosXZ = new Vector2(toPos.x, toPos.z);
+        Vector2 forwardXZ = new Vector2(transform.forward.x, transform.forward.z);
+        float angle = Vector2.SignedAngle(focusPosXZ, forwardXZ);
 
         RotateBy(angle);
     }

@@ -18,7 +18,7 @@ public class PrefabSpawner : MonoBehaviour
         {
             // Position and Rotation are world space at spawn, with Rotation in Euler degrees.
             // Scale is applied afterwards as local scale.
-            var go = (GameObject)Instantiate(item.Prefab, item.Position, Quaternion.Euler(item.Rotation), transform);
+            var go = Instantiate(item.Prefab, item.Position, Quaternion.Euler(item.Rotation), transform);
             go.transform.localScale = item.Scale;
         }
     }

@@ -26,7 +26,7 @@ namespace Velnotia
         public void SetPlayerXp(int current, int max, bool isShowPercent = false)
         {
             // The bar receives 1 - current/max. For example, 30 of 120 gives 0.75.
-            var percent = (float) current / (float) max;
+            var percent = (float) current / max;
             playerXpBar.SetProgress(1 - percent);
 
             if (isShowPercent)

@@ -74,8 +74,7 @@ public class DayNightCycle : MonoBehaviour
 
         // Seeds the counter from wall-clock seconds modulo the cycle, so all clients start at
         // about the same phase.
-        long currentTime = (CurrentTimeSeconds() % (long)_dayCycle);
-        progressSumator = currentTime;
+        progressSumator = CurrentTimeSeconds() % (long)_dayCycle;
     }
 
     void Update()

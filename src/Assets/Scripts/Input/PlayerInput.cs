@@ -34,7 +34,7 @@ namespace Assets.Scripts.Input
 
         static PlayerInput()
         {
-            Log = LogManager.GetLogger(string.Format("{0}", "PlayerInput"));
+            Log = LogManager.GetLogger("PlayerInput");
         }
 
         void Awake()

@@ -148,8 +148,8 @@ namespace Velnotia
                 // clock, e.g. 90 gives "01:30:00". Durations of 24 h or more wrap, because HH
                 // shows only the hour of the day.
                 var time = new System.TimeSpan(0, elementToBuy.timeToConstruct, 0);
-                var timeSpan = new System.DateTime(time.Ticks);
-                ConstructionTimerText.text = timeSpan.ToString("HH:mm:ss");
+                var clock = new System.DateTime(time.Ticks);
+                ConstructionTimerText.text = clock.ToString("HH:mm:ss");
                 BuyButton.SetActive(true);
                 SkipButton.SetActive(false);
                 ConstructionTimerText.gameObject.SetActive(true);
@@ -172,9 +172,9 @@ namespace Velnotia
                 if (_timerTime >= timeNow)
                 {
                     // For example, 3,725,000 ms left shows "01:02:05".
-                    var time = System.TimeSpan.FromMilliseconds((double)(_timerTime - timeNow));
-                    var timeSpan = new System.DateTime(time.Ticks);
-                    ConstructionTimerText.text = timeSpan.ToString("HH:mm:ss");
+                    var time = System.TimeSpan.FromMilliseconds(_timerTime - timeNow);
+                    var clock = new System.DateTime(time.Ticks);
+                    ConstructionTimerText.text = clock.ToString("HH:mm:ss");
                 }
                 else
                 {

@@ -11,13 +11,13 @@ namespace Velnotia {
 
         private bool _isCanEat;
 
-        private Vector3 _startTransform;
+        private Vector3 _startPosition;
 
         private Coroutine _coroutine;
 
         private void Start()
         {
-            _startTransform = transform.position;
+            _startPosition = transform.position;
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace Velnotia {
 
                 // Lerps from the current position each frame, so the ham eases in and reaches the
                 // start only as t hits 1.
-                transform.position = Vector3.Lerp(transform.position, _startTransform, t);
+                transform.position = Vector3.Lerp(transform.position, _startPosition, t);
 
                 yield return 0;
             }

@@ -68,28 +68,28 @@ namespace Velnotia
         /// </summary>
         public bool RealeaseCub(int id)
         {
-            bool b1 = CubDatabase.cubData.Remove(id);
+            bool removedData = CubDatabase.cubData.Remove(id);
             Destroy(cubes[id]);
-            bool b2 = cubes.Remove(id);
+            bool removedObject = cubes.Remove(id);
             AnalyticsController.ReleaseCub();
-            return b1 && b2;
+            return removedData && removedObject;
         }
 
         void AddCub(CubData data)
         {
             // The name is written onto the prefab before Instantiate so the new copy carries it.
             ConfigCub(CubPrefab, data);
-            GameObject c = Instantiate(CubPrefab, spawnPoint.position, spawnPoint.rotation) as GameObject;
+            GameObject cub = Instantiate(CubPrefab, spawnPoint.position, spawnPoint.rotation);
 
             float scale = CubUtils.GetCubScaleByProgress(data.progress);
-            c.transform.localScale = new Vector3(scale, scale, scale);
+            cub.transform.localScale = new Vector3(scale, scale, scale);
 
             // for getting cub v2
-            CubIdHolder cubIdHolder = c.GetComponent<CubIdHolder>();
+            CubIdHolder cubIdHolder = cub.GetComponent<CubIdHolder>();
             cubIdHolder.Id = data.id.ToString();
 
             // Dictionary.Add throws on a duplicate id.
-            cubes.Add(data.id, c);
+            cubes.Add(data.id, cub);
         }
 
         void ConfigCub(GameObject cub, CubData data)

@@ -58,7 +58,7 @@ public class FamilyListController : MonoBehaviour
         // memberId is set on the prefab before Instantiate so the copy starts with it.
         // SetViewFromData sets it again below.
         viewPrefab.GetComponent<FamilyItemView>().memberId = data.id;
-        GameObject view = Instantiate(viewPrefab) as GameObject;
+        GameObject view = Instantiate(viewPrefab);
         FamilyItemView cubView = view.GetComponent<FamilyItemView>();
 
         var rect = view.GetComponent<RectTransform>();

@@ -214,9 +214,7 @@ public class PhotoBoothController : MonoBehaviour {
 		RenderTexture.active = null;
 		Destroy(rt);
 
-		string filename = "screen.png";
-		var tempSprite = Sprite.Create(_screenShot, new Rect(0, 0, 400, 400), new Vector2(0, 0));
-		picData.sprite = tempSprite;
+		picData.sprite = Sprite.Create(_screenShot, new Rect(0, 0, 400, 400), new Vector2(0, 0));
 	}
 
 	/// <summary>
@@ -227,9 +225,7 @@ public class PhotoBoothController : MonoBehaviour {
   		Ray ray = orbitalCamera.ScreenPointToRay (Input.mousePosition);
 
  		 if (Physics.Raycast (ray, out hit)) {
-			  Transform objectHit = hit.transform;
-			  var tc = objectHit.GetComponent<TripodController>();
-			  return tc;
+			  return hit.transform.GetComponent<TripodController>();
 		 }
 
 		 return null;

@@ -19,14 +19,14 @@ public class PolaroidPicture {
 /// </summary>
 public class PhotoBoothDb {
 	public static List<PolaroidPicture> GetAllPics(){
-		var l = new List<PolaroidPicture>();
+		var pics = new List<PolaroidPicture>();
 		var ids = GetPicIds();
 		for(int i = 0; i < ids.Count; i++){
 			int id = ids[i];
-			l.Add(GetPicById(id));
+			pics.Add(GetPicById(id));
 		}
 
-		return l;
+		return pics;
 	}
 
 	public static PolaroidPicture GetPicById(int id){

@@ -57,13 +57,13 @@ public class CubNotificatior : Notificator {
 		string cubPlayWithMe = (cubIds.Length != 1) ? "GeneralCubsPlayNotifKey" : "GeneralCubPlayNotifKey";
 		string playKeyText = ScriptLocalization.Get(cubPlayWithMe);
 
-		string title1 = cubNameText + " " + playKeyText;
+		string playTitle = cubNameText + " " + playKeyText;
 		string descriptionPlayKey = (cubIds.Length != 1) ? "ManyPlayNotifDescKey" : "OnePlayNotifDescKey";
 		string descriptionPlay = ScriptLocalization.Get(descriptionPlayKey);
 
 		// The parameter order is delay, then interval, so this reminder first fires after 24 h and
 		// then repeats every 12 h.
-		notifications.Add(ScheduleNotification(title1, descriptionPlay, playFirstDelay, playNoticeRepeatTime));
+		notifications.Add(ScheduleNotification(playTitle, descriptionPlay, playFirstDelay, playNoticeRepeatTime));
 		return notifications;
 	}
 }

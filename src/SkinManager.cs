@@ -132,8 +132,8 @@ public class SkinManager : MonoBehaviour
 	/// </summary>
 	public bool IsCubAndInstantiated()
 	{
-		RpgPlayerController isPlayer = GameSkinChanger.gameObject.GetComponent<RpgPlayerController>();
-		return isPlayer == null;
+		RpgPlayerController playerController = GameSkinChanger.gameObject.GetComponent<RpgPlayerController>();
+		return playerController == null;
 	}
 
 	private void SetStateSkinPrice(bool state)

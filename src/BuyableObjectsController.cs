@@ -115,7 +115,7 @@ public class BuyableObjectsController : MonoBehaviour
         set
         {
             _currentModel = value;
-            GetCurrentElementByModel(value);
+            SelectElementByModel(value);
         }
     }
 
@@ -349,7 +349,7 @@ public class BuyableObjectsController : MonoBehaviour
     /// Linear search by model reference; an unknown model logs an error and leaves the previous
     /// selection.
     /// </summary>
-    private void GetCurrentElementByModel(GameObject model)
+    private void SelectElementByModel(GameObject model)
     {
         if (model != null)
         {

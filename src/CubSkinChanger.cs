@@ -43,9 +43,9 @@ public class CubSkinChanger : AbstractSkinChanger
 			Id = newId;
 	}
 
-    private void OnLodGroupChanged(CubController.LodGroup obj)
+    private void OnLodGroupChanged(CubController.LodGroup lodGroup)
     {
-        MeshRenderer = obj.Model.GetComponentInChildren<SkinnedMeshRenderer>();
+        MeshRenderer = lodGroup.Model.GetComponentInChildren<SkinnedMeshRenderer>();
         ChangeSkin(SkinManager.GetLastSkinById(Id));
     }
 }

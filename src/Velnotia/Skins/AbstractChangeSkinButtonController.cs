@@ -40,15 +40,15 @@ namespace Velnotia.Skins
         }
 
         /// <summary>
-        /// Highlights the button whose index equals numb and dims all others, and returns whether
+        /// Highlights the button whose index equals selectedIndex and dims all others, and returns whether
         /// this one is selected. Passing -1 dims every button.
         /// </summary>
-        public bool SetGlowState(int numb)
+        public bool SetGlowState(int selectedIndex)
         {
-            bool isActive = numb == index;
+            bool isActive = selectedIndex == index;
             SelectedGlow.gameObject.SetActive(isActive);
 
-            if (numb == index)
+            if (selectedIndex == index)
             {
                 transform.localScale = _higlightedScale;
                 BtnImage.color = Color.white;

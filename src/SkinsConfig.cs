@@ -16,10 +16,10 @@ public static class SkinsConfig {
 
     public static void Init() {
     }
+    public static List<SkinData> SkinsData => _data.SkinsData;
+
     /// <summary>
     /// Sprite used for the selected skin button.
     /// </summary>
-    public static List<SkinData> SkinsData => _data.SkinsData;
-
     public static Sprite SelectedUIBtn => _data.SelectedUIBtn;
 }

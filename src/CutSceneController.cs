@@ -10,7 +10,7 @@ public class CutSceneController : MonoBehaviour
     private const float CursorBlinkTime = 0.5f;
 
     /// <summary>
-    /// The string differs in case from the hide trigger ("OnShowCutsCene"). The hash has to match
+    /// "OnShowCutsCene" differs in case from the hide trigger ("OnHideCutScene"). The hash has to match
     /// the Animator parameter name exactly.
     /// </summary>
     private static readonly int OnShowCutSceneTrigger = Animator.StringToHash("OnShowCutsCene");

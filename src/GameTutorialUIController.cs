@@ -111,10 +111,10 @@ public class GameTutorialUIController : MonoBehaviour
         // An unknown name gives -1, which ShowElementByIndex logs and ignores.
         int index = GetIndexByName(elem.name);
         var delay = elem.delay;
-        StartCoroutine(showLevelUpTipWithDelay(index, delay, elem.IsUseDescription));
+        StartCoroutine(ShowElementByIndexWithDelay(index, delay, elem.IsUseDescription));
     }
 
-    private IEnumerator showLevelUpTipWithDelay(int index, float time, bool IsUseDescription)
+    private IEnumerator ShowElementByIndexWithDelay(int index, float time, bool IsUseDescription)
     {
         // The hint window stays hidden while the delay runs.
         RootDescriptionWindow.SetActive(false);

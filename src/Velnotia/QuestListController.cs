@@ -127,17 +127,17 @@ namespace Velnotia {
         /// Only the first view with a matching id is removed; an id with no view changes nothing.
         /// </summary>
         private void OnQuestCompleted (int id) {
-            var toRemoveId = -1;
+            var toRemoveIndex = -1;
             for (var i = 0; i < questViews.Count; i++) {
                 if (questViews[i].questId == id) {
                     Destroy(questViews[i].gameObject);
-                    toRemoveId = i;
+                    toRemoveIndex = i;
                     break;
                 }
             }
 
-            if (toRemoveId >= 0) {
-                questViews.RemoveAt(toRemoveId);
+            if (toRemoveIndex >= 0) {
+                questViews.RemoveAt(toRemoveIndex);
             }
         }
     }

@@ -14,7 +14,7 @@ public class PerksManager : MonoBehaviour
 
     private float _timePassed;
 
-    private readonly List<PerkController> _perksController = new List<PerkController>();
+    private readonly List<PerkController> _perkControllers = new List<PerkController>();
 
     private void Awake()
     {
@@ -45,7 +45,7 @@ public class PerksManager : MonoBehaviour
     {
         if (perkController != null)
         {
-            _perksController.Add(perkController);
+            _perkControllers.Add(perkController);
             if (perkController.Type == PerkController.PerkType.COINS)
             {
                 // COINS and MEAT perks need CoinsUIController.Instance to exist when they
@@ -63,7 +63,7 @@ public class PerksManager : MonoBehaviour
 
     private void UpdatePerksTimers()
     {
-        foreach (var perkController in _perksController)
+        foreach (var perkController in _perkControllers)
         {
             perkController.UpdateTimers();
         }

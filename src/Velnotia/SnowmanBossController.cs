@@ -124,7 +124,6 @@ namespace Velnotia
             // Kills persist between sessions, so partial progress resumes with only the surviving
             // bosses.
             _eventCompleted = EventCompleted();
-            bool timeForEvent = TimeForEvent();
 
             if(!_eventCompleted)
             {
@@ -176,13 +175,12 @@ namespace Velnotia
 
         public bool EventCompleted()
         {
-            bool completed = true;
             foreach (var prefab in snowmenPrefabs)
             {
                 if (!IsMobKilled(prefab)) return false;
             }
 
-            return completed;
+            return true;
         }
 
         private bool TimeForEvent()

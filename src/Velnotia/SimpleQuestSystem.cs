@@ -231,7 +231,7 @@ namespace Velnotia
 			if (count >= q.killCount) {
 				// Only the required amount is taken off; any extra kills carry over to the next
 				// quest with the same item.
-				int remains = ChangeItemCount(q.itemNAme.name, -q.killCount);
+				ChangeItemCount(q.itemNAme.name, -q.killCount);
 				RewardUser(q);
 				// The id is removed before OnQuestCompletedAction, which may start the lock.
 				RemoveId(id);

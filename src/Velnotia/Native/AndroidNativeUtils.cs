@@ -18,10 +18,10 @@ namespace Velnotia.Native
         /// </summary>
         public static bool IsPackageInstalled(string packageName)
         {
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
-            AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+            AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 
             AndroidJavaObject launchIntent = null;
             
@@ -35,8 +35,8 @@ namespace Velnotia.Native
             }
 
             packageManager.Dispose();
-            ca.Dispose();
-            up.Dispose();
+            currentActivity.Dispose();
+            unityPlayer.Dispose();
 
             if (launchIntent == null) return false;
 

@@ -9,11 +9,11 @@ namespace Velnotia
     /// </summary>
     public class ScrollInitPostion : MonoBehaviour
     {
-        private Scrollbar _scrollbarbar;
+        private Scrollbar _scrollbar;
 
         void Start()
         {
-            _scrollbarbar = GetComponent<Scrollbar>();
+            _scrollbar = GetComponent<Scrollbar>();
         }
 
         void OnEnable()
@@ -33,7 +33,7 @@ namespace Velnotia
             // Start fetch the Scrollbar first.
             yield return new WaitForEndOfFrame();
 
-            _scrollbarbar.value = 1f;
+            _scrollbar.value = 1f;
         }
     }
 }

@@ -37,9 +37,9 @@ namespace Velnotia.SimEngine.Persistence
         /// <summary>
         /// Only a stored 1 is true. Any other int, including a missing key's 0, is false.
         /// </summary>
-        public bool GetBool(string val)
+        public bool GetBool(string key)
         {
-            int x = PlayerPrefs.GetInt(val);
+            int x = PlayerPrefs.GetInt(key);
             return x == 1;
         }
 

@@ -16,9 +16,9 @@ public class UITimer : MonoBehaviour {
 		_text = GetComponent<Text>();
 	}
 
-	public void SetData(CubData dt, TimerType t){
-		data = dt;
-		timerType = t;
+	public void SetData(CubData cubData, TimerType type){
+		data = cubData;
+		timerType = type;
 	}
 	
 	/// <summary>

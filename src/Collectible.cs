@@ -44,10 +44,10 @@ public class Collectible : MonoBehaviour
         }
     }
 
-    public void SetCoinsAmount(int x)
+    public void SetCoinsAmount(int coins)
     {
         type = CollectibleType.COINS;
-        amount = x;
+        amount = coins;
         Text.text = amount + " Coins";
     }
     

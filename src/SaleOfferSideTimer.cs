@@ -66,9 +66,9 @@ public class SaleOfferSideTimer : MonoBehaviour
         {
             long minutesLeft = milisecsLeft / 1000 / 60;
             int hours = (int)minutesLeft / 60;
-            int minus = (int)minutesLeft % 60;
+            int minutes = (int)minutesLeft % 60;
 
-            _timer.text = string.Format("{0:D2}:{1:D2}", hours, minus);
+            _timer.text = string.Format("{0:D2}:{1:D2}", hours, minutes);
         }
     }
 

@@ -110,8 +110,8 @@ public class StarterBundleUIController : AbstractUIConroller
 
     private void SetStarterBundleInfo()
     {
-        ProductMetadata r = Purchaser.Instance.GetProductMetaData(IAPKeys.starter_bundle_new_sku);
-        _priceLabel.text = r.localizedPriceString;
+        ProductMetadata metadata = Purchaser.Instance.GetProductMetaData(IAPKeys.starter_bundle_new_sku);
+        _priceLabel.text = metadata.localizedPriceString;
 
         // Spaces group the digits: 25000 with "n0" becomes "25 000".
         NumberFormatInfo setWithSeparator = new NumberFormatInfo()

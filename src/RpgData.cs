@@ -111,11 +111,11 @@ public class RpgData
     /// </summary>
     public static int AddMeat(int count)
     {
-        var maxMeatCount = MeatCount + count;
+        var newMeatCount = MeatCount + count;
 
-        if (maxMeatCount <= MeatCountMax && MeatCount >= 0)
+        if (newMeatCount <= MeatCountMax && MeatCount >= 0)
         {
-            MeatCount = maxMeatCount;
+            MeatCount = newMeatCount;
         }
         else
         {

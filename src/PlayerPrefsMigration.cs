@@ -118,15 +118,15 @@ public class PlayerPrefsMigration : MonoBehaviour
 
             if(itemValue is string)
             {
-                Debug.Log(string.Format("[PLayerPrefsMigration]: {0} : {1}", itemKey, (itemValue as string)));
+                Debug.Log(string.Format("[PLayerPrefsMigration]: {0} : {1}", itemKey, itemValue));
             }
             else if(itemValue is int)
             {
-                Debug.Log(string.Format("[PLayerPrefsMigration]: {0} : {1}", itemKey, (int)itemValue));
+                Debug.Log(string.Format("[PLayerPrefsMigration]: {0} : {1}", itemKey, itemValue));
             }
             else if (itemValue is float)
             {
-                Debug.Log(string.Format("[PLayerPrefsMigration]: {0} : {1}", itemKey, (float)itemValue));
+                Debug.Log(string.Format("[PLayerPrefsMigration]: {0} : {1}", itemKey, itemValue));
             }
         }
     }

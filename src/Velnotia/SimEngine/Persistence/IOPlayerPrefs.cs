@@ -39,8 +39,7 @@ namespace Velnotia.SimEngine.Persistence
         /// </summary>
         public bool GetBool(string key)
         {
-            int x = PlayerPrefs.GetInt(key);
-            return x == 1;
+            return PlayerPrefs.GetInt(key) == 1;
         }
 
         /// <summary>
@@ -49,8 +48,7 @@ namespace Velnotia.SimEngine.Persistence
         /// </summary>
         public void SetBool(string key, bool val)
         {
-            int x = val ? 1 : 0;
-            PlayerPrefs.SetInt(key, x);
+            PlayerPrefs.SetInt(key, val ? 1 : 0);
         }
 
         public string GetString(string key)

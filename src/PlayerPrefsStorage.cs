@@ -65,8 +65,7 @@ public class PlayerPrefsStorage : IStorage
             var json = PlayerPrefs.GetString(key);
             // JsonUtility only handles serializable classes and structs; top-level primitives or
             // arrays do not round-trip.
-            var result = JsonUtility.FromJson<T>(json);
-            return result;
+            return JsonUtility.FromJson<T>(json);
         }
         catch (Exception ex)
         {

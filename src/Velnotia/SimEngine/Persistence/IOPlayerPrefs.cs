@@ -37,10 +37,9 @@ namespace Velnotia.SimEngine.Persistence
         /// <summary>
         /// Only a stored 1 is true. Any other int, including a missing key's 0, is false.
         /// </summary>
-        public bool GetBool(string val)
+        public bool GetBool(string key)
         {
-            int x = PlayerPrefs.GetInt(val);
-            return x == 1;
+            return PlayerPrefs.GetInt(key) == 1;
         }
 
         /// <summary>
@@ -49,8 +48,7 @@ namespace Velnotia.SimEngine.Persistence
         /// </summary>
         public void SetBool(string key, bool val)
         {
-            int x = val ? 1 : 0;
-            PlayerPrefs.SetInt(key, x);
+            PlayerPrefs.SetInt(key, val ? 1 : 0);
         }
 
         public string GetString(string key)

@@ -303,7 +303,7 @@ public class AssetBundleManager : MonoBehaviour
     private IEnumerator StartDownload(BundleItem bundle)
     {
         _isDownloading = true;
-        string descriptorUrl = NetworkUtils.GetBundleDescUrl("https://primary-cdn.example", bundle.name); ;
+        string descriptorUrl = NetworkUtils.GetBundleDescUrl("https://primary-cdn.example", bundle.name);
 
         var www = UnityWebRequest.Get(descriptorUrl);
         www.Send();
@@ -339,7 +339,7 @@ public class AssetBundleManager : MonoBehaviour
         Log.Err("Descriptor download failed from [server 1]");
 
         //Second try
-        descriptorUrl = NetworkUtils.GetBundleDescUrl("https://backup-cdn.example", bundle.name); ;
+        descriptorUrl = NetworkUtils.GetBundleDescUrl("https://backup-cdn.example", bundle.name);
         timePassed = 0f;
         timeOut = false;
         www = UnityWebRequest.Get(descriptorUrl);

@@ -6,18 +6,18 @@ public class NoCollidersBehavior : StateMachineBehaviour
 {
     private static ILog Log = LogManager.GetLogger(nameof(NoCollidersBehavior));
 
-    private PhotonView _playerController;
+    private PhotonView _photonView;
     private bool _inited;
     private CapsuleCollider[] cap;
 
     private void Init(Animator anim)
     {
-        if (!_inited && _playerController == null)
+        if (!_inited && _photonView == null)
         {
             _inited = true;
 
-            _playerController = anim.gameObject.GetComponent<PhotonView>();
-            if (_playerController == null)
+            _photonView = anim.gameObject.GetComponent<PhotonView>();
+            if (_photonView == null)
             {
                 Log.Err("Player controller not found");
             }
@@ -26,7 +26,7 @@ public class NoCollidersBehavior : StateMachineBehaviour
 
     private bool ShouldSkip()
     {
-        return LoadingSceneController.IsMultiplayerScene && !_playerController.photonView.isMine;
+        return LoadingSceneController.IsMultiplayerScene && !_photonView.photonView.isMine;
     }
 
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

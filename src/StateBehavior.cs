@@ -6,7 +6,7 @@ public class StateBehavior : StateMachineBehaviour
 {
     private static ILog Log = LogManager.GetLogger(nameof(StateBehavior));
 
-    private PhotonView _playerController;
+    private PhotonView _photonView;
     private bool _inited;
 
     [Header("Send Messages |Enter:true|Exit:false|")]
@@ -14,12 +14,12 @@ public class StateBehavior : StateMachineBehaviour
 
     private void Init(Animator anim)
     {
-        if (!_inited && _playerController == null)
+        if (!_inited && _photonView == null)
         {
             _inited = true;
 
-            _playerController = anim.gameObject.GetComponent<PhotonView>();
-            if (_playerController == null)
+            _photonView = anim.gameObject.GetComponent<PhotonView>();
+            if (_photonView == null)
             {
                 Log.Err("Player controller not found");
             }
@@ -28,7 +28,7 @@ public class StateBehavior : StateMachineBehaviour
 
     private bool ShouldSkip()
     {
-        return LoadingSceneController.IsMultiplayerScene && !_playerController.photonView.isMine;
+        return LoadingSceneController.IsMultiplayerScene && !_photonView.photonView.isMine;
     }
 
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

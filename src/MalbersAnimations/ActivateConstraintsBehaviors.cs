@@ -8,17 +8,17 @@ namespace MalbersAnimations
     {
         private static ILog Log = LogManager.GetLogger(nameof(ActivateConstraintsBehaviors));
 
-        private PhotonView _playerController;
+        private PhotonView _photonView;
         private bool _inited;
 
         private void Init(Animator anim)
         {
-            if (!_inited && _playerController == null)
+            if (!_inited && _photonView == null)
             {
                 _inited = true;
 
-                _playerController = anim.gameObject.GetComponent<PhotonView>();
-                if (_playerController == null)
+                _photonView = anim.gameObject.GetComponent<PhotonView>();
+                if (_photonView == null)
                 {
                     Log.Err("Player controller not found");
                 }
@@ -27,7 +27,7 @@ namespace MalbersAnimations
 
         private bool ShouldSkip()
         {
-            return LoadingSceneController.IsMultiplayerScene && !_playerController.photonView.isMine;
+            return LoadingSceneController.IsMultiplayerScene && !_photonView.photonView.isMine;
         }
 
         public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

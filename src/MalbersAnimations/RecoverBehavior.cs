@@ -8,7 +8,7 @@ namespace MalbersAnimations
     {
         private static ILog Log = LogManager.GetLogger(nameof(RecoverBehavior));
 
-        private PhotonView _playerController;
+        private PhotonView _photonView;
         private bool _inited;
         /// <summary>
         /// Assigned on entry and read by every update.
@@ -17,12 +17,12 @@ namespace MalbersAnimations
 
         private void Init(Animator anim)
         {
-            if (!_inited && _playerController == null)
+            if (!_inited && _photonView == null)
             {
                 _inited = true;
 
-                _playerController = anim.gameObject.GetComponent<PhotonView>();
-                if (_playerController == null)
+                _photonView = anim.gameObject.GetComponent<PhotonView>();
+                if (_photonView == null)
                 {
                     Log.Err("Player controller not found");
                 }
@@ -31,7 +31,7 @@ namespace MalbersAnimations
 
         private bool ShouldSkip()
         {
-            return LoadingSceneController.IsMultiplayerScene && !_playerController.photonView.isMine;
+            return LoadingSceneController.IsMultiplayerScene && !_photonView.photonView.isMine;
         }
 
         public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

@@ -8,7 +8,7 @@ namespace MalbersAnimations
     {
         private static ILog Log = LogManager.GetLogger(nameof(StayStillBehavior));
 
-        private PhotonView _playerController;
+        private PhotonView _photonView;
         private bool _inited;
 
         /// <summary>
@@ -19,12 +19,12 @@ namespace MalbersAnimations
 
         private void Init(Animator anim)
         {
-            if (!_inited && _playerController == null)
+            if (!_inited && _photonView == null)
             {
                 _inited = true;
 
-                _playerController = anim.gameObject.GetComponent<PhotonView>();
-                if (_playerController == null)
+                _photonView = anim.gameObject.GetComponent<PhotonView>();
+                if (_photonView == null)
                 {
                     Log.Err("Player controller not found");
                 }
@@ -33,7 +33,7 @@ namespace MalbersAnimations
 
         private bool ShouldSkip()
         {
-            return LoadingSceneController.IsMultiplayerScene && !_playerController.photonView.isMine;
+            return LoadingSceneController.IsMultiplayerScene && !_photonView.photonView.isMine;
         }
         
         override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
